@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public enum GJHNotificationType {
+	Simple,
+	WithIcon
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+#region Lambda
+public delegate void GunComponentHandler (GunComponent gunComponent);
+#endregion
