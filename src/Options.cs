@@ -34,7 +34,7 @@ public static class Options
         deadzone = PlayerPrefs.GetFloat("Options.Deadzone", deadzone);
 
         int headMotioni = PlayerPrefs.GetInt("Options.HeadMotion", headMotion ? 1 : 0);
-        checklistMode = (ChecklistMode)PlayerPrefs.GetInt("Options.ChecklistMode", (int)ChecklistMode.Normal);
+        checklistMode = (ChecklistMode)PlayerPrefs.GetInt("Options.ChecklistMode", (int)ChecklistMode.New);
 
         headMotion = (headMotioni == 1 ? true : false);
     }

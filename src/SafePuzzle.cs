@@ -1,6 +1,9 @@
 using UnityEngine;
 using UnityEngine.UI;
 
+/// <summary>
+/// Raised with the safe puzzle that changed.
+/// </summary>
 public delegate void SafeCallback(SafePuzzle puzzle);
 
 public class SafePuzzle : MonoBehaviour 

@@ -2,6 +2,9 @@ using UnityEngine;
 using System.Collections.Generic;
 
 // The delegate that handles changes to the OnTaken event handler.
+/// <summary>
+/// taker is the object that took the stealable.
+/// </summary>
 public delegate void StealHandler(Stealable sender, GameObject taker);
 
 /// <summary>

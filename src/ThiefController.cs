@@ -4,6 +4,9 @@ using System.Linq;
 using UnityEngine;
 using System.Collections;
 
+/// <summary>
+/// Raised for thief events with no extra data.
+/// </summary>
 public delegate void ThiefHandler ( ThiefController thief );
 public delegate void ThiefHitHandler ( ThiefController thief, DamageInfo info );
 

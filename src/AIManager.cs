@@ -1,3 +1,0 @@
-using UnityEngine;
-
-public delegate void AIControllerHandler(AIController controller);

@@ -1,0 +1,33 @@
+// Stand-in of the engine: Ray, an origin and a unit direction.
+namespace UnityEngine
+{
+	public struct Ray
+	{
+		private Vector3 m_Origin;
+		private Vector3 m_Direction;
+
+		public Ray(Vector3 origin, Vector3 direction)
+		{
+			m_Origin = origin;
+			m_Direction = direction.normalized;
+		}
+
+		public Vector3 origin
+		{
+			get { return m_Origin; }
+			set { m_Origin = value; }
+		}
+
+		/// <summary>Always of length 1 (or zero when set to zero).</summary>
+		public Vector3 direction
+		{
+			get { return m_Direction; }
+			set { m_Direction = value.normalized; }
+		}
+
+		public Vector3 GetPoint(float distance)
+		{
+			return m_Origin + m_Direction * distance;
+		}
+	}
+}

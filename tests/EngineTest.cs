@@ -1,0 +1,31 @@
+using System;
+using System.IO;
+using UnityEngine;
+
+/// <summary>
+/// Base of the tests: a fresh engine, with PlayerPrefs in a folder of their own.
+/// </summary>
+public abstract class EngineTest : IDisposable
+{
+	protected readonly string prefsDir;
+
+	protected EngineTest()
+	{
+		prefsDir = Path.Combine(Path.GetTempPath(), "thief-tests-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(prefsDir);
+		Environment.SetEnvironmentVariable("PLAYERPREFS_DIR", prefsDir);
+		Engine.Reset();
+	}
+
+	/// <summary>Steps frames of 1/50 s for about the given seconds.</summary>
+	protected static void Run(float seconds)
+	{
+		Engine.Run(seconds, 0.02f);
+	}
+
+	public virtual void Dispose()
+	{
+		Engine.Reset();
+		try { Directory.Delete(prefsDir, true); } catch(IOException) { }
+	}
+}
