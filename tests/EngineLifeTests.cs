@@ -32,7 +32,7 @@ public class EngineLifeTests : EngineTest
 		{
 			go = new GameObject("recorder");
 			Recorder r = go.AddComponent<Recorder>();
-			typeof(Recorder).GetField("_value", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(r, 7);
+			SetField(r, "_value", 7);
 		});
 		Assert.Equal(new[] { "Awake 7", "OnEnable" }, Recorder.calls);
 		Engine.Step(0.1f);

@@ -23,6 +23,21 @@ public abstract class EngineTest : IDisposable
 		Engine.Run(seconds, 0.02f);
 	}
 
+	/// <summary>Sets a serialized field, as the scene's data would (any access level, base classes too).</summary>
+	protected static void SetField(object target, string field, object value)
+	{
+		for(System.Type t = target.GetType(); t != null; t = t.BaseType)
+		{
+			System.Reflection.FieldInfo f = t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
+			if(f != null)
+			{
+				f.SetValue(target, value);
+				return;
+			}
+		}
+		throw new System.ArgumentException("No field " + field + " on " + target.GetType().Name);
+	}
+
 	public virtual void Dispose()
 	{
 		Engine.Reset();
