@@ -15,6 +15,7 @@ public abstract class EngineTest : IDisposable
 		Directory.CreateDirectory(prefsDir);
 		Environment.SetEnvironmentVariable("PLAYERPREFS_DIR", prefsDir);
 		Engine.Reset();
+		GJAPI.Reset();
 	}
 
 	/// <summary>Steps frames of 1/50 s for about the given seconds.</summary>
@@ -41,6 +42,7 @@ public abstract class EngineTest : IDisposable
 	public virtual void Dispose()
 	{
 		Engine.Reset();
+		GJAPI.Reset();
 		try { Directory.Delete(prefsDir, true); } catch(IOException) { }
 	}
 }
