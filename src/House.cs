@@ -21,7 +21,7 @@ public class House : MonoBehaviour
     [SerializeField]
     private SafePuzzle _safePuzzle;
     [SerializeField]
-    private AlarmSystem _alarmSystem;
+    private SilentAlarm _alarmSystem;
     [SerializeField]
     private HomeOwnerSpawner _ownerSpawner;
 
@@ -238,7 +238,7 @@ public class House : MonoBehaviour
         breakable.OnBreak -= Wine_OnBreak;
     }
 
-    private void AlarmSystem_OnActivated (AlarmSystem alarmSystem)
+    private void AlarmSystem_OnActivated (SilentAlarm alarmSystem)
     {
         if (!isOwnerHome)
         {

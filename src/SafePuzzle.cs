@@ -23,7 +23,7 @@ public class SafePuzzle : MonoBehaviour
 	private SafeCombination _combination;
 
 	[SerializeField]
-	private AlarmSystem _alarmSystem;
+	private SilentAlarm _alarmSystem;
 
 	[SerializeField]
 	private bool _triggerAlarm = false;

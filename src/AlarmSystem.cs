@@ -1,3 +1,0 @@
-using UnityEngine;
-
-public delegate void AlarmSystemHandler(AlarmSystem alarmSystem);
