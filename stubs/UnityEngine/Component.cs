@@ -10,6 +10,11 @@ namespace UnityEngine
 		internal bool awoken;
 		internal bool started;
 
+		/// <summary>Called when an engine component (not a script) wakes with its object, as Awake is for scripts.</summary>
+		internal virtual void EngineWake()
+		{
+		}
+
 		public GameObject gameObject
 		{
 			get { return attachedTo; }

@@ -192,7 +192,10 @@ namespace UnityEngine
 				return;
 			c.awoken = true;
 			if(!(c is MonoBehaviour))
+			{
+				c.EngineWake();
 				return;
+			}
 			Call(c, "Awake");
 			if(!c.destroyed && ((Behaviour)c).enabled && c.attachedTo.activeInHierarchy)
 				Call(c, "OnEnable");
@@ -259,7 +262,7 @@ namespace UnityEngine
 
 		private static GameObject CloneTree(GameObject original, Transform parent, Dictionary<object, object> map, List<KeyValuePair<Component, Component>> pairs)
 		{
-			GameObject copy = new GameObject(original.name);
+			GameObject copy = original.transform is RectTransform ? new GameObject(original.name, typeof(RectTransform)) : new GameObject(original.name);
 			copy.tag = original.tag;
 			copy.layer = original.layer;
 			copy.activeSelfFlag = original.activeSelfFlag;
@@ -271,6 +274,8 @@ namespace UnityEngine
 			t.localPosition = original.transform.localPosition;
 			t.localRotation = original.transform.localRotation;
 			t.localScale = original.transform.localScale;
+			if(t is RectTransform)
+				pairs.Add(new KeyValuePair<Component, Component>(original.transform, t));
 			foreach(Component c in original.components)
 			{
 				if(c is Transform || c.destroyed)
@@ -400,7 +405,10 @@ namespace UnityEngine
 					Call(behaviour, "LateUpdate");
 				GUI.BeginFrame();
 				foreach(MonoBehaviour behaviour in LiveBehaviours(true))
+				{
+					GUI.BeginScript();
 					Call(behaviour, "OnGUI");
+				}
 				GUI.EndFrame();
 				RunCoroutines(Phase.EndOfFrame);
 				RunDestroyQueue();
@@ -760,6 +768,9 @@ namespace UnityEngine
 			PlayerPrefs.Reload();
 			Physics.ResetState();
 			GUI.ResetState();
+			RenderSettings.ResetState();
+			AudioListener.ResetState();
+			Resources.ResetState();
 			Random.InitState(0);
 		}
 

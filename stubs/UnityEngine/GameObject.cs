@@ -28,10 +28,13 @@ namespace UnityEngine
 			this.name = name;
 			awake = !Engine.deferring;
 			Engine.Register(this);
-			_transform = new Transform();
+			_transform = Array.IndexOf(components, typeof(RectTransform)) >= 0 ? new RectTransform() : new Transform();
 			AttachComponent(_transform);
 			foreach(Type type in components)
-				AddComponent(type);
+			{
+				if(type != typeof(RectTransform))
+					AddComponent(type);
+			}
 		}
 
 		#region Properties

@@ -4,26 +4,11 @@ namespace UnityEngine
 {
 	public class Rigidbody : Component { }
 	public class Collider : Component { }
-	public class Camera : Behaviour { }
-	public class Light : Behaviour { }
-	public class AudioSource : Behaviour { }
-	public class Renderer : Component { }
 	public class NetworkView : Behaviour { }
-	public class GUIText : Behaviour { }
-	public class GUITexture : Behaviour { }
-	public class ParticleSystem : Component { }
-	public class Animation : Behaviour { }
 
 	public static partial class Physics
 	{
 		internal static void Simulate(float deltaTime) { }
-		internal static void ResetState() { }
-	}
-
-	public static partial class GUI
-	{
-		internal static void BeginFrame() { }
-		internal static void EndFrame() { }
 		internal static void ResetState() { }
 	}
 }
