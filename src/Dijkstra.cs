@@ -257,8 +257,8 @@ public class PIndexPriorityQueue : IIndexPriorityQueue {
 	/// PushUp
 	/// </summary>
 	public void ReorderUp() {
-		// Bubbles the last entry toward the front by adjacent swaps while its key is smaller. This
-		// keeps the array sorted when only that entry is out of place.
+		// One pass from the back toward the front by adjacent swaps: it moves any one entry whose
+		// key dropped (the last inserted, or one lowered in place) up to its place.
 		for(int i = _Count - 1; i > 0; i--) {
 			if( _keys[_indices[i]] < _keys[_indices[i - 1]] ) {
 				// Swap Indices
@@ -266,9 +266,6 @@ public class PIndexPriorityQueue : IIndexPriorityQueue {
 				_indices[i] = _indices[i - 1];
 				_indices[i - 1] = temp;
 			}
-			// Early exit if no swap is necessary
-			else 
-				return;
 		}
 	}
 

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// One point of a patrol route (see AIPatrolPoints).
+/// </summary>
+public class AIPatrolPoint : MonoBehaviour {
+}
