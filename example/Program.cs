@@ -1,0 +1,23 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Starts the game as a player would: `dotnet run --project example` (the title, then the house).
+/// Commands are read from standard input; `help` lists them.
+/// </summary>
+public static class Program
+{
+	public static int Main(string[] args)
+	{
+		Host host = new Host(Console.Out);
+		string mode = args.Length > 0 ? args[0] : "game";
+		switch(mode)
+		{
+			default:
+				Console.WriteLine("Unknown mode: " + mode);
+				return 1;
+		}
+		host.Run(Console.In);
+		return 0;
+	}
+}
