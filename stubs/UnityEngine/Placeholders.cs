@@ -2,8 +2,6 @@
 // replaced by its own file as that part of the stand-in is written.
 namespace UnityEngine
 {
-	public class Rigidbody : Component { }
-	public class Collider : Component { }
 	public class Camera : Behaviour { }
 	public class Light : Behaviour { }
 	public class AudioSource : Behaviour { }
@@ -13,12 +11,6 @@ namespace UnityEngine
 	public class GUITexture : Behaviour { }
 	public class ParticleSystem : Component { }
 	public class Animation : Behaviour { }
-
-	public static partial class Physics
-	{
-		internal static void Simulate(float deltaTime) { }
-		internal static void ResetState() { }
-	}
 
 	public static partial class GUI
 	{
