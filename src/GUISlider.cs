@@ -86,16 +86,14 @@ public class GUISlider : MonoBehaviour {
 		px.x = AnimUtil.RangeConvert(
 			rangeX,rangeMaxX,
 			0, _width,
-			mousePosition.x
+			Mathf.Clamp(mousePosition.x, rangeX, rangeMaxX)
 			)+ _originX;
 
 		_sliderHandle.pixelInset = px;
-		// Unlike SetValue, this value is not clamped, so a pointer beyond the bar can give values
-		// outside min..max.
 		_value = AnimUtil.RangeConvert(
 			rangeX,rangeMaxX,
 			_minValue, _maxValue,
-			mousePosition.x
+			Mathf.Clamp(mousePosition.x, rangeX, rangeMaxX)
 			);
 
 

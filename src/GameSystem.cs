@@ -36,8 +36,6 @@ public class GameSystem : Singleton<GameSystem>
 	{
 		GJAPI.Init(0, "YOUR_GAME_PRIVATE_KEY", true, 1);
 		GJAPI.QuitCallback += OnQuit;
-		// OnEnable also adds this handler, so when both run the callback fires twice per verify.
-		GJAPI.Users.VerifyCallback += this.OnVerifyUser;
 
 		Debug.Log("Game System Initialized!");
 		_isInitialized = true;

@@ -164,7 +164,7 @@ public class Leaderboard : Singleton<Leaderboard>
         int minutes = Mathf.FloorToInt(timeInSeconds / 60.0f);
         int seconds = Mathf.FloorToInt(timeInSeconds % 60.0f);
         int milliseconds = Mathf.FloorToInt((timeInSeconds % 1.0f) * 100.0f);
-        return string.Format("{0}:{1:00}.{2:0}", minutes, seconds, milliseconds);
+        return string.Format("{0}:{1:00}.{2:00}", minutes, seconds, milliseconds);
     }
 
     /// <summary>
