@@ -149,14 +149,14 @@ public abstract class FireArm : GunComponent
         if (_clip.totalAmmo > _clip.size)
         {
             _clip.ammo = _clip.size;
-            // Integer division happens before CeilToInt, so this floors. Total 100 with size 20
-            // gives 5 clips.
-            _clip.clips = Mathf.CeilToInt(extra / _clip.size);
+            // The clip is empty here, so the total is whole spare clips; one of them is loaded.
+            // Total 100 with size 20 gives 4 clips.
+            _clip.clips = Mathf.CeilToInt(extra / _clip.size) - 1;
         }
         else
         {
             _clip.ammo = _clip.totalAmmo;
-            _clip.clips = 1;
+            _clip.clips = 0;
         }
 
         return true;
@@ -293,7 +293,7 @@ public abstract class FireArm : GunComponent
                 }
                 else
                 {
-                    this.ammo = Mathf.Min(size, ammo + clippedAmmo);
+                    this.ammo = clippedAmmo;
                 }
             }
         }

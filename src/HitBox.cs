@@ -58,12 +58,12 @@ public class HitBox : MonoBehaviour
 
 	private void OnEnable()
 	{
-		_collider.enabled = false;
+		_collider.enabled = true;
 	}
 
 	private void OnDisable()
 	{
-		_collider.enabled = true;
+		_collider.enabled = false;
 	}
 
 	private void OnTriggerEnter(Collider other)
