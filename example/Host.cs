@@ -17,6 +17,9 @@ public class Host
 	/// <summary>Lines that `look` prints after the screen's texts: where the player stands, and so on.</summary>
 	public Func<IEnumerable<string>> extraLook;
 
+	/// <summary>A scene's own commands: true when it took the command (its words).</summary>
+	public Func<string[], bool> extraCommand;
+
 	public Host(TextWriter output)
 	{
 		_out = output;
@@ -74,6 +77,8 @@ public class Host
 				case "quit":
 					return false;
 				default:
+					if(extraCommand != null && extraCommand(words))
+						break;
 					_out.WriteLine("Unknown command: " + words[0] + " (help lists them)");
 					break;
 			}
