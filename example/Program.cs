@@ -13,6 +13,9 @@ public static class Program
 		string mode = args.Length > 0 ? args[0] : "game";
 		switch(mode)
 		{
+			case "range":
+				new Range(host, Console.Out);
+				break;
 			default:
 				Console.WriteLine("Unknown mode: " + mode);
 				return 1;
