@@ -235,4 +235,55 @@ public class ScreenTests : EngineTest
 		Assert.Equal(new[] { "activated", "disabled", "activated" }, events);
 		Assert.True(alarm.isDisabled);
 	}
+
+	private LightningManager Lightning(float frequency)
+	{
+		LightningManager manager = null;
+		GameObject bolt = Engine.Prefab("Bolt");
+		Engine.Build(() =>
+		{
+			GameObject cam = new GameObject("camera");
+			cam.tag = "MainCamera";
+			cam.AddComponent<Camera>();
+			manager = new GameObject("lightning").AddComponent<LightningManager>();
+			SetField(manager, "_straightLightning", bolt);
+			SetField(manager, "_flasher", new GameObject("flash").AddComponent<LightningFlash>());
+			SetField(manager, "_sounds", new AudioSource[0]);
+			SetField(manager, "_materials", new Material[0]);
+			SetField(manager, "_frequency", frequency);
+			SetField(manager, "_variation", 0f);
+		});
+		return manager;
+	}
+
+	[Fact]
+	public void LightningStrikesAtRandomWithinItsRange()
+	{
+		Lightning(2f);
+		Run(1.9f);
+		Assert.Null(GameObject.Find("Bolt(Clone)"));
+		for(int i = 0; i < 10 && !GameObject.Find("Bolt(Clone)"); i++)
+			Engine.Step(0.02f);
+		GameObject bolt = GameObject.Find("Bolt(Clone)");
+		Assert.InRange(bolt.transform.position.magnitude, 0f, 50f);
+		Assert.Equal(0f, bolt.transform.position.y);
+		Run(0.1f);
+		Assert.False(bolt);
+	}
+
+	[Fact]
+	public void CloseStrikeFlashesTheScreen()
+	{
+		LightningManager manager = Lightning(1000f);
+		manager.StrikeAt(new Vector3(20f, 0f, 0f));
+		Run(0.1f);
+		Assert.Empty(GUI.drawn);
+		Assert.Null(GameObject.Find("Bolt(Clone)"));
+		manager.StrikeAt(new Vector3(3f, 0f, 0f));
+		Engine.Step(0.02f);
+		Assert.Contains(GUI.drawn, d => d.kind == "Texture" && d.rect.width == Screen.width);
+		Assert.Equal(new Vector3(3f, 0f, 0f), GameObject.Find("Bolt(Clone)").transform.position);
+		Run(3f);
+		Assert.Empty(GUI.drawn);
+	}
 }
