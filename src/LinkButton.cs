@@ -2,13 +2,11 @@ using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// A GUITexture that opens its web address when clicked, and can fade in.
+/// A link's GUITexture that fades in.
 /// </summary>
 [RequireComponent(typeof(GUITexture))]
 public class LinkButton : MonoBehaviour
 {
-	[SerializeField] private string _url;
-
 	private float _alpha;
 
 	private void Awake()
@@ -38,11 +36,5 @@ public class LinkButton : MonoBehaviour
 		}
 		color.a = _alpha;
 		texture.color = color;
-	}
-
-	private void Update()
-	{
-		if (guiTexture.enabled && Input.GetMouseButtonUp(0) && guiTexture.HitTest(Input.mousePosition) && !string.IsNullOrEmpty(_url))
-			Application.OpenURL(_url);
 	}
 }
