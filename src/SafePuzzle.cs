@@ -135,6 +135,7 @@ public class SafePuzzle : MonoBehaviour
 			_alarmSystem.DoActivate();
 
 		_door.isLocked = false;
+		_unlocked = true;
 		_combinationDisplay.text = "OPEN";
 		if(OnUnlock != null)
 			OnUnlock(this);

@@ -1065,6 +1065,7 @@ public class ThiefController : FPSController
 		_isCrouching = false;
 		_avatar.isCrouching = false;
 		movement.SetHeight(_locomotion.standingHeight);
+		movement.movement.maxForwardSpeed = _locomotion.walkSpeed;
 
 		// Standing returns to the local heights recorded in Awake, so those must be captured
 		// before any crouch happens.

@@ -68,7 +68,7 @@ public class ThiefInput : FPSInput
 				thief.StopCrouching();
 			}
 		}
-		else if(!Input.GetButton("Crouch") || !Input.GetKey(KeyCode.LeftControl))
+		else if(!Input.GetButton("Crouch") && !Input.GetKey(KeyCode.LeftControl))
 		{
 			if(thief.isCrouching)
 			{
