@@ -13,6 +13,9 @@ public static class Program
 		string mode = args.Length > 0 ? args[0] : "game";
 		switch(mode)
 		{
+			case "game":
+				Game.Start(host);
+				break;
 			case "range":
 				new Range(host, Console.Out);
 				break;
