@@ -53,9 +53,12 @@ public class Host
 					Hold(words[1], Seconds(words, 2));
 					break;
 				case "axis":
-					Engine.SetAxis(words[1], Number(words[2]));
-					Wait(Seconds(words, 3));
-					Engine.SetAxis(words[1], 0f);
+					// "Mouse X" and "Mouse Y" are names of two words.
+					int at = words[1].ToLowerInvariant() == "mouse" ? 3 : 2;
+					string axis = at == 3 ? "Mouse " + words[2].ToUpperInvariant() : words[1];
+					Engine.SetAxis(axis, Number(words[at]));
+					Wait(Seconds(words, at + 1));
+					Engine.SetAxis(axis, 0f);
 					break;
 				case "click":
 					Engine.SetMousePosition(new Vector3(Number(words[1]), Number(words[2]), 0f));

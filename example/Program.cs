@@ -14,6 +14,7 @@ public static class Program
 		switch(mode)
 		{
 			case "game":
+				host.extraLook = HouseScene.Look;
 				Game.Start(host);
 				break;
 			case "range":

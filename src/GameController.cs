@@ -179,6 +179,11 @@ public class GameController : MonoBehaviour
 
 	public void DoStartUp()
 	{
+		// A loaded level has already started play from OnLevelWasLoaded.
+		if (_state == State.Play)
+		{
+			return;
+		}
 		_state = State.Play;
 		StartCoroutine(HandlePlay());
 	}
@@ -233,9 +238,7 @@ public class GameController : MonoBehaviour
 		{
 			yield return new WaitForEndOfFrame();
 		}
-		// Kept across the load so OnLevelWasLoaded fires on this same object and calls DoPlay on
-		// the new level.
-		DontDestroyOnLoad(gameObject); //Again, so it restarts
+		// Not kept across the load: the new level's own controller plays it (OnLevelWasLoaded).
 		_showCredits = false;
 		Application.LoadLevel(1);
 

@@ -274,7 +274,7 @@ public class ThiefGUI : MonoBehaviour
 	
 	/// <summary>
 	/// Move and run hints come first; checklist and torch hints follow once both are dismissed,
-	/// unless the pause screen is showing.
+	/// unless the pause screen is showing or the hints were hidden meanwhile (pause, fail, escape).
 	/// </summary>
 	private IEnumerator HandleShowHints()
 	{
@@ -285,7 +285,7 @@ public class ThiefGUI : MonoBehaviour
 		{
 			yield return new WaitForEndOfFrame();
 		}
-		if(!_pauseScreen.isShowing)
+		if(WillShowHints && !_pauseScreen.isShowing)
 		{
 			ShowChecklistHint();
 			ShowTorchHint();

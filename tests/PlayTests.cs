@@ -1,0 +1,227 @@
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The play-through of the house, built by the example's own scene code and played with the typed
+/// commands (Host.Execute), frames stepped as the host steps them.
+/// </summary>
+public class PlayTests : EngineTest
+{
+	private readonly Host host = new Host(new StringWriter());
+	private ThiefController thief;
+
+	public PlayTests()
+	{
+		// The options are the process's, as the game keeps them, and tests change them.
+		Options.Default();
+		Options.sensitivity = 1f;
+		Options.headMotion = false;
+		Options.checklistMode = ChecklistMode.New;
+		host.extraLook = HouseScene.Look;
+	}
+
+	/// <summary>Loads the house as level 1 and runs until play begins.</summary>
+	private void Begin()
+	{
+		Game.MapInput();
+		Engine.RegisterScene(1, HouseScene.Build);
+		Engine.LoadLevel(1);
+		for(int i = 0; i < 500 && House.Instance.playLength == 0f; i++)
+			Engine.Step(Host.FrameLength);
+		thief = ThiefController.Instance;
+	}
+
+	private void Do(params string[] commands)
+	{
+		foreach(string command in commands)
+			host.Execute(command);
+	}
+
+	private List<string> Look()
+	{
+		return new List<string>(host.Look());
+	}
+
+	/// <summary>Puts the thief at a standing place (as the layout gives it), facing the named thing,
+	/// and steps a frame; the action prompt it shows, or null.</summary>
+	private string Aim(float x, float y, float z, string thing)
+	{
+		thief.transform.position = new Vector3(x, y, z);
+		Engine.Step(Host.FrameLength);
+		Vector3 to = GameObject.Find(thing).transform.position - thief.lookTransform.position;
+		thief.transform.rotation = Quaternion.Euler(0f, Mathf.Atan2(to.x, to.z) * Mathf.Rad2Deg, 0f);
+		float pitch = -Mathf.Atan2(to.y, Mathf.Sqrt(to.x * to.x + to.z * to.z)) * Mathf.Rad2Deg;
+		thief.Pitch(pitch - Mathf.DeltaAngle(0f, thief.lookTransform.localEulerAngles.x));
+		Engine.Step(Host.FrameLength);
+		string prompt = Look().Find(l => l.StartsWith("prompt: "));
+		return prompt == null ? null : prompt.Substring(8);
+	}
+
+	private void Take(float x, float y, float z, string thing)
+	{
+		Aim(x, y, z, thing);
+		Do("press Space", "wait 1");
+	}
+
+	[Fact]
+	public void PlayBeginsOnceTheFaderHasFadedIn()
+	{
+		Engine.RegisterScene(1, HouseScene.Build);
+		Engine.LoadLevel(1);
+		Engine.Step(Host.FrameLength);
+		Assert.Contains("gui: texture Black", Look());
+		for(int i = 0; i < 500 && House.Instance.playLength == 0f; i++)
+			Do("wait 0.02");
+		Assert.DoesNotContain("gui: texture Black", Look());
+		Assert.InRange(Time.time, 1f, 6f);
+		Do("wait 2");
+		Assert.Equal(2f, House.Instance.playLength, 1);
+		Assert.Equal(178f, House.Instance.ownerArrivalCount, 1);
+		Assert.Contains("Initialize Systems!", Engine.log);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void TheThiefWalksLooksRunsCrouchesLightsTheTorchAndReadsTheList()
+	{
+		Begin();
+		Assert.Contains("thief: at (-0.5, 1.0, 1.5) in the Hall, facing north (0°), looking level", Look());
+		Do("axis Vertical 1 1");
+		Assert.InRange(thief.position.z, 3.5f, 4.1f);
+		Do("axis Mouse X 1.8 1", "axis Mouse Y 0.4 1");
+		Assert.Contains(Look(), l => l.Contains("facing east (90°), looking up 20°"));
+
+		Engine.SetKey(KeyCode.LeftShift, true);
+		Do("axis Vertical 1 0.6");
+		Engine.SetKey(KeyCode.LeftShift, false);
+		Assert.InRange(thief.position.x, 0.5f, 1.6f);
+		Engine.SetKey(KeyCode.LeftControl, true);
+		Do("wait 1");
+		Assert.True(thief.isCrouching);
+		Assert.Equal(-0.4f, thief.lookTransform.localPosition.y, 2);
+		Engine.SetKey(KeyCode.LeftControl, false);
+		Do("wait 1");
+		Assert.False(thief.isCrouching);
+		Assert.Equal(0.6f, thief.lookTransform.localPosition.y, 2);
+
+		Do("press E");
+		Assert.True(thief.isTorchOn);
+		Assert.True(GameObject.Find("Beam").GetComponent<Collider>().enabled);
+		Do("press E");
+		Assert.False(thief.isTorchOn);
+
+		Engine.SetKey(KeyCode.Q, true);
+		Do("wait 0.5");
+		Assert.Contains("checklist (held up), 7 of 7 left:", Look());
+		Assert.Contains("ui: Vase", Look());
+		Engine.SetKey(KeyCode.Q, false);
+		Do("wait 0.5");
+		Assert.Contains("checklist (in the pocket), 7 of 7 left:", Look());
+
+		Assert.Equal("Take 'Vase'", Aim(-0.5f, 1f, 3f, "Vase"));
+		Assert.Equal("Pick Up", Aim(-3f, 1f, 9f, "Guitar"));
+		Assert.Equal("Open", Aim(0.5f, 1f, 9f, "Pantry door panel"));
+		Assert.Equal("Turn On", Aim(-3f, 1f, 3f, "Lounge light switch"));
+		Assert.Equal("Keep Searching!", Aim(0f, 1f, 1.2f, "Front door"));
+		Assert.Equal("Locked", Aim(0.5f, 4f, 1.5f, "Office door panel"));
+		Assert.Equal("Press '2'", Aim(4.5f, 4f, 8.7f, "Button 2"));
+		Assert.Null(Aim(-0.5f, 1f, 6f, "Dining"));
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void StealingAListedItemStrikesItOutAndAnotherIsCarriedThenThrown()
+	{
+		Begin();
+		Take(-0.5f, 1f, 3f, "Vase");
+		Assert.Contains("  [x] Vase", Look());
+		Assert.Contains("checklist (in the pocket), 6 of 7 left:", Look());
+		Assert.Equal(1, PlayerPrefs.GetInt("Looted.Vase"));
+		Assert.Null(GameObject.Find("Vase"));
+
+		Aim(-3f, 1f, 9.4f, "Guitar");
+		Do("press Space", "wait 0.5");
+		Assert.True(thief.isHolding);
+		Vector3 held = GameObject.Find("Guitar").transform.position;
+		Assert.Equal(1f, Vector3.Distance(held, thief.attachedCamera.transform.position), 1);
+		Do("press Space", "wait 1");
+		Assert.False(thief.isHolding);
+		Assert.Contains("checklist (in the pocket), 6 of 7 left:", Look());
+		Assert.True(Vector3.Distance(held, GameObject.Find("Guitar").transform.position) > 0.5f);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void TheThiefEscapesOnceTheListIsDoneAndSpaceStartsAgain()
+	{
+		Begin();
+		Aim(0f, 1f, 1.2f, "Front door");
+		Do("press Space", "wait 1");
+		Assert.DoesNotContain("text: You escaped!", Look());
+
+		Take(-0.5f, 1f, 3f, "Vase");
+		Take(-4.8f, 1f, 2.5f, "Painting");
+		Take(-4.5f, 1f, 7f, "Statue");
+		Take(4f, 1f, 5.6f, "Radio");
+		Take(-4.5f, 4f, 1f, "Jewellery box");
+		Take(-4.6f, 4f, 8.5f, "Perfume bottle");
+		foreach(string button in new[] { "2", "5", "6", "9", "OK" })
+			Take(4.5f, 4f, 8.7f, "Button " + button);
+		Take(4.3f, 4f, 8f, "Safe door panel");
+		Take(4.6f, 4f, 8f, "Gold bar");
+		Assert.Contains("checklist (in the pocket), 0 of 7 left:", Look());
+
+		Assert.Equal("Escape!", Aim(0f, 1f, 1.2f, "Front door"));
+		Do("press Space", "wait 4");
+		List<string> shown = Look();
+		Assert.Contains("text: Professional Thief", shown);
+		Assert.Contains("text: with $18500 of loot", shown);
+		Assert.Contains(shown, l => l.StartsWith("text: 0 minutes "));
+
+		Do("press Space", "wait 3");
+		Assert.Contains("checklist (in the pocket), 7 of 7 left:", Look());
+		Assert.True(House.Instance.playLength > 0f);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void TheOwnerArrivesFindsTheThiefAndStrikesHimDown()
+	{
+		Begin();
+		Aim(-0.5f, 1f, 9f, "Hall north");
+		Do("wait 180");
+		Assert.True(House.Instance.isOwnerOutside);
+		Assert.Equal("Owner is Outside!", Aim(0f, 1f, 1.2f, "Front door"));
+		Aim(-0.5f, 1f, 9f, "Hall south");
+		for(int i = 0; i < 120 && !thief.isSubdued; i++)
+			Do("wait 1");
+		Assert.True(thief.isSubdued);
+		Do("wait 2");
+		Assert.Contains("text: You were subdued by the owner!", Look());
+
+		Do("press Space", "wait 3");
+		Assert.False(House.Instance.isOwnerHome);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void PauseChangesOptionsByClicksSavesThemOnUnpauseAndAHeldEscapeQuits()
+	{
+		Begin();
+		Do("press Escape");
+		Assert.Contains("text: Paused", Look());
+		Assert.False(thief.GetComponent<ThiefInput>().enabled);
+		Do("click 612 432", "click 640 274");
+		Assert.Contains("text: Invert Y: On", Look());
+		Do("press Escape");
+		Assert.True(thief.GetComponent<ThiefInput>().enabled);
+		Assert.Equal(0.5f, PlayerPrefs.GetFloat("Options.Volume"), 2);
+		Assert.Equal(1, PlayerPrefs.GetInt("Options.InvertY"));
+
+		Do("press Escape", "hold Escape 2");
+		Assert.True(Engine.quitRequested);
+		Assert.Empty(Engine.exceptions);
+	}
+}
