@@ -771,6 +771,7 @@ namespace UnityEngine
 			RenderSettings.ResetState();
 			AudioListener.ResetState();
 			Resources.ResetState();
+			Network.ResetState();
 			Random.InitState(0);
 		}
 
