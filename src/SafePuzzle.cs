@@ -23,7 +23,7 @@ public class SafePuzzle : MonoBehaviour
 	private SafeCombination _combination;
 
 	[SerializeField]
-	private AlarmSystem _alarmSystem;
+	private SilentAlarm _alarmSystem;
 
 	[SerializeField]
 	private bool _triggerAlarm = false;
@@ -135,6 +135,7 @@ public class SafePuzzle : MonoBehaviour
 			_alarmSystem.DoActivate();
 
 		_door.isLocked = false;
+		_unlocked = true;
 		_combinationDisplay.text = "OPEN";
 		if(OnUnlock != null)
 			OnUnlock(this);
