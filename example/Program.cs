@@ -16,6 +16,9 @@ public static class Program
 			case "range":
 				new Range(host, Console.Out);
 				break;
+			case "arena":
+				new Arena(host, Console.Out);
+				break;
 			default:
 				Console.WriteLine("Unknown mode: " + mode);
 				return 1;
