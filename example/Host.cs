@@ -53,9 +53,10 @@ public class Host
 					Hold(words[1], Seconds(words, 2));
 					break;
 				case "axis":
-					Engine.SetAxis(words[1], Number(words[2]));
-					Wait(Seconds(words, 3));
-					Engine.SetAxis(words[1], 0f);
+					string axis = string.Join(" ", words, 1, words.Length - 3);
+					Engine.SetAxis(axis, Number(words[words.Length - 2]));
+					Wait(Number(words[words.Length - 1]));
+					Engine.SetAxis(axis, 0f);
 					break;
 				case "click":
 					Engine.SetMousePosition(new Vector3(Number(words[1]), Number(words[2]), 0f));
