@@ -14,8 +14,10 @@ public static class Game
 		Engine.LoadLevel(0);
 	}
 
-	/// <summary>The input settings: the buttons the scripts read, and their keys.</summary>
+	/// <summary>The input settings that typed commands can't reach otherwise: the scripts read the other
+	/// buttons beside their own keys, and `press <button>` sets a button by name.</summary>
 	public static void MapInput()
 	{
+		Engine.MapButton("Jump", KeyCode.Space);
 	}
 }

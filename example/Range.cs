@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using UnityEngine;
+using static SceneData;
 
 /// <summary>
 /// The range (`dotnet run --project example -- range`): the weapons kit's firearms, a grenade and a
@@ -103,21 +104,6 @@ public class Range
 		Set(gun, "_projectile", projectile);
 		_guns.Add(gun);
 		return gun;
-	}
-
-	/// <summary>Sets a serialized field, as the scene's data would.</summary>
-	private static void Set(object target, string field, object value)
-	{
-		for(Type t = target.GetType(); t != null; t = t.BaseType)
-		{
-			System.Reflection.FieldInfo f = t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
-			if(f != null)
-			{
-				f.SetValue(target, value);
-				return;
-			}
-		}
-		throw new ArgumentException("No field " + field + " on " + target.GetType().Name);
 	}
 
 	private bool Command(string[] words)
