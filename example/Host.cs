@@ -53,11 +53,9 @@ public class Host
 					Hold(words[1], Seconds(words, 2));
 					break;
 				case "axis":
-					// "Mouse X" and "Mouse Y" are names of two words.
-					int at = words[1].ToLowerInvariant() == "mouse" ? 3 : 2;
-					string axis = at == 3 ? "Mouse " + words[2].ToUpperInvariant() : words[1];
-					Engine.SetAxis(axis, Number(words[at]));
-					Wait(Seconds(words, at + 1));
+					string axis = string.Join(" ", words, 1, words.Length - 3);
+					Engine.SetAxis(axis, Number(words[words.Length - 2]));
+					Wait(Number(words[words.Length - 1]));
 					Engine.SetAxis(axis, 0f);
 					break;
 				case "click":
