@@ -34,6 +34,9 @@ public static partial class HouseScene
 		Money(things, new Vector3(5.6f, 3.79f, 3.5f));
 		Money(things, new Vector3(-5.5f, 3.82f, 1.4f));
 		Loot(things, "Office key", Stealable.Identity.OfficeKey, 0f, new Vector3(3f, 0.92f, 6.6f), new Vector3(0.08f, 0.02f, 0.04f)).tag = "OfficeKey";
+
+		Household(house, things);
+		Seasons();
 	}
 
 	/// <summary>A piece of furniture between two corners: solid, on the default layer.</summary>
@@ -128,5 +131,155 @@ public static partial class HouseScene
 		Set(safe, "_successSound", Sound(safe.gameObject, "Safe open", 1f));
 		Set(safe, "_errorSound", Sound(safe.gameObject, "Error buzz", 0.5f));
 		Set(house, "_safePuzzle", safe);
+	}
+
+	/// <summary>The household objects: drawers, the breaker box, wine bottles, teddy bears with the
+	/// fridge and the closet changers, the toilet, and the shrimp barbecue.</summary>
+	private static void Household(House house, Transform things)
+	{
+		// Drawers: one under the hall table, one in the bedroom dresser; each slides out 0.4.
+		Drawer("Hall table drawer", new Vector3(-1.4f, 0.65f, 3f), 90f);
+		Drawer("Dresser drawer", new Vector3(-5.35f, 3.5f, 1f), 90f);
+
+		// The breaker box on the pantry's east wall: red sets off the alarm, green cuts the power,
+		// blue disarms the alarm.
+		BreakerBox breaker = Node("Breaker box", _house, new Vector3(5.85f, 1.5f, 8.5f)).gameObject.AddComponent<BreakerBox>();
+		Set(breaker, "_redWire", Wire(breaker, "Red wire", 8.3f));
+		Set(breaker, "_greenWire", Wire(breaker, "Green wire", 8.5f));
+		Set(breaker, "_blueWire", Wire(breaker, "Blue wire", 8.7f));
+		Set(house, "_breakerBox", breaker);
+
+		// Wine: twelve bottles on the dining room's rack (two shelves along the north wall).
+		Furniture("Wine rack", new Vector3(-5.6f, Ground, 9.6f), new Vector3(-4.2f, 0.05f, 9.9f));
+		Furniture("Wine rack shelf", new Vector3(-5.6f, 0.7f, 9.6f), new Vector3(-4.2f, 0.75f, 9.9f));
+		GameObject broken = Engine.Prefab("Broken bottle");
+		broken.AddComponent<MeshRenderer>().sharedMaterial = Paint("Glass shards");
+		for(int i = 0; i < 12; i++)
+			WineBottle(things, new Vector3(-5.5f + 0.2f * (i % 6), i < 6 ? 0.05f : 0.75f, 9.75f), broken);
+
+		// Teddy bears: on the bedroom's bed, in the lounge and in the wardrobe; the wardrobe's
+		// cabinet makes a bear inside a security bear when its doors close, the pantry's cupboard a
+		// thief bear, and the kitchen's fridge a polar bear.
+		Furniture("Bed", new Vector3(-5.9f, Upstairs, 3.5f), new Vector3(-4f, 3.5f, 5.5f));
+		GameObject securityKit = Engine.Prefab("Security kit");
+		securityKit.AddComponent<MeshRenderer>().sharedMaterial = Paint("Security cap");
+		GameObject thiefKit = Engine.Prefab("Thief kit");
+		thiefKit.AddComponent<MeshRenderer>().sharedMaterial = Paint("Thief mask");
+		TeddyBear(things, "Bedroom teddy bear", new Vector3(-5f, 3.65f, 4.5f), securityKit, thiefKit);
+		TeddyBear(things, "Lounge teddy bear", new Vector3(-5.5f, 0.15f, 4.5f), securityKit, thiefKit);
+		TeddyBear(things, "Wardrobe teddy bear", new Vector3(5.5f, 3.15f, 6.5f), securityKit, thiefKit);
+		Changer("Wardrobe cabinet", TeddyBearChanger.TeddyKit.Security, new Vector3(4f, Upstairs, 9.4f), 2);
+		Changer("Pantry cupboard", TeddyBearChanger.TeddyKit.Thief, new Vector3(4f, Ground, 7.6f), 1);
+		Fridge();
+
+		// The toilet in the bathroom, its handle flushes.
+		Furniture("Toilet", new Vector3(-5.9f, Upstairs, 6.4f), new Vector3(-5.3f, 3.45f, 7f));
+		BoxCollider handle = Box("Toilet handle", _house, new Vector3(-5.8f, 3.55f, 6.9f), new Vector3(0.05f, 0.05f, 0.12f), "ActionObject");
+		ToiletFlusher toilet = handle.gameObject.AddComponent<ToiletFlusher>();
+		Set(toilet, "_label", "Flush");
+		Set(toilet, "_sound", Sound(handle.gameObject, "Flush", 4f));
+
+		// The barbecue in the kitchen, and a shrimp on the counter to put on it.
+		Furniture("Barbecue", new Vector3(5.2f, Ground, 4.6f), new Vector3(5.9f, 0.9f, 5.6f));
+		Volume("Barbecue grill", _house, new Vector3(5.2f, 0.9f, 4.6f), new Vector3(5.9f, 1.1f, 5.6f)).gameObject.AddComponent<ShrimpBBQ>();
+		Rigidbody shrimp = Node("Shrimp", things, new Vector3(4.8f, 0.92f, 6.6f)).gameObject.AddComponent<Rigidbody>();
+		shrimp.tag = "Shrimp";
+		shrimp.isKinematic = true;
+		Box("Shrimp body", shrimp.transform, shrimp.position, new Vector3(0.12f, 0.04f, 0.05f), "Moveable");
+	}
+
+	/// <summary>A drawer facing the given way: the SlideDrawer on the drawer, its front tagged Drawer.</summary>
+	private static void Drawer(string name, Vector3 front, float facing)
+	{
+		SlideDrawer drawer = Node(name, _house, front).gameObject.AddComponent<SlideDrawer>();
+		drawer.transform.rotation = Quaternion.Euler(0f, facing, 0f);
+		Set(drawer, "_slideDistance", 0.4f);
+		Set(drawer, "_openSound", Sound(drawer.gameObject, "Drawer open", 0.5f));
+		Set(drawer, "_closeSound", Sound(drawer.gameObject, "Drawer close", 0.5f));
+		BoxCollider box = Box(name + " front", drawer.transform, front + drawer.transform.forward * 0.05f, Vector3.one * 0.1f, "Drawer");
+		box.size = new Vector3(0.5f, 0.15f, 0.1f);
+	}
+
+	private static BreakerWire Wire(BreakerBox box, string name, float z)
+	{
+		return Box(name, box.transform, new Vector3(5.8f, 1.5f, z), new Vector3(0.05f, 0.3f, 0.05f), "BreakerWire").gameObject.AddComponent<BreakerWire>();
+	}
+
+	/// <summary>A wine bottle (tag Wine, breakable, its cork pops and it pours); the thief picks it up
+	/// by its glass (tag Moveable).</summary>
+	private static void WineBottle(Transform parent, Vector3 bottom, GameObject broken)
+	{
+		Rigidbody body = Node("Wine bottle", parent, bottom + Vector3.up * 0.15f).gameObject.AddComponent<Rigidbody>();
+		body.tag = "Wine";
+		body.isKinematic = true;
+		BoxCollider glass = Box("Glass", body.transform, body.position, new Vector3(0.08f, 0.3f, 0.08f), "Moveable");
+		Set(body.gameObject.AddComponent<Breakable>(), "_brokenPrefab", broken);
+		Transform cork = Node("Cork", body.transform, bottom + Vector3.up * 0.32f);
+		BoxCollider corkCollider = cork.gameObject.AddComponent<BoxCollider>();
+		corkCollider.size = new Vector3(0.02f, 0.03f, 0.02f);
+		ParticleSystem wine = Node("Wine", body.transform, bottom + Vector3.up * 0.3f).gameObject.AddComponent<ParticleSystem>();
+		WineBottle bottle = body.gameObject.AddComponent<WineBottle>();
+		Set(bottle, "_wineParticles", wine);
+		Set(bottle, "_bottleCollider", glass);
+		Set(bottle, "_cork", cork.gameObject);
+		Set(bottle, "_corkCollider", corkCollider);
+		Set(bottle, "_popSound", Sound(body.gameObject, "Cork pop", 0.4f));
+	}
+
+	/// <summary>A teddy bear (tag TeddyBear): its body holds the bear and its look (the main and
+	/// belly materials third and fourth), its fur (tag Moveable) is what the thief picks up.</summary>
+	private static void TeddyBear(Transform parent, string name, Vector3 center, GameObject securityKit, GameObject thiefKit)
+	{
+		Rigidbody body = Node(name, parent, center).gameObject.AddComponent<Rigidbody>();
+		body.tag = "TeddyBear";
+		body.isKinematic = true;
+		Box("Fur", body.transform, center, new Vector3(0.25f, 0.3f, 0.2f), "Moveable");
+		MeshRenderer look = body.gameObject.AddComponent<MeshRenderer>();
+		look.sharedMaterials = new[] { Paint("Bear eyes"), Paint("Bear nose"), Paint("Bear fur"), Paint("Bear belly") };
+		TeddyBear bear = body.gameObject.AddComponent<TeddyBear>();
+		Set(bear, "_renderer", look);
+		Set(bear, "_securityKitPrefab", securityKit);
+		Set(bear, "_thiefKitPrefab", thiefKit);
+	}
+
+	/// <summary>A cabinet against a wall (its front 1.2 wide at the given point, its back 0.5 away
+	/// toward the nearer wall along z) with its hinged cabinet doors and, inside, the trigger that changes the bears in it.</summary>
+	private static void Changer(string name, TeddyBearChanger.TeddyKit kit, Vector3 front, int doors)
+	{
+		float depth = front.z > 8f ? 0.5f : -0.5f;
+		Vector3 back = front + new Vector3(0f, 0f, depth);
+		Furniture(name + " floor", new Vector3(front.x - 0.6f, front.y, Mathf.Min(front.z, back.z)), new Vector3(front.x + 0.6f, front.y + 0.05f, Mathf.Max(front.z, back.z)));
+		Furniture(name + " top", new Vector3(front.x - 0.6f, front.y + 1.75f, Mathf.Min(front.z, back.z)), new Vector3(front.x + 0.6f, front.y + 1.8f, Mathf.Max(front.z, back.z)));
+		TeddyBearChanger changer = Volume(name, _house, new Vector3(front.x - 0.55f, front.y + 0.05f, Mathf.Min(front.z, back.z) + 0.05f), new Vector3(front.x + 0.55f, front.y + 1.75f, Mathf.Max(front.z, back.z) - 0.05f)).gameObject.AddComponent<TeddyBearChanger>();
+		Set(changer, "_teddyKit", kit);
+		System.Collections.Generic.List<BaseDoor> hinged = new System.Collections.Generic.List<BaseDoor>();
+		float width = 1.2f / doors;
+		for(int i = 0; i < doors; i++)
+		{
+			// Each door hangs on its outer side and swings out into the room.
+			bool left = i == 0;
+			Door door = Node(name + " door " + (i + 1), _house, new Vector3(front.x + (left ? -0.6f : 0.6f), front.y, front.z)).gameObject.AddComponent<Door>();
+			Set(door, "_openAngle", (left ? 90f : -90f) * Mathf.Sign(depth));
+			Box(name + " door " + (i + 1) + " panel", door.transform, new Vector3(front.x + (left ? -0.6f + width * 0.5f : 0.6f - width * 0.5f), front.y + 0.9f, front.z), new Vector3(width - 0.02f, 1.7f, 0.04f), "CabinetDoor");
+			hinged.Add(door);
+		}
+		Set(changer, "_doors", hinged);
+	}
+
+	/// <summary>The fridge in the kitchen's south-east corner, its door opening west: a bear shut in
+	/// it becomes a polar bear.</summary>
+	private static void Fridge()
+	{
+		Furniture("Fridge back", new Vector3(5.85f, Ground, 0.2f), new Vector3(5.9f, 1.8f, 1f));
+		Furniture("Fridge bottom", new Vector3(5.2f, Ground, 0.2f), new Vector3(5.85f, 0.1f, 1f));
+		Furniture("Fridge shelf", new Vector3(5.2f, 0.75f, 0.2f), new Vector3(5.85f, 0.8f, 1f));
+		Furniture("Fridge top", new Vector3(5.2f, 1.7f, 0.2f), new Vector3(5.85f, 1.8f, 1f));
+		Furniture("Fridge side", new Vector3(5.2f, Ground, 0.15f), new Vector3(5.9f, 1.8f, 0.2f));
+		Furniture("Fridge side", new Vector3(5.2f, Ground, 1f), new Vector3(5.9f, 1.8f, 1.05f));
+		Door door = Node("Fridge door", _house, new Vector3(5.18f, Ground, 0.2f)).gameObject.AddComponent<Door>();
+		Set(door, "_openAngle", -100f);
+		Box("Fridge door panel", door.transform, new Vector3(5.18f, 0.9f, 0.6f), new Vector3(0.04f, 1.8f, 0.8f), "Door");
+		Fridge fridge = Volume("Fridge", _house, new Vector3(5.25f, 0.1f, 0.25f), new Vector3(5.8f, 1.7f, 0.95f)).gameObject.AddComponent<Fridge>();
+		Set(fridge, "_door", door);
 	}
 }

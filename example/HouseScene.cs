@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.Reflection;
 using UnityEngine;
 
 /// <summary>
@@ -34,6 +33,13 @@ using UnityEngine;
 ///   Off the list: Guitar (dining, -4, 0.5, 9.7), Laptop (office desk, 5.2, 3.77, 3); money stacks
 ///   on the office desk and the bedroom dresser; the office key on the kitchen counter (3, 0.92,
 ///   6.6). Objects are named as here.
+///   Household: the alarm panel in the hall by the front door; drawers in the hall table and the
+///   bedroom dresser; the breaker box on the pantry's east wall (red, green, blue wires at z 8.3,
+///   8.5, 8.7); twelve wine bottles on the dining room's rack (north wall); teddy bears on the
+///   bedroom's bed, in the lounge and in the wardrobe; the wardrobe's cabinet (security kit) and
+///   the pantry's cupboard (thief kit) change bears shut in them, the fridge (kitchen, south-east
+///   corner) freezes them; the toilet in the bathroom; the barbecue in the kitchen and a shrimp on
+///   the counter. Seasonal props are spawned at spots along the rooms' walls (HouseScene.Seasons).
 /// </summary>
 public static partial class HouseScene
 {
@@ -79,19 +85,9 @@ public static partial class HouseScene
 
 	#region Scene data
 
-	/// <summary>Sets a serialized field, as the scene's data would (any access level, base classes too).</summary>
-	public static void Set(object target, string field, object value)
+	private static void Set(object target, string field, object value)
 	{
-		for(Type t = target.GetType(); t != null; t = t.BaseType)
-		{
-			FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-			if(f != null)
-			{
-				f.SetValue(target, value);
-				return;
-			}
-		}
-		throw new ArgumentException("No field " + field + " on " + target.GetType().Name);
+		SceneData.Set(target, field, value);
 	}
 
 	/// <summary>An empty object at a world position under a parent.</summary>

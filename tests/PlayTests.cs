@@ -190,8 +190,11 @@ public class PlayTests : EngineTest
 	public void TheOwnerArrivesFindsTheThiefAndStrikesHimDown()
 	{
 		Begin();
+		// The red wire sets off the alarm: the owner's countdown, 180 s, comes down to a seventh.
+		Take(5f, 1f, 8.5f, "Red wire");
+		Assert.InRange(House.Instance.ownerArrivalCount, 25f, 26.5f);
 		Aim(-0.5f, 1f, 9f, "Hall north");
-		Do("wait 180");
+		Do("wait 26");
 		Assert.True(House.Instance.isOwnerOutside);
 		Assert.Equal("Owner is Outside!", Aim(0f, 1f, 1.2f, "Front door"));
 		Aim(-0.5f, 1f, 9f, "Hall south");
