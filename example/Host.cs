@@ -52,6 +52,11 @@ public class Host
 				case "hold":
 					Hold(words[1], Seconds(words, 2));
 					break;
+				case "down":
+				case "up":
+					SetHeld(words[1], words[0].ToLowerInvariant() == "down");
+					Engine.Step(FrameLength);
+					break;
 				case "axis":
 					string axis = string.Join(" ", words, 1, words.Length - 3);
 					Engine.SetAxis(axis, Number(words[words.Length - 2]));
@@ -94,6 +99,7 @@ public class Host
 	public const string Help =
 		"press <key|button>            press and release (keys: Space, Escape, W, E, Q, LeftShift, ...; buttons: Jump, Interact, Run, ...)\n" +
 		"hold <key|button> <seconds>   hold, then release\n" +
+		"down <key|button>, up ...     hold until up, other commands meanwhile (run: down LeftShift, axis Vertical 1 2, up LeftShift)\n" +
 		"axis <name> <value> <seconds> set an axis (Horizontal, Vertical, Mouse X, Mouse Y) for a while\n" +
 		"click <x> <y>                 click the left mouse button at a screen point (pixels, y up, screen 1280x720)\n" +
 		"wait <seconds>                let time pass\n" +
@@ -102,18 +108,19 @@ public class Host
 
 	private void Hold(string name, float seconds)
 	{
-		KeyCode key;
-		bool isKey = Enum.TryParse(name, true, out key);
-		if(isKey)
-			Engine.SetKey(key, true);
-		else
-			Engine.SetButton(name, true);
+		SetHeld(name, true);
 		Wait(seconds);
-		if(isKey)
-			Engine.SetKey(key, false);
-		else
-			Engine.SetButton(name, false);
+		SetHeld(name, false);
 		Engine.Step(FrameLength);
+	}
+
+	private static void SetHeld(string name, bool held)
+	{
+		KeyCode key;
+		if(Enum.TryParse(name, true, out key))
+			Engine.SetKey(key, held);
+		else
+			Engine.SetButton(name, held);
 	}
 
 	private static void Wait(float seconds)

@@ -105,11 +105,10 @@ public static partial class HouseScene
 	{
 		float y = floor.name == "Ground floor" ? Ground : Upstairs;
 		HouseRoom room = Volume(name, floor.transform, new Vector3(x0, y, z0), new Vector3(x1, y + WallHeight, z1)).gameObject.AddComponent<HouseRoom>();
-		Set(room, "_id", _rooms.Count + 1);
+		Set(room, "_id", ++_roomCount);
 		Set(room, "_roomType", type);
 		Set(room, "_closet", closet);
 		Set(room, "_floorSoundClip", AudioClip.Create(type == HouseRoom.RoomType.Closet ? "Carpet" : "Floorboards", 0.3f));
-		_rooms[name] = room;
 
 		Light light = Node(name + " light", _house, new Vector3((x0 + x1) * 0.5f, y + 2.6f, (z0 + z1) * 0.5f)).gameObject.AddComponent<Light>();
 		light.range = 8f;

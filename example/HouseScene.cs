@@ -51,7 +51,7 @@ public static partial class HouseScene
 	public const float WallHeight = 2.8f;
 
 	private static Transform _house;
-	private static readonly Dictionary<string, HouseRoom> _rooms = new Dictionary<string, HouseRoom>();
+	private static int _roomCount;
 	private static GUIText _prompt;
 
 	public static void Build()
@@ -59,7 +59,7 @@ public static partial class HouseScene
 		LayerMask.SetLayerName(IgnoreRaycast, "Ignore Raycast");
 		LayerMask.SetLayerName(Interactive, "Interactive");
 		LayerMask.SetLayerName(HouseLayer, "House");
-		_rooms.Clear();
+		_roomCount = 0;
 
 		GameController();
 		_house = new GameObject("House").transform;

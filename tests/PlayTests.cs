@@ -14,11 +14,12 @@ public class PlayTests : EngineTest
 
 	public PlayTests()
 	{
-		// The options are the process's, as the game keeps them, and tests change them.
+		// The options and the hints' switch are the process's, as the game keeps them; tests change them.
 		Options.Default();
 		Options.sensitivity = 1f;
 		Options.headMotion = false;
 		Options.checklistMode = ChecklistMode.New;
+		ThiefGUI.WillShowHints = true;
 		host.extraLook = HouseScene.Look;
 	}
 
@@ -89,20 +90,15 @@ public class PlayTests : EngineTest
 		Begin();
 		Assert.Contains("thief: at (-0.5, 1.0, 1.5) in the Hall, facing north (0°), looking level", Look());
 		Do("axis Vertical 1 1");
-		Assert.InRange(thief.position.z, 3.5f, 4.1f);
+		Assert.InRange(thief.position.z, 3.7f, 4f);
+		Do("down LeftShift", "axis Vertical 1 1", "up LeftShift");
+		Assert.InRange(thief.position.z, 7f, 7.5f);
 		Do("axis Mouse X 1.8 1", "axis Mouse Y 0.4 1");
 		Assert.Contains(Look(), l => l.Contains("facing east (90°), looking up 20°"));
-
-		Engine.SetKey(KeyCode.LeftShift, true);
-		Do("axis Vertical 1 0.6");
-		Engine.SetKey(KeyCode.LeftShift, false);
-		Assert.InRange(thief.position.x, 0.5f, 1.6f);
-		Engine.SetKey(KeyCode.LeftControl, true);
-		Do("wait 1");
+		Do("down LeftControl", "wait 1");
 		Assert.True(thief.isCrouching);
 		Assert.Equal(-0.4f, thief.lookTransform.localPosition.y, 2);
-		Engine.SetKey(KeyCode.LeftControl, false);
-		Do("wait 1");
+		Do("up LeftControl", "wait 1");
 		Assert.False(thief.isCrouching);
 		Assert.Equal(0.6f, thief.lookTransform.localPosition.y, 2);
 
@@ -112,12 +108,10 @@ public class PlayTests : EngineTest
 		Do("press E");
 		Assert.False(thief.isTorchOn);
 
-		Engine.SetKey(KeyCode.Q, true);
-		Do("wait 0.5");
+		Do("down Q", "wait 0.5");
 		Assert.Contains("checklist (held up), 7 of 7 left:", Look());
 		Assert.Contains("ui: Vase", Look());
-		Engine.SetKey(KeyCode.Q, false);
-		Do("wait 0.5");
+		Do("up Q", "wait 0.5");
 		Assert.Contains("checklist (in the pocket), 7 of 7 left:", Look());
 
 		Assert.Equal("Take 'Vase'", Aim(-0.5f, 1f, 3f, "Vase"));
@@ -179,10 +173,13 @@ public class PlayTests : EngineTest
 		Assert.Contains("text: Professional Thief", shown);
 		Assert.Contains("text: with $18500 of loot", shown);
 		Assert.Contains(shown, l => l.StartsWith("text: 0 minutes "));
+		Assert.Single(Engine.log, l => l.StartsWith("Escape Count: "));
+		Assert.DoesNotContain("text: Hold Q to read your checklist", shown);
 
 		Do("press Space", "wait 3");
 		Assert.Contains("checklist (in the pocket), 7 of 7 left:", Look());
 		Assert.True(House.Instance.playLength > 0f);
+		Assert.Single(Object.FindObjectsOfType<GameController>());
 		Assert.Empty(Engine.exceptions);
 	}
 
