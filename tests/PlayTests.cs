@@ -67,16 +67,19 @@ public class PlayTests : EngineTest
 	}
 
 	[Fact]
-	public void PlayBeginsOnceTheFaderHasFadedIn()
+	public void SpaceAtTheTitleLoadsTheHouseWherePlayBeginsOnceFadedIn()
 	{
-		Engine.RegisterScene(1, HouseScene.Build);
-		Engine.LoadLevel(1);
-		Engine.Step(Host.FrameLength);
+		Game.Start(host);
+		Do("wait 3", "press Space");
+		for(int i = 0; i < 500 && !House.Instance; i++)
+			Do("wait 0.02");
+		float loaded = Time.time;
+		Do("wait 0.02");
 		Assert.Contains("gui: texture Black", Look());
 		for(int i = 0; i < 500 && House.Instance.playLength == 0f; i++)
 			Do("wait 0.02");
 		Assert.DoesNotContain("gui: texture Black", Look());
-		Assert.InRange(Time.time, 1f, 6f);
+		Assert.InRange(Time.time - loaded, 1f, 6f);
 		Do("wait 2");
 		Assert.Equal(2f, House.Instance.playLength, 1);
 		Assert.Equal(178f, House.Instance.ownerArrivalCount, 1);
@@ -199,7 +202,9 @@ public class PlayTests : EngineTest
 			Do("wait 1");
 		Assert.True(thief.isSubdued);
 		Do("wait 2");
-		Assert.Contains("text: You were subdued by the owner!", Look());
+		// The owner (a kangaroo by chance or on Australia Day, the reaper at Halloween).
+		string[] failed = { "You were subdued by the owner!", "You were punched out by a Kangaroo!", "The Reaper has doomed your soul!" };
+		Assert.Contains("text: " + failed[(int)House.Instance.owner.characterType], Look());
 
 		Do("press Space", "wait 3");
 		Assert.False(House.Instance.isOwnerHome);
