@@ -9,20 +9,23 @@ using UnityEngine;
 /// Art is a blank placeholder: textures, clips and materials are empty objects with a name.
 ///
 /// Layout (metres; x east, z north, y up). The house stands on x -6..6, z 0..10, its front (south)
-/// wall on z 0, the front door in it at x 0. Walls are boxes on layer House.
+/// wall on z 0, the front door in it at x 0. Walls are boxes on layer House; doorways are 1.2 wide
+/// (the centre is given).
 ///   Ground floor (floor at y 0, ceiling 2.8; standing characters at y 1):
 ///     Hall     x -2..2  z 0..10  front door (0, 1.1, 0); the stairs up its east side, x 0.5..2,
 ///                                 from z 4 (foot, y 0) to z 8 (top, y 3)
-///     Lounge   x -6..-2 z 0..5   doorway from the hall at z 1.5..2.5
-///     Dining   x -6..-2 z 5..10  doorway from the hall at z 7..8
-///     Kitchen  x 2..6   z 0..7   doorway from the hall at z 1.5..2.5
-///     Pantry   x 2..6   z 7..10  a closet, doorway from the hall at z 8.5..9.5 (a hinged door)
+///     Lounge   x -6..-2 z 0..5   doorway from the hall at z 2
+///     Dining   x -6..-2 z 5..10  doorway from the hall at z 7.5
+///     Kitchen  x 2..6   z 0..7   doorway from the hall at z 2
+///     Pantry   x 2..6   z 7..10  a closet, doorway from the hall at z 9 (a hinged door)
 ///   First floor (floor at y 3, ceiling 5.8; standing characters at y 4):
 ///     Landing  x -2..2  z 0..10  the stairwell hole over x 0.5..2, z 4..8
-///     Bedroom  x -6..-2 z 0..6   doorway at z 4..5
-///     Bathroom x -6..-2 z 6..10  doorway at z 8..9 (a hinged door)
-///     Office   x 2..6   z 0..6   doorway at z 4..5 (the office door, locked; its key in the kitchen)
-///     Wardrobe x 2..6   z 6..10  a closet, doorway at z 8..9; the safe on its east wall
+///     Bedroom  x -6..-2 z 0..6   doorway at z 4.5
+///     Bathroom x -6..-2 z 6..10  doorway at z 8.5 (a hinged door)
+///     Office   x 2..6   z 0..6   doorway at z 1.5 (the office door, locked; its key in the kitchen)
+///     Wardrobe x 2..6   z 6..10  a closet, doorway at z 8.5; the safe on its east wall
+///   Each room has a ceiling light and a switch inside its doorway; the hall and the landing start
+///   lit, the other rooms dark.
 ///   The thief starts in the hall at (-0.5, 1, 1.5) facing north. The owner comes in at the front
 ///   door, 180 s after play begins.
 ///   Checklist (where each stands): Vase (hall table, -1.6, 0.95, 3), Painting (lounge wall, -5.85,
