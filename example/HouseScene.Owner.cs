@@ -101,6 +101,7 @@ public static partial class HouseScene
 
 		Transform avatarT = Node("Avatar", go.transform, new Vector3(0f, -0.95f, 0f));
 		avatarT.gameObject.AddComponent<Animator>();
+		avatarT.gameObject.AddComponent<OwnerAnimations>();
 		HomeOwnerAvatar avatar = avatarT.gameObject.AddComponent<HomeOwnerAvatar>();
 		Set(avatar, "_headIKTarget", Node("Look target", go.transform, new Vector3(0f, 0.7f, 2f)));
 		Set(avatar, "_headTransform", Node("Head", avatarT, new Vector3(0f, 0.7f, 0f)));
@@ -124,5 +125,31 @@ public static partial class HouseScene
 		Set(owner, "_attacking", new HomeOwner.Attack.Data { attackRadius = 1f, melee = melee });
 		Set(owner, "_kicking", new HomeOwner.Kick.Data { attackRadius = 1f, melee = melee });
 		return go;
+	}
+
+	/// <summary>
+	/// The owner's animator controller, as its asset holds it and the engine plays it: while
+	/// IsInteracting is set, the state tagged Interact plays on layer 0 (a clip of InteractLength
+	/// seconds, held at its end); otherwise the layer is in locomotion.
+	/// </summary>
+	public class OwnerAnimations : MonoBehaviour
+	{
+		public const float InteractLength = 1.5f;
+
+		private Animator _animator;
+		private float _played;
+
+		private void Awake()
+		{
+			_animator = GetComponent<Animator>();
+		}
+
+		private void Update()
+		{
+			if(!_animator.enabled)
+				return;
+			_played = _animator.GetBool(PersonAvatar.IsInteracting) ? _played + Time.deltaTime : 0f;
+			_animator.SetState(0, _played > 0f ? PersonAvatar.StateID_Interact : 0, Mathf.Min(1f, _played / InteractLength));
+		}
 	}
 }
