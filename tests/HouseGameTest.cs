@@ -1,0 +1,68 @@
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Base of the tests that play the house, built by the example's own scene code and played with
+/// the typed commands (Host.Execute), frames stepped as the host steps them.
+/// </summary>
+public abstract class HouseGameTest : EngineTest
+{
+	protected readonly Host host = new Host(new StringWriter());
+	protected ThiefController thief;
+
+	protected HouseGameTest()
+	{
+		// The options and the hints' switch are the process's, as the game keeps them; tests change them.
+		Options.Default();
+		Options.sensitivity = 1f;
+		Options.headMotion = false;
+		Options.checklistMode = ChecklistMode.New;
+		ThiefGUI.WillShowHints = true;
+		host.extraLook = HouseScene.Look;
+	}
+
+	/// <summary>Loads the house as level 1 and runs until play begins.</summary>
+	protected void Begin()
+	{
+		Game.MapInput();
+		Engine.RegisterScene(1, HouseScene.Build);
+		Engine.LoadLevel(1);
+		for(int i = 0; i < 500 && House.Instance.playLength == 0f; i++)
+			Engine.Step(Host.FrameLength);
+		thief = ThiefController.Instance;
+	}
+
+	protected void Do(params string[] commands)
+	{
+		foreach(string command in commands)
+			host.Execute(command);
+	}
+
+	protected List<string> Look()
+	{
+		return new List<string>(host.Look());
+	}
+
+	/// <summary>Puts the thief at a standing place (as the layout gives it), facing the named thing,
+	/// and steps a frame; the action prompt it shows, or null.</summary>
+	protected string Aim(float x, float y, float z, string thing)
+	{
+		thief.transform.position = new Vector3(x, y, z);
+		Engine.Step(Host.FrameLength);
+		Vector3 to = GameObject.Find(thing).transform.position - thief.lookTransform.position;
+		thief.transform.rotation = Quaternion.Euler(0f, Mathf.Atan2(to.x, to.z) * Mathf.Rad2Deg, 0f);
+		float pitch = -Mathf.Atan2(to.y, Mathf.Sqrt(to.x * to.x + to.z * to.z)) * Mathf.Rad2Deg;
+		thief.Pitch(pitch - Mathf.DeltaAngle(0f, thief.lookTransform.localEulerAngles.x));
+		Engine.Step(Host.FrameLength);
+		string prompt = Look().Find(l => l.StartsWith("prompt: "));
+		return prompt == null ? null : prompt.Substring(8);
+	}
+
+	protected void Take(float x, float y, float z, string thing)
+	{
+		Aim(x, y, z, thing);
+		Do("press Space", "wait 1");
+	}
+}
