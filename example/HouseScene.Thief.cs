@@ -26,6 +26,7 @@ public static partial class HouseScene
 
 		Transform look = Node("Look", go.transform, new Vector3(-0.5f, 1.6f, 1.5f));
 		Transform eye = Node("Eye", look, look.position);
+		eye.tag = "MainCamera";
 		eye.gameObject.AddComponent<Camera>();
 		eye.gameObject.AddComponent<GUILayer>();
 		eye.gameObject.AddComponent<AudioListener>();

@@ -193,6 +193,8 @@ public static partial class HouseScene
 		}
 		if(_prompt && _prompt.enabled)
 			yield return "prompt: " + _prompt.text;
+		foreach(string line in SeasonsLook())
+			yield return line;
 		Vector3 p = thief.position;
 		Vector3 f = thief.attachedCamera.transform.forward;
 		float heading = Mathf.Repeat(Mathf.Atan2(f.x, f.z) * Mathf.Rad2Deg, 360f);
