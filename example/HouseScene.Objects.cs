@@ -134,7 +134,8 @@ public static partial class HouseScene
 	}
 
 	/// <summary>The household objects: drawers, the breaker box, wine bottles, teddy bears with the
-	/// fridge and the closet changers, the toilet, and the shrimp barbecue.</summary>
+	/// fridge and the closet changers, the toilet, the shrimp barbecue, the toaster, and the trigger
+	/// below the ground.</summary>
 	private static void Household(House house, Transform things)
 	{
 		// Drawers: one under the hall table, one in the bedroom dresser; each slides out 0.4.
@@ -155,7 +156,7 @@ public static partial class HouseScene
 		GameObject broken = Engine.Prefab("Broken bottle");
 		broken.AddComponent<MeshRenderer>().sharedMaterial = Paint("Glass shards");
 		for(int i = 0; i < 12; i++)
-			WineBottle(things, new Vector3(-5.5f + 0.2f * (i % 6), i < 6 ? 0.05f : 0.75f, 9.75f), broken);
+			WineBottle(things, "Wine bottle " + (i + 1), new Vector3(-5.5f + 0.2f * (i % 6), i < 6 ? 0.05f : 0.75f, 9.75f), broken);
 
 		// Teddy bears: on the bedroom's bed, in the lounge and in the wardrobe; the wardrobe's
 		// cabinet makes a bear inside a security bear when its doors close, the pantry's cupboard a
@@ -186,6 +187,31 @@ public static partial class HouseScene
 		shrimp.tag = "Shrimp";
 		shrimp.isKinematic = true;
 		Box("Shrimp body", shrimp.transform, shrimp.position, new Vector3(0.12f, 0.04f, 0.05f), "Moveable");
+
+		// The toaster on the kitchen counter: two slots, its lever on the side.
+		Toaster();
+
+		// Below the ground: a thief who falls out of the world is subdued.
+		Volume("Out of the world", _house, new Vector3(-30f, -20f, -30f), new Vector3(30f, -1f, 30f)).gameObject.AddComponent<InstantKill>();
+	}
+
+	/// <summary>The toaster at the counter's west end; it ejects two slices of bread (bodies that the
+	/// thief can pick up) from its slots.</summary>
+	private static void Toaster()
+	{
+		Toaster toaster = Box("Toaster", _house, new Vector3(2.5f, 0.99f, 6.6f), new Vector3(0.25f, 0.18f, 0.15f)).gameObject.AddComponent<Toaster>();
+		GameObject slice = Engine.Prefab("Bread slice");
+		slice.tag = "Moveable";
+		slice.layer = Interactive;
+		slice.AddComponent<BoxCollider>().size = new Vector3(0.1f, 0.1f, 0.01f);
+		slice.AddComponent<Rigidbody>();
+		Set(toaster, "_breadSlicePrefab", slice);
+		Set(toaster, "_ejectPoint1", Node("Slot 1", toaster.transform, new Vector3(2.5f, 1.14f, 6.57f)));
+		Set(toaster, "_ejectPoint2", Node("Slot 2", toaster.transform, new Vector3(2.5f, 1.14f, 6.63f)));
+		Set(toaster, "_leverTransform", Node("Toaster lever", toaster.transform, new Vector3(2.64f, 0.95f, 6.6f)));
+		Set(toaster, "_toasterPopSound", Sound(toaster.gameObject, "Toaster pop", 0.3f));
+		Set(toaster, "_ejectSpeed", 100f);
+		Set(toaster, "_ejectSpeedVariant", 50f);
 	}
 
 	/// <summary>A drawer facing the given way: the SlideDrawer on the drawer, its front tagged Drawer.</summary>
@@ -207,9 +233,9 @@ public static partial class HouseScene
 
 	/// <summary>A wine bottle (tag Wine, breakable, its cork pops and it pours); the thief picks it up
 	/// by its glass (tag Moveable).</summary>
-	private static void WineBottle(Transform parent, Vector3 bottom, GameObject broken)
+	private static void WineBottle(Transform parent, string name, Vector3 bottom, GameObject broken)
 	{
-		Rigidbody body = Node("Wine bottle", parent, bottom + Vector3.up * 0.15f).gameObject.AddComponent<Rigidbody>();
+		Rigidbody body = Node(name, parent, bottom + Vector3.up * 0.15f).gameObject.AddComponent<Rigidbody>();
 		body.tag = "Wine";
 		body.isKinematic = true;
 		BoxCollider glass = Box("Glass", body.transform, body.position, new Vector3(0.08f, 0.3f, 0.08f), "Moveable");
@@ -224,6 +250,7 @@ public static partial class HouseScene
 		Set(bottle, "_cork", cork.gameObject);
 		Set(bottle, "_corkCollider", corkCollider);
 		Set(bottle, "_popSound", Sound(body.gameObject, "Cork pop", 0.4f));
+		Set(bottle, "_popSpeed", 100f);
 	}
 
 	/// <summary>A teddy bear (tag TeddyBear): its body holds the bear and its look (the main and

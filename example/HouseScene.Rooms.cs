@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// The building: ground, floors, walls, the stairs with their tracker, the two floors and their
-/// rooms (each a trigger with a light switch and ceiling lights), and the hinged doors.
+/// rooms (each a trigger with a light switch and ceiling lights), the hinged doors and the wardrobe's
+/// sliding door.
 /// </summary>
 public static partial class HouseScene
 {
@@ -73,6 +74,8 @@ public static partial class HouseScene
 		HingedDoor("Pantry door", "Door", 2f, 9f, Ground, -90f);
 		HingedDoor("Bathroom door", "Door", -2f, 8.5f, Upstairs, 90f);
 		HingedDoor("Office door", "OfficeDoor", 2f, 1.5f, Upstairs, -90f).isLocked = true;
+		// The wardrobe's sliding door, running south into the wall.
+		SlidingDoor("Wardrobe sliding door", 2f, 8.5f, Upstairs);
 	}
 
 	/// <summary>A wall in the plane x = x, from z0 to z1, with doorways centred on the given z.</summary>
@@ -132,6 +135,19 @@ public static partial class HouseScene
 		Set(door, "_openAngle", openAngle);
 		Box(name + " panel", door.transform, new Vector3(x, floor + 1.05f, z), new Vector3(0.08f, 2.1f, 2f * Doorway - 0.02f), tag);
 		door.gameObject.AddComponent<TrackedObject>();
+		return door;
+	}
+
+	/// <summary>A sliding door in a doorway of the wall x = x, centred on z: the door (tagged, the
+	/// panel itself) sits on a track whose local x runs north, and slides a doorway's width south.</summary>
+	private static SlidingDoor SlidingDoor(string name, float x, float z, float floor)
+	{
+		Transform track = Node(name + " track", _house, new Vector3(x, floor, z));
+		track.rotation = Quaternion.Euler(0f, -90f, 0f);
+		SlidingDoor door = Box(name, track, new Vector3(x, floor + 1.05f, z), new Vector3(2f * Doorway - 0.02f, 2.1f, 0.08f), "SlidingDoor").gameObject.AddComponent<SlidingDoor>();
+		Set(door, "_distance", 2f * Doorway);
+		Set(door, "_invert", true);
+		Set(door, "_speed", 10f);
 		return door;
 	}
 }
