@@ -65,7 +65,7 @@ public static partial class HouseScene
 		stack.gameObject.AddComponent<Rigidbody>().isKinematic = true;
 		Stealable stealable = stack.gameObject.AddComponent<Stealable>();
 		Set(stealable, "_identity", Stealable.Identity.MoneyStack);
-		Set(stealable, "_monataryValue", 500f);
+		Set(stealable, "_monataryValue", 7500f);
 		Box("Notes", stack, center, new Vector3(0.16f, 0.06f, 0.08f), "Item");
 	}
 

@@ -14,6 +14,9 @@ public static partial class HouseScene
 		Stealable.Identity.JewelleryBox, Stealable.Identity.PerfumeBottle, Stealable.Identity.Goldbar
 	};
 
+	/// <summary>Set, the checklist makes its own random list (ThiefChecklist's randomize) instead of the one above.</summary>
+	public static bool randomChecklist;
+
 	private static void Thief()
 	{
 		GameObject go = new GameObject("Thief");
@@ -116,6 +119,7 @@ public static partial class HouseScene
 		Set(checklist, "_newMode", newLook.gameObject);
 		Set(checklist, "_oldMode", oldLook.gameObject);
 		Set(checklist, "_targetItems", items);
+		Set(checklist, "_randomize", randomChecklist);
 		GameObject mark = Engine.Prefab("Strike");
 		mark.AddComponent<MeshRenderer>().sharedMaterial = Paint("Pencil");
 		Set(checklist, "_strikePrefabs", new[] { mark });

@@ -173,11 +173,11 @@ public class Achievements : Singleton<Achievements> {
 		}
 		
 		/// <summary>
-		/// Non-seasonal items use counts preloaded in Initialize. Seasonal items are loaded from
-		/// PlayerPrefs lazily on first steal.
+		/// Non-seasonal items and the gold bar use counts preloaded in Initialize. Seasonal items are
+		/// loaded from PlayerPrefs lazily on first steal.
 		/// </summary>
 		public void DoSteal( Stealable.Identity identity ) {
-			if(Stealable.IsNonSeasonal(identity)) {
+			if(_stealCounts.ContainsKey(identity)) {
 				// Increment steal
 				_stealCounts[identity]++;
 

@@ -174,9 +174,7 @@ public class EscapeScreen : GameScreen
 			Achievements.EscapeSuccessfully();
 		if(stolen >= 40000 && !Achievements.HasAchieved(Achievements.Identity.LOOT))
 			Achievements.DoAchieve(Achievements.Identity.LOOT);
-		// Checks minutes and seconds separately, so 0:50 fails because 50 is above 43, even though
-		// it is under 1:43.
-		if(foundAll && minutes <= 1 && seconds <= 43)
+		if(foundAll && minutes * 60 + seconds <= 103)
 		{
 			if(!Achievements.HasAchieved(Achievements.Identity.SpeedThief))
 				Achievements.DoAchieve(Achievements.Identity.SpeedThief);
