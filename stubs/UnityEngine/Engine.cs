@@ -401,6 +401,16 @@ namespace UnityEngine
 					Call(behaviour, "Update");
 				RunCoroutines(Phase.Update);
 				RunInvokes();
+				foreach(Animator animator in AllComponents<Animator>())
+				{
+					if(!animator.isActiveAndEnabled)
+						continue;
+					foreach(MonoBehaviour behaviour in animator.GetComponents<MonoBehaviour>())
+					{
+						if(behaviour.isActiveAndEnabled)
+							Call(behaviour, "OnAnimatorIK", 0);
+					}
+				}
 				foreach(MonoBehaviour behaviour in LiveBehaviours(true))
 					Call(behaviour, "LateUpdate");
 				GUI.BeginFrame();
