@@ -54,9 +54,11 @@ public static partial class HouseScene
 		Halloween(t.Find("Halloween"));
 	}
 
-	/// <summary>The storm, the clock it brings, the ghost, and the reaper's arrival events.</summary>
+	/// <summary>The storm, the clock it brings, the ghost, and the reaper's arrival events. The root is
+	/// saved hidden: none of it wakes unless the controller shows it.</summary>
 	private static void Halloween(Transform root)
 	{
+		root.gameObject.SetActive(false);
 		HalloweenController controller = Node("Storm", root, new Vector3(0f, 2f, 5f)).gameObject.AddComponent<HalloweenController>();
 		_rain = Sound(controller.gameObject, "Rain", 10f, true);
 		_rain.volume = 0.6f;
