@@ -73,6 +73,12 @@ public static partial class HouseScene
 		HingedDoor("Pantry door", "Door", 2f, 9f, Ground, -90f);
 		HingedDoor("Bathroom door", "Door", -2f, 8.5f, Upstairs, 90f);
 		HingedDoor("Office door", "OfficeDoor", 2f, 1.5f, Upstairs, -90f).isLocked = true;
+
+		// The wardrobe's sliding door, shut across its doorway: its track turned so that it slides
+		// north (its local x) into the wall.
+		Transform track = Node("Wardrobe door track", _house, new Vector3(2f, Upstairs + 1.05f, 8.5f));
+		track.rotation = Quaternion.Euler(0f, -90f, 0f);
+		Set(Box("Wardrobe door", track, track.position, new Vector3(2f * Doorway - 0.02f, 2.1f, 0.08f), "SlidingDoor").gameObject.AddComponent<SlidingDoor>(), "_distance", 2f * Doorway);
 	}
 
 	/// <summary>A wall in the plane x = x, from z0 to z1, with doorways centred on the given z.</summary>

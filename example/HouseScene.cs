@@ -23,7 +23,7 @@ using UnityEngine;
 ///     Bedroom  x -6..-2 z 0..6   doorway at z 4.5
 ///     Bathroom x -6..-2 z 6..10  doorway at z 8.5 (a hinged door)
 ///     Office   x 2..6   z 0..6   doorway at z 1.5 (the office door, locked; its key in the kitchen)
-///     Wardrobe x 2..6   z 6..10  a closet, doorway at z 8.5; the safe on its east wall
+///     Wardrobe x 2..6   z 6..10  a closet, doorway at z 8.5 (a sliding door); the safe on its east wall
 ///   Each room has a ceiling light and a switch inside its doorway; the hall and the landing start
 ///   lit, the other rooms dark.
 ///   The thief starts in the hall at (-0.5, 1, 1.5) facing north. The owner comes in at the front
