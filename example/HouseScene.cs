@@ -43,6 +43,8 @@ using UnityEngine;
 ///   the pantry's cupboard (thief kit) change bears shut in them, the fridge (kitchen, south-east
 ///   corner) freezes them; the toilet in the bathroom; the barbecue in the kitchen and a shrimp on
 ///   the counter. Seasonal props are spawned at spots along the rooms' walls (HouseScene.Seasons).
+///   Also the toaster on the kitchen counter (2.5, 0.99, 6.6), and below the ground a trigger that
+///   subdues a thief who falls out of the world. The bottles are Wine bottle 1 to 12, lower shelf first.
 /// </summary>
 public static partial class HouseScene
 {

@@ -274,7 +274,7 @@ public class OwnerTests : HouseGameTest
 		Assert.True(RunUntil(() => office.isOpen, 10f));
 		Assert.False(office.isLocked);
 
-		SlidingDoor wardrobe = GameObject.Find("Wardrobe door").GetComponent<SlidingDoor>();
+		SlidingDoor wardrobe = GameObject.Find("Wardrobe sliding door").GetComponent<SlidingDoor>();
 		owner.DoSearch(new Vector3(4f, 4f, 8f), false);
 		Assert.True(RunUntil(() => wardrobe.isOpen, 8f));
 		Assert.True(RunUntil(() => owner.room.name == "Wardrobe", 2f));
