@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -306,32 +305,11 @@ public class OwnerTests : HouseGameTest
 		Assert.Empty(Engine.exceptions);
 	}
 
-	/// <summary>The built example, run under faketime at a date with the typed commands; its output.</summary>
-	private Process Play(string date)
-	{
-		string dll = Path.Combine(AppContext.BaseDirectory.Replace(Path.Combine("tests", "bin"), Path.Combine("example", "bin")), "Example.dll");
-		ProcessStartInfo start = new ProcessStartInfo("faketime") { RedirectStandardInput = true, RedirectStandardOutput = true };
-		foreach(string arg in new[] { date + " 20:00:00", "dotnet", dll })
-			start.ArgumentList.Add(arg);
-		start.Environment["PLAYERPREFS_DIR"] = Directory.CreateDirectory(Path.Combine(prefsDir, date)).FullName;
-		Process game = Process.Start(start);
-		// The house, then the owner's arrival (180 s, and his sequence), who finds the thief in the hall.
-		game.StandardInput.Write("wait 3\npress Space\nwait 200\nlook\nquit\n");
-		game.StandardInput.Close();
-		return game;
-	}
-
 	[Fact]
-	public void OnAustraliaDayTheKangarooComesAndAtHalloweenTheReaper()
+	public void OnAustraliaDayTheKangarooComes()
 	{
-		if(Array.TrueForAll((Environment.GetEnvironmentVariable("PATH") ?? "").Split(':'), d => !File.Exists(Path.Combine(d, "faketime"))))
-			return;
-		Process australia = Play("2027-01-26"), halloween = Play("2026-10-31");
-		var read = new[] { australia.StandardOutput.ReadToEndAsync(), halloween.StandardOutput.ReadToEndAsync() };
-		string kangaroo = read[0].Result, reaper = read[1].Result;
+		string kangaroo = ExampleRun.At("2027-01-26 20:00:00", prefsDir, "wait 3", "press Space", "wait 200", "look");
 		Assert.Contains("text: You were punched out by a Kangaroo!", kangaroo);
 		Assert.Contains("Achievement Unlocked: DownUnder", kangaroo);
-		Assert.Contains("text: The Reaper has doomed your soul!", reaper);
-		Assert.Contains("Achievement Unlocked: ReaperWhatYouSow", reaper);
 	}
 }

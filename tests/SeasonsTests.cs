@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -141,23 +140,26 @@ public class SeasonsTests : HouseGameTest
 	}
 
 	[Fact]
-	public void UnderFaketimeAtHalloween2026TheReapersArrivalBringsTheClockThenTheStormButNoLetters()
+	public void UnderFaketimeAtHalloween2026TheReaperArrivesWithTheClockAndTheStormAndDoomsTheThief()
 	{
 		List<string> commands = new List<string> { "wait 3", "press Space", "wait 6", "look", "wait 180" };
 		for(int i = 0; i < 20; i++)
 			commands.AddRange(new[] { "wait 0.5", "look" });
-		string output = RunAt("2026-10-31 20:00:00", commands.ToArray());
+		commands.AddRange(new[] { "wait 10", "look" });
+		string output = ExampleRun.At("2026-10-31 20:00:00", prefsDir, commands.ToArray());
 		Assert.Contains("Show Seasonal: Halloween", output);
 		Assert.DoesNotContain("Show Seasonal: Kickstarter", output);
 		Assert.Contains("seasonal: Halloween: Pumpkins, Ghost, Black cat, 10 Candy, Skull, Soul in a jar, Witch's hat", output);
 		Assert.Contains("Spawning Clock!", output);
 		Assert.Matches(@"night: a clock spinning and chiming, fog 0\.\d\d, rain 0\.\d\d, lightning", output);
+		Assert.Contains("text: The Reaper has doomed your soul!", output);
+		Assert.Contains("Achievement Unlocked: ReaperWhatYouSow", output);
 	}
 
 	[Fact]
 	public void UnderFaketimeInTheir2014WindowTheLettersAreShown()
 	{
-		string output = RunAt("2014-11-10 12:00:00", "wait 3", "press Space", "wait 6", "look");
+		string output = ExampleRun.At("2014-11-10 12:00:00", prefsDir, "wait 3", "press Space", "wait 6", "look");
 		Assert.Contains("Show Seasonal: Kickstarter", output);
 		Assert.Contains("seasonal: Kickstarter: Kickstarter banner, Letter A, Letter C, Letter E, Letter I, 2 Letter K, 2 Letter R, Letter S, 2 Letter T", output);
 		Assert.DoesNotContain("Show Seasonal: Halloween", output);
@@ -191,36 +193,5 @@ public class SeasonsTests : HouseGameTest
 		string prompt = Aim(at.x, p.y < 2f ? 1f : 4f, at.z, prop.name);
 		Do("press Space", "wait 0.1");
 		return prompt;
-	}
-
-	/// <summary>Runs the built example under faketime at a date with the typed commands (then quit);
-	/// its output.</summary>
-	private string RunAt(string date, params string[] commands)
-	{
-		string config = new DirectoryInfo(AppContext.BaseDirectory).Parent.Name;
-		string root = AppContext.BaseDirectory;
-		while(!File.Exists(Path.Combine(root, "Game.slnx")))
-			root = Path.GetDirectoryName(root);
-		ProcessStartInfo start = new ProcessStartInfo("faketime") { RedirectStandardInput = true, RedirectStandardOutput = true };
-		foreach(string arg in new[] { date, "dotnet", Path.Combine(root, "example", "bin", config, "net10.0", "Example.dll") })
-			start.ArgumentList.Add(arg);
-		start.Environment["PLAYERPREFS_DIR"] = prefsDir;
-		Process process;
-		try
-		{
-			process = Process.Start(start);
-		}
-		catch(System.ComponentModel.Win32Exception e)
-		{
-			throw new InvalidOperationException("faketime is missing (.ci/run installs it: apt-get install faketime)", e);
-		}
-		using(process)
-		{
-			process.StandardInput.Write(string.Join("\n", commands) + "\nquit\n");
-			process.StandardInput.Close();
-			string output = process.StandardOutput.ReadToEnd();
-			process.WaitForExit();
-			return output;
-		}
 	}
 }
