@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using UnityEngine;
+using static SceneData;
 
 /// <summary>
 /// The arena (`dotnet run --project example -- arena`): the multiplayer layer on a small floor. This process
@@ -50,12 +51,6 @@ public class Arena
 		Set(manager, "_playerPrefab", player);
 		Set(manager, "_spawnPoint", spawn.transform);
 		return manager;
-	}
-
-	/// <summary>Sets a serialized field, as the scene's data would.</summary>
-	private static void Set(object target, string field, object value)
-	{
-		target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
 	}
 
 	/// <summary>The character a player owns, if any.</summary>

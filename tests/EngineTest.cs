@@ -27,16 +27,7 @@ public abstract class EngineTest : IDisposable
 	/// <summary>Sets a serialized field, as the scene's data would (any access level, base classes too).</summary>
 	protected static void SetField(object target, string field, object value)
 	{
-		for(System.Type t = target.GetType(); t != null; t = t.BaseType)
-		{
-			System.Reflection.FieldInfo f = t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
-			if(f != null)
-			{
-				f.SetValue(target, value);
-				return;
-			}
-		}
-		throw new System.ArgumentException("No field " + field + " on " + target.GetType().Name);
+		SceneData.Set(target, field, value);
 	}
 
 	public virtual void Dispose()

@@ -62,17 +62,15 @@ namespace UnityEngine
 
 		public static Object Instantiate(Object original)
 		{
-			if(original is GameObject)
-				return Engine.InstantiateGameObject((GameObject)original, null, null);
-			if(original is Component)
-			{
-				GameObject copy = Engine.InstantiateGameObject(((Component)original).gameObject, null, null);
-				return copy.GetComponent(original.GetType());
-			}
-			throw new ArgumentException("The Object you want to instantiate is null or not a GameObject.");
+			return Instantiate(original, null, null);
 		}
 
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+		{
+			return Instantiate(original, (Vector3?)position, (Quaternion?)rotation);
+		}
+
+		private static Object Instantiate(Object original, Vector3? position, Quaternion? rotation)
 		{
 			if(original is GameObject)
 				return Engine.InstantiateGameObject((GameObject)original, position, rotation);
