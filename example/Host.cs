@@ -25,7 +25,8 @@ public class Host
 		_out = output;
 	}
 
-	/// <summary>Runs commands until quit, the end of the input, or the game quits.</summary>
+	/// <summary>Runs commands until quit, the end of the input, or the game quits; quit and the end of
+	/// the input close the game as closing its window would (Application.Quit).</summary>
 	public void Run(TextReader input)
 	{
 		string line;
@@ -34,6 +35,8 @@ public class Host
 			if(!Execute(line))
 				break;
 		}
+		if(!Engine.quitRequested)
+			Application.Quit();
 	}
 
 	/// <summary>Runs one command; false when it was `quit`.</summary>

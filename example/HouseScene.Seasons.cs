@@ -210,10 +210,14 @@ public static partial class HouseScene
 				SeasonalSpawner spawner = child.GetComponent<SeasonalSpawner>();
 				if(spawner)
 				{
-					foreach(Stealable prop in spawner.GetComponentsInChildren<Stealable>())
+					// What it placed stands under its spots, stealable or not.
+					foreach(Transform spot in spawner.transform)
 					{
-						string name = prop.name.Replace("(Clone)", "");
-						props[name] = props.ContainsKey(name) ? props[name] + 1 : 1;
+						foreach(Transform prop in spot)
+						{
+							string name = prop.name.Replace("(Clone)", "");
+							props[name] = props.ContainsKey(name) ? props[name] + 1 : 1;
+						}
 					}
 				}
 			}

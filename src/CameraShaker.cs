@@ -85,13 +85,14 @@ public class CameraShaker : MonoBehaviour
 		{
 			// For one more _Speed interval after _Length, the camera is brought back toward
 			// _StartPosition.
+			_TotalShake += Time.deltaTime;
 			if(_CurrentShake == 0)
 			{
 				_Camera.localPosition = _LastShakePosition;
 			}
 			else
 			{ 
-				_Camera.localPosition = Vector3.Lerp(_LastShakePosition, _StartPosition, Mathf.Clamp(_Speed / _CurrentShake, 0, 1));
+				_Camera.localPosition = Vector3.Lerp(_LastShakePosition, _StartPosition, Mathf.Clamp((_TotalShake - _Length) / _Speed, 0, 1));
 			}
 		}
 		else if(_DisableOnComplete)

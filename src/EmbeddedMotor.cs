@@ -6,7 +6,8 @@ public delegate void EmbeddedMotorHandler(EmbeddedMotor motor);
 /// The walk and jump motor that FPSController embeds: it drives the object's CharacterController
 /// from inputMoveDirection (world space, up to one unit long) and inputJump, with gravity. The
 /// speed limit is the ellipse of the forward, backward and sideways limits in the character's own
-/// space; velocity is what the controller really moved, so a wall stops the character.
+/// space; velocity is what the controller really moved, so a wall stops the character, but no
+/// more than the input asked for, so a push out of an overlap does not carry it on.
 /// </summary>
 [System.Serializable]
 public class EmbeddedMotor
@@ -158,8 +159,16 @@ public class EmbeddedMotor
 		_jumpHeld = _inputJump;
 
 		Vector3 start = _transform.position;
-		_controller.Move((horizontal + Vector3.up * vertical) * deltaTime);
-		_velocity = (_transform.position - start) / deltaTime;
+		Vector3 wanted = horizontal + Vector3.up * vertical;
+		_controller.Move(wanted * deltaTime);
+		// A wall or a push out of an overlap can only slow the character, never speed it up.
+		Vector3 moved = (_transform.position - start) / deltaTime;
+		_velocity = new Vector3(Slowed(moved.x, wanted.x), Slowed(moved.y, wanted.y), Slowed(moved.z, wanted.z));
 		_grounded = _controller.isGrounded && vertical <= 0.0f;
+	}
+
+	private static float Slowed(float moved, float wanted)
+	{
+		return Mathf.Clamp(moved, Mathf.Min(0.0f, wanted), Mathf.Max(0.0f, wanted));
 	}
 }

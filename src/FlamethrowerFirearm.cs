@@ -229,6 +229,8 @@ public class FlamethrowerFirearm : FireArm
             return false;
         }
 
+        // The burn starts before its first flame, so that flame too lives until the burn ends.
+        _lastEmitTime = _startBurnTime = Time.time;
         CreateProjectile(_firePoint.position, _firePoint.forward);
 
         if (_particleGrp && !_particleGrp.isEmitting)
@@ -250,7 +252,6 @@ public class FlamethrowerFirearm : FireArm
             _fireSound.Play();
         }
 
-        _lastEmitTime = _startBurnTime = Time.time;
         _isFiring = true;
         return true;
     }

@@ -82,11 +82,15 @@ public class PauseScreen : GameScreen
 	}
 
     /// <summary>
-    /// Unsubscribes first so later verify callbacks do not reach this screen; the label switches
-    /// because the user is now verified.
+    /// A failed sign-in changes nothing and keeps listening for the next try; a good one
+    /// unsubscribes first so later verify callbacks do not reach this screen, and the label
+    /// switches because the user is now verified.
     /// </summary>
     private void OnUserVerified(bool verified)
     {
+        if(!verified)
+            return;
+
         //No longer care.
         GJAPI.Users.VerifyCallback -= OnUserVerified;
 

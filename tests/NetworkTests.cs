@@ -20,6 +20,18 @@ public class NetworkTests : EngineTest
 	}
 
 	[Fact]
+	public void ARemotePlayerSpawnedOnTheHostsOnlyPushesItAside()
+	{
+		new Arena(_host, TextWriter.Null);
+		FPSClientInput own = Arena.CharacterOf(Network.player);
+		Vector3 start = own.transform.position;
+		_host.Execute("connect");
+		_host.Execute("wait 1");
+		Assert.InRange(Vector3.Distance(own.transform.position, start), 0.5f, 1.01f);
+		Assert.InRange(Vector3.Distance(Arena.CharacterOf(Network.connections[0]).transform.position, start), 0f, 1.01f);
+	}
+
+	[Fact]
 	public void RemotePlayerIsQueuedUntilItRequestsItsSpawn()
 	{
 		FPSServerManager manager = new Arena(_host, TextWriter.Null).manager;

@@ -72,7 +72,7 @@ public class PlayTests : HouseGameTest
 	}
 
 	[Fact]
-	public void StealingAListedItemStrikesItOutAndAnotherIsCarriedThenThrown()
+	public void StealingAListedItemStrikesItOutAnotherIsCarriedThenThrownAndQuitSavesTheCount()
 	{
 		Begin();
 		Take(-0.5f, 1f, 3f, "Vase");
@@ -91,6 +91,12 @@ public class PlayTests : HouseGameTest
 		Assert.Contains("checklist (in the pocket), 6 of 7 left:", Look());
 		Assert.True(Vector3.Distance(held, GameObject.Find("Guitar").transform.position) > 0.5f);
 		Assert.Empty(Engine.exceptions);
+
+		// Quitting the host quits the game: the count is saved for the next run.
+		host.Run(new StringReader("quit"));
+		Assert.True(Engine.quitRequested);
+		Engine.Reset();
+		Assert.Equal(1, PlayerPrefs.GetInt("Looted.Vase"));
 	}
 
 	[Fact]
@@ -155,7 +161,7 @@ public class PlayTests : HouseGameTest
 	}
 
 	[Fact]
-	public void PauseChangesOptionsByClicksSavesThemOnUnpauseAndAHeldEscapeQuits()
+	public void PauseChangesOptionsByClicksSavesThemOnUnpauseSignsInAndAHeldEscapeQuits()
 	{
 		Begin();
 		Do("press Escape");
@@ -168,7 +174,22 @@ public class PlayTests : HouseGameTest
 		Assert.Equal(0.5f, PlayerPrefs.GetFloat("Options.Volume"), 2);
 		Assert.Equal(1, PlayerPrefs.GetInt("Options.InvertY"));
 
-		Do("press Escape", "hold Escape 2");
+		Do("press Escape");
+		// A failed sign-in leaves the login; a good one shows the trophies.
+		Do("click 640 180");
+		Assert.Contains("text: Login to GameJolt", Look());
+		System.Environment.SetEnvironmentVariable("GAMEJOLT_USER", "thief");
+		System.Environment.SetEnvironmentVariable("GAMEJOLT_TOKEN", "token");
+		try { Do("click 640 180"); }
+		finally
+		{
+			System.Environment.SetEnvironmentVariable("GAMEJOLT_USER", null);
+			System.Environment.SetEnvironmentVariable("GAMEJOLT_TOKEN", null);
+		}
+		Assert.Contains("text: Show Trophies", Look());
+		Do("click 640 180");
+		Assert.Contains("Show Trophies!", Engine.log);
+		Do("hold Escape 2");
 		Assert.True(Engine.quitRequested);
 		Assert.Empty(Engine.exceptions);
 	}

@@ -84,6 +84,23 @@ public class ScreenTests : EngineTest
 	}
 
 	[Fact]
+	public void CameraShakerShakesForItsLengthThenComesBackAndDisablesItself()
+	{
+		CameraShaker shaker = null;
+		Engine.Build(() =>
+		{
+			shaker = new GameObject("camera").AddComponent<CameraShaker>();
+			shaker.transform.localPosition = new Vector3(0f, 1.6f, 0f);
+		});
+		shaker.Shake(1f, true);
+		Run(0.5f);
+		Assert.NotEqual(new Vector3(0f, 1.6f, 0f), shaker.transform.localPosition);
+		Run(0.8f);
+		Assert.Equal(new Vector3(0f, 1.6f, 0f), shaker.transform.localPosition);
+		Assert.False(shaker.enabled);
+	}
+
+	[Fact]
 	public void ScreenFaderCoversAndUncoversOverItsLength()
 	{
 		ScreenFader fader = null;

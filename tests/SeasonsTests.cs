@@ -90,6 +90,13 @@ public class SeasonsTests : HouseGameTest
 	}
 
 	[Fact]
+	public void PropsThatCantBeStolenAreCountedToo()
+	{
+		Begin(SeasonHoliday.ValentinesDay);
+		Assert.Contains("seasonal: ValentinesDay: Hearts, 3 Roses", Look());
+	}
+
+	[Fact]
 	public void TheGhostLeavesCandyForTheThiefThenAppearsBehindHimAndFollows()
 	{
 		Begin(SeasonHoliday.Halloween);

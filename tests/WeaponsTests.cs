@@ -157,6 +157,9 @@ public class WeaponsTests : EngineTest
 		Assert.True(thrower.DoFire());
 		Assert.False(thrower.DoFire());
 		Assert.Equal(19, thrower.clip.ammo);
+		// The burn's first flame lives on like the others.
+		Engine.Step(0.02f);
+		Assert.Single(Object.FindObjectsOfType<Flame>());
 		Assert.True(fireFx.isPlaying);
 		Assert.True(thrower.light.enabled);
 		Run(0.5f);
