@@ -35,6 +35,32 @@ public static partial class HouseScene
 		Money(things, new Vector3(-5.5f, 3.82f, 1.4f));
 		Loot(things, "Office key", Stealable.Identity.OfficeKey, 0f, new Vector3(3f, 0.92f, 6.6f), new Vector3(0.08f, 0.02f, 0.04f)).tag = "OfficeKey";
 
+		// The other stealables that a drawn checklist may name, each where such a thing stands (the
+		// toaster and the barbecue are the kitchen's own, in Household).
+		Furniture("TV stand", new Vector3(-5.9f, Ground, 0.8f), new Vector3(-5.3f, 0.5f, 2f));
+		Loot(things, "TV", Stealable.Identity.TV, 900f, new Vector3(-5.8f, 0.8f, 1.4f), new Vector3(0.1f, 0.6f, 0.9f));
+		Loot(things, "DVD player", Stealable.Identity.DVDPlayer, 100f, new Vector3(-5.5f, 0.54f, 1.05f), new Vector3(0.3f, 0.08f, 0.3f));
+		Loot(things, "Game console", Stealable.Identity.GameConsole, 400f, new Vector3(-5.5f, 0.55f, 1.75f), new Vector3(0.3f, 0.1f, 0.3f));
+		Loot(things, "Silver candlestick", Stealable.Identity.SilverCandlestick, 700f, new Vector3(-5.65f, 1.05f, 6.4f), new Vector3(0.08f, 0.3f, 0.08f)).AddComponent<Candlestick>();
+		Loot(things, "Rare wine", Stealable.Identity.RareWine, 2000f, new Vector3(-5.65f, 1.05f, 7.6f), new Vector3(0.08f, 0.3f, 0.08f));
+		Loot(things, "Bicycle", Stealable.Identity.Bicycle, 350f, new Vector3(-1.8f, 0.5f, 8.75f), new Vector3(0.15f, 1f, 1.1f));
+		Furniture("Kitchen shelf", new Vector3(2.1f, Ground, 3.4f), new Vector3(2.7f, 0.9f, 4.6f));
+		Loot(things, "Microwave", Stealable.Identity.Microwave, 150f, new Vector3(2.4f, 1.05f, 3.75f), new Vector3(0.4f, 0.3f, 0.5f));
+		Loot(things, "Blender", Stealable.Identity.Blender, 80f, new Vector3(2.4f, 1.05f, 4.3f), new Vector3(0.15f, 0.3f, 0.15f));
+		Loot(things, "Kettle", Stealable.Identity.Kettle, 30f, new Vector3(3.5f, 1f, 6.6f), new Vector3(0.18f, 0.2f, 0.15f));
+		Loot(things, "Mobile phone", Stealable.Identity.MobilePhone, 600f, new Vector3(5.4f, 0.91f, 6.6f), new Vector3(0.08f, 0.02f, 0.15f));
+		Loot(things, "Lawn mower", Stealable.Identity.LawnMower, 250f, new Vector3(5.3f, 0.3f, 7.6f), new Vector3(0.5f, 0.6f, 0.8f));
+		Loot(things, "Portrait of a lady", Stealable.Identity.PortraitOfALady, 4000f, new Vector3(-1.87f, 4.6f, 2.5f), new Vector3(0.05f, 0.6f, 0.5f));
+		Loot(things, "Bracelet", Stealable.Identity.Bracelet, 1200f, new Vector3(-5.75f, 3.82f, 0.85f), new Vector3(0.08f, 0.03f, 0.08f));
+		Loot(things, "Diamond ring", Stealable.Identity.DiamondRing, 5000f, new Vector3(-5.75f, 3.81f, 1.25f), new Vector3(0.03f, 0.02f, 0.03f));
+		Furniture("Bedside table", new Vector3(-5.9f, Upstairs, 2.8f), new Vector3(-5.4f, 3.6f, 3.4f));
+		Loot(things, "Pocket watch", Stealable.Identity.PocketWatch, 1500f, new Vector3(-5.65f, 3.61f, 3.1f), new Vector3(0.05f, 0.02f, 0.05f));
+		Loot(things, "Tablet", Stealable.Identity.Tablet, 500f, new Vector3(-4.6f, 3.51f, 4f), new Vector3(0.25f, 0.02f, 0.18f));
+		Loot(things, "Digital camera", Stealable.Identity.DigitalCamera, 450f, new Vector3(4.8f, 3.79f, 2.5f), new Vector3(0.12f, 0.08f, 0.06f));
+		Loot(things, "Headphones", Stealable.Identity.Headphones, 200f, new Vector3(4.75f, 3.8f, 3f), new Vector3(0.18f, 0.08f, 0.18f));
+		Loot(things, "Stamp album", Stealable.Identity.StampAlbum, 1500f, new Vector3(4.8f, 3.77f, 3.5f), new Vector3(0.3f, 0.04f, 0.22f));
+		Loot(things, "Computer tower", Stealable.Identity.ComputerTower, 700f, new Vector3(4.6f, 3.25f, 5.7f), new Vector3(0.2f, 0.45f, 0.4f));
+
 		Household(house, things);
 		Seasons();
 	}
@@ -180,16 +206,16 @@ public static partial class HouseScene
 		Set(toilet, "_label", "Flush");
 		Set(toilet, "_sound", Sound(handle.gameObject, "Flush", 4f));
 
-		// The barbecue in the kitchen, and a shrimp on the counter to put on it.
-		Furniture("Barbecue", new Vector3(5.2f, Ground, 4.6f), new Vector3(5.9f, 0.9f, 5.6f));
-		Volume("Barbecue grill", _house, new Vector3(5.2f, 0.9f, 4.6f), new Vector3(5.9f, 1.1f, 5.6f)).gameObject.AddComponent<ShrimpBBQ>();
+		// The barbecue in the kitchen (stealable, its grill goes with it), and a shrimp on the counter to put on it.
+		GameObject barbecue = Loot(things, "Barbecue", Stealable.Identity.Barbeque, 300f, new Vector3(5.55f, 0.45f, 5.1f), new Vector3(0.7f, 0.9f, 1f));
+		Volume("Barbecue grill", barbecue.transform, new Vector3(5.2f, 0.9f, 4.6f), new Vector3(5.9f, 1.1f, 5.6f)).gameObject.AddComponent<ShrimpBBQ>();
 		Rigidbody shrimp = Node("Shrimp", things, new Vector3(4.8f, 0.92f, 6.6f)).gameObject.AddComponent<Rigidbody>();
 		shrimp.tag = "Shrimp";
 		shrimp.isKinematic = true;
 		Box("Shrimp body", shrimp.transform, shrimp.position, new Vector3(0.12f, 0.04f, 0.05f), "Moveable");
 
-		// The toaster on the kitchen counter: two slots, its lever on the side.
-		Toaster();
+		// The toaster on the kitchen counter (stealable): two slots, its lever on the side.
+		Toaster(things);
 
 		// Below the ground: a thief who falls out of the world is subdued.
 		Volume("Out of the world", _house, new Vector3(-30f, -20f, -30f), new Vector3(30f, -1f, 30f)).gameObject.AddComponent<InstantKill>();
@@ -197,9 +223,9 @@ public static partial class HouseScene
 
 	/// <summary>The toaster at the counter's west end; it ejects two slices of bread (bodies that the
 	/// thief can pick up) from its slots.</summary>
-	private static void Toaster()
+	private static void Toaster(Transform things)
 	{
-		Toaster toaster = Box("Toaster", _house, new Vector3(2.5f, 0.99f, 6.6f), new Vector3(0.25f, 0.18f, 0.15f)).gameObject.AddComponent<Toaster>();
+		Toaster toaster = Loot(things, "Toaster", Stealable.Identity.Toaster, 40f, new Vector3(2.5f, 0.99f, 6.6f), new Vector3(0.25f, 0.18f, 0.15f)).AddComponent<Toaster>();
 		GameObject slice = Engine.Prefab("Bread slice");
 		slice.tag = "Moveable";
 		slice.layer = Interactive;

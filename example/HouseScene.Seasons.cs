@@ -11,7 +11,8 @@ using UnityEngine;
 /// </summary>
 public static partial class HouseScene
 {
-	/// <summary>Spots along the walls of every room, on the floor, where seasonal props are placed.</summary>
+	/// <summary>Spots along the walls of every room, on the floor, where seasonal props are placed; the
+	/// last four are Christmas's own list items'.</summary>
 	private static readonly Vector3[] Spots =
 	{
 		new Vector3(-1.7f, 0.1f, 6f), new Vector3(-1.7f, 0.1f, 9.6f), new Vector3(-5.7f, 0.1f, 0.4f), new Vector3(-3f, 0.1f, 4.6f),
@@ -20,6 +21,7 @@ public static partial class HouseScene
 		new Vector3(-1.7f, 3.1f, 0.4f), new Vector3(-1.7f, 3.1f, 7f), new Vector3(-2.4f, 3.1f, 0.4f), new Vector3(-3f, 3.1f, 5.6f),
 		new Vector3(-2.4f, 3.1f, 9.6f), new Vector3(-4f, 3.1f, 9.6f), new Vector3(5.6f, 3.1f, 5.6f), new Vector3(3f, 3.1f, 5.6f),
 		new Vector3(2.4f, 3.1f, 6.4f), new Vector3(3.5f, 3.1f, 6.5f), new Vector3(4.5f, 0.1f, 0.4f), new Vector3(-5.7f, 3.1f, 2.5f),
+		new Vector3(-2.4f, 0.1f, 4.6f), new Vector3(-5.7f, 0.1f, 8.8f), new Vector3(-1.7f, 3.1f, 9.6f), new Vector3(-2.4f, 3.1f, 2.5f),
 	};
 
 	private static AudioSource _rain;
@@ -31,9 +33,12 @@ public static partial class HouseScene
 		Transform t = controller.transform;
 		Set(controller, "_seasonals", new System.Collections.Generic.List<Seasonal>
 		{
-			Season(t, SeasonHoliday.Christmas, "Christmas tree",
+			Season(t, SeasonHoliday.Christmas, "Tinsel",
 				Spawner("Presents", SeasonHoliday.Christmas, SeasonalSpawner.PrefabSelectionMode.RandomSelection, 10, 0, 12, Prop("Present", Stealable.Identity.ChristmasPresent, 50f)),
-				Spawner("Candy canes", SeasonHoliday.Christmas, SeasonalSpawner.PrefabSelectionMode.RandomSelection, 12, 12, 24, Prop("Candy cane", Stealable.Identity.CandyCane, 5f))),
+				Spawner("Candy canes", SeasonHoliday.Christmas, SeasonalSpawner.PrefabSelectionMode.RandomSelection, 12, 12, 24, Prop("Candy cane", Stealable.Identity.CandyCane, 5f)),
+				Spawner("Christmas things", SeasonHoliday.Christmas, SeasonalSpawner.PrefabSelectionMode.OneOfEach, 4, 24, 28,
+					Prop("Christmas tree", Stealable.Identity.ChristmasTree, 100f), Prop("Christmas pudding", Stealable.Identity.ChristmasPudding, 20f),
+					Prop("Christmas stocking", Stealable.Identity.ChristmasStocking, 30f), Prop("Train set", Stealable.Identity.TrainSet, 250f))),
 			Season(t, SeasonHoliday.AustraliaDay, "Bunting",
 				Spawner("Flags", SeasonHoliday.AustraliaDay, SeasonalSpawner.PrefabSelectionMode.RandomSelection, 10, 0, 12, Prop("Australian flag", Stealable.Identity.AustralianFlag, 20f)),
 				Spawner("Souvenirs", SeasonHoliday.AustraliaDay, SeasonalSpawner.PrefabSelectionMode.OneOfEach, 3, 12, 18,

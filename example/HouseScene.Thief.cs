@@ -7,15 +7,17 @@ using UnityEngine.UI;
 /// </summary>
 public static partial class HouseScene
 {
-	/// <summary>The items on the checklist, in its order.</summary>
+	/// <summary>The checklist's seven slots as the scene holds them, in order; each play draws its own
+	/// list over them (randomChecklist) unless that is cleared.</summary>
 	public static readonly Stealable.Identity[] ChecklistItems =
 	{
 		Stealable.Identity.Vase, Stealable.Identity.Painting, Stealable.Identity.Statue, Stealable.Identity.Radio,
 		Stealable.Identity.JewelleryBox, Stealable.Identity.PerfumeBottle, Stealable.Identity.Goldbar
 	};
 
-	/// <summary>Set, the checklist makes its own random list (ThiefChecklist's randomize) instead of the one above.</summary>
-	public static bool randomChecklist;
+	/// <summary>The checklist's randomize (ThiefChecklist.GenerateRandomList), set in the scene; tests
+	/// that need the known list above clear it.</summary>
+	public static bool randomChecklist = true;
 
 	private static void Thief()
 	{

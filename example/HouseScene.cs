@@ -28,14 +28,24 @@ using UnityEngine;
 ///   lit, the other rooms dark.
 ///   The thief starts in the hall at (-0.5, 1, 1.5) facing north. The owner comes in at the front
 ///   door, 180 s after play begins.
-///   Checklist (where each stands): Vase (hall table, -1.6, 0.95, 3), Painting (lounge wall, -5.85,
-///   1.6, 2.5), Statue (dining sideboard, -5.65, 1.15, 7), Radio (kitchen counter, 4, 1, 6.6),
-///   Jewellery Box (bedroom dresser, -5.5, 3.86, 1), Perfume Bottle (bathroom cabinet, -5.7, 4.08,
-///   8.5), Goldbar (in the safe, 5.6, 3.34, 8; keypad beside it, combination 2569 on the note on
-///   the bedroom dresser).
-///   Off the list: Guitar (dining, -4, 0.5, 9.7), Laptop (office desk, 5.2, 3.77, 3); money stacks
-///   on the office desk and the bedroom dresser; the office key on the kitchen counter (3, 0.92,
-///   6.6). Objects are named as here.
+///   Stealables (each play draws its checklist from them, the gold bar last; the known list that
+///   tests set is the first six here and the gold bar): Vase (hall table, -1.6, 0.95, 3), Painting
+///   (lounge wall, -5.85, 1.6, 2.5), Statue (dining sideboard, -5.65, 1.15, 7), Radio (kitchen
+///   counter, 4, 1, 6.6), Jewellery Box (bedroom dresser, -5.5, 3.86, 1), Perfume Bottle (bathroom
+///   cabinet, -5.7, 4.08, 8.5), Goldbar (in the safe, 5.6, 3.34, 8; keypad beside it, combination
+///   2569 on the note on the bedroom dresser); Guitar (dining, -4, 0.5, 9.7), Laptop (office desk,
+///   5.2, 3.77, 3); on the lounge's TV stand (west wall, z 0.8..2) the TV (-5.8, 0.8, 1.4), DVD
+///   player and game console; on the dining sideboard the silver candlestick (z 6.4) and rare wine
+///   (z 7.6); the bicycle against the hall's west wall (-1.8, 0.5, 8.75); on the kitchen shelf (west
+///   wall, z 3.4..4.6) the microwave and blender, on the counter the toaster (2.5), kettle (3.5) and
+///   mobile phone (5.4), the barbecue (5.55, 0.45, 5.1); the lawn mower in the pantry (5.3, 0.3,
+///   7.6); the portrait of a lady on the landing's west wall (-1.87, 4.6, 2.5); on the bedroom
+///   dresser the bracelet and diamond ring, on its bedside table (-5.65, z 3.1) the pocket watch,
+///   the tablet on the bed (-4.6, 3.51, 4); on the office desk the digital camera, headphones and
+///   stamp album, the computer tower by its north wall (4.6, 3.25, 5.7). Christmas's tree, pudding,
+///   stocking and train set, and the other holidays' own, are seasonal props (HouseScene.Seasons).
+///   Money stacks on the office desk and the bedroom dresser; the office key on the kitchen counter
+///   (3, 0.92, 6.6). Objects are named as here.
 ///   Household: the alarm panel in the hall by the front door; drawers in the hall table and the
 ///   bedroom dresser; the breaker box on the pantry's east wall (red, green, blue wires at z 8.3,
 ///   8.5, 8.7); twelve wine bottles on the dining room's rack (north wall); teddy bears on the
@@ -43,7 +53,7 @@ using UnityEngine;
 ///   the pantry's cupboard (thief kit) change bears shut in them, the fridge (kitchen, south-east
 ///   corner) freezes them; the toilet in the bathroom; the barbecue in the kitchen and a shrimp on
 ///   the counter. Seasonal props are spawned at spots along the rooms' walls (HouseScene.Seasons).
-///   Also the toaster on the kitchen counter (2.5, 0.99, 6.6), and below the ground a trigger that
+///   Also the toaster pops its slices, and below the ground a trigger that
 ///   subdues a thief who falls out of the world. The bottles are Wine bottle 1 to 12, lower shelf first.
 /// </summary>
 public static partial class HouseScene

@@ -21,6 +21,8 @@ public abstract class HouseGameTest : EngineTest
 		Options.checklistMode = ChecklistMode.New;
 		ThiefGUI.WillShowHints = true;
 		host.extraLook = HouseScene.Look;
+		// The known list (HouseScene.ChecklistItems), not the drawn one.
+		HouseScene.randomChecklist = false;
 	}
 
 	/// <summary>Loads the house as level 1 and runs until play begins.</summary>
@@ -64,5 +66,20 @@ public abstract class HouseGameTest : EngineTest
 	{
 		Aim(x, y, z, thing);
 		Do("press Space", "wait 1");
+	}
+
+	/// <summary>Takes a thing where it stands: stands 1.1 m from it toward the middle of its room, faces
+	/// it and presses Space. The prompt it showed.</summary>
+	protected string TakeInRoom(GameObject thing)
+	{
+		thing.name = "Target " + Time.frameCount;
+		Vector3 p = thing.transform.position;
+		Bounds room = System.Array.Find(Object.FindObjectsOfType<HouseRoom>(), r => r.collider.bounds.Contains(p)).collider.bounds;
+		Vector3 inwards = room.center - p;
+		inwards.y = 0f;
+		Vector3 at = p + inwards.normalized * 1.1f;
+		string prompt = Aim(at.x, p.y < 2f ? 1f : 4f, at.z, thing.name);
+		Do("press Space", "wait 0.1");
+		return prompt;
 	}
 }

@@ -141,7 +141,7 @@ public class HouseObjectsPlayTests : HouseGameTest
 		Assert.Equal(2, slices.Length);
 		Assert.All(slices, s => Assert.Equal(1.14f, s.position.y, 2));
 		Do("wait 0.6");
-		Assert.True(GameObject.Find("Toaster").GetComponent<AudioSource>().isPlaying);
+		Assert.Contains(GameObject.Find("Toaster").GetComponents<AudioSource>(), s => s.isPlaying);
 		Assert.Equal(down + 0.2f, lever.position.y, 3);
 		Assert.All(slices, s => Assert.True(s.position.y > 1.2f));
 		Do("wait 1");

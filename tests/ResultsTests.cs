@@ -9,12 +9,6 @@ using Xunit;
 /// </summary>
 public class ResultsTests : HouseGameTest
 {
-	public override void Dispose()
-	{
-		HouseScene.randomChecklist = false;
-		base.Dispose();
-	}
-
 	/// <summary>Signs in from the pause menu's login (the service reads the name and token from the environment).</summary>
 	private void SignIn()
 	{
@@ -127,18 +121,59 @@ public class ResultsTests : HouseGameTest
 		Assert.Empty(Engine.exceptions);
 	}
 
+	/// <summary>Takes each thing in the house that the checklist names, but the gold bar.</summary>
+	private void TakeListed()
+	{
+		foreach(Stealable item in UnityEngine.Object.FindObjectsOfType<Stealable>())
+		{
+			if(item.identity != Stealable.Identity.Goldbar && thief.checklist.CanTake(item.identity))
+				Assert.StartsWith("Take '", TakeInRoom(item.gameObject));
+		}
+	}
+
 	[Fact]
-	public void ASetRandomChecklistPicksDistinctStealablesAndEndsWithTheGoldBar()
+	public void EachPlayDrawsItsListAndEveryItemOnItStandsInTheHouseToBeStruckOff()
 	{
 		HouseScene.randomChecklist = true;
 		Begin();
 		List<string> items = Look().FindAll(l => l.StartsWith("  [ ] ")).ConvertAll(l => l.Substring(6));
 		List<string> pool = Stealable.GetListOfStealables(true).ConvertAll(Stealable.GetNicename);
 		Assert.Equal(7, items.Count);
-		Assert.Equal(7, new HashSet<string>(items).Count);
 		Assert.All(items.GetRange(0, 6), i => Assert.Contains(i, pool));
 		Assert.Equal("Goldbar", items[6]);
 		Assert.Contains("checklist (in the pocket), 7 of 7 left:", Look());
+		TakeListed();
+		OpenSafe();
+		Take(4.6f, 4f, 8f, "Gold bar");
+		Assert.Contains("checklist (in the pocket), 0 of 7 left:", Look());
+
+		Begin();
+		Assert.NotEqual(items, Look().FindAll(l => l.StartsWith("  [ ] ")).ConvertAll(l => l.Substring(6)));
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void OverPlaysTheLastOfTheThirtyStruckOffGivesFoundEmAll()
+	{
+		PlayerPrefs.SetInt("Looted.Goldbar", 1);
+		Stealable.Identity[] known = (Stealable.Identity[])HouseScene.ChecklistItems.Clone();
+		try
+		{
+			for(int first = (int)Stealable.Identity.Vase; first <= (int)Stealable.Identity.LawnMower; first += 6)
+			{
+				for(int i = 0; i < 6; i++)
+					HouseScene.ChecklistItems[i] = (Stealable.Identity)(first + i);
+				Begin();
+				Unlocked(false, "FoundEmAll");
+				TakeListed();
+				Assert.Contains("checklist (in the pocket), 1 of 7 left:", Look());
+			}
+		}
+		finally
+		{
+			known.CopyTo(HouseScene.ChecklistItems, 0);
+		}
+		Unlocked(true, "FoundEmAll");
 		Assert.Empty(Engine.exceptions);
 	}
 

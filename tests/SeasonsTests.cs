@@ -186,19 +186,9 @@ public class SeasonsTests : HouseGameTest
 		thief = ThiefController.Instance;
 	}
 
-	/// <summary>Takes a prop a spawner placed (the first of that name): stands 1.1 m from it toward the
-	/// middle of its room, faces it and presses Space. The prompt it showed.</summary>
+	/// <summary>Takes a prop a spawner placed (the first of that name) where it stands. The prompt it showed.</summary>
 	private string TakeProp(string name)
 	{
-		GameObject prop = GameObject.Find(name + "(Clone)");
-		prop.name = "Target " + Time.frameCount;
-		Vector3 p = prop.transform.position;
-		Bounds room = Array.Find(UnityEngine.Object.FindObjectsOfType<HouseRoom>(), r => r.collider.bounds.Contains(p)).collider.bounds;
-		Vector3 inwards = room.center - p;
-		inwards.y = 0f;
-		Vector3 at = p + inwards.normalized * 1.1f;
-		string prompt = Aim(at.x, p.y < 2f ? 1f : 4f, at.z, prop.name);
-		Do("press Space", "wait 0.1");
-		return prompt;
+		return TakeInRoom(GameObject.Find(name + "(Clone)"));
 	}
 }
