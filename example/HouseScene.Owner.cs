@@ -97,11 +97,12 @@ public static partial class HouseScene
 		MeleeController melee = go.AddComponent<MeleeController>();
 		BoxCollider fist = Box("Strike", go.transform, new Vector3(0f, 0.3f, 0.7f), new Vector3(0.6f, 0.8f, 0.8f));
 		fist.gameObject.AddComponent<HitBox>();
-		Set(fist.gameObject.AddComponent<MeleeStrike>(), "_damage", 100f);
+		fist.gameObject.AddComponent<MeleeStrike>();
 
 		Transform avatarT = Node("Avatar", go.transform, new Vector3(0f, -0.95f, 0f));
 		avatarT.gameObject.AddComponent<Animator>();
 		avatarT.gameObject.AddComponent<OwnerAnimations>();
+		avatarT.gameObject.AddComponent<LocomotionAnimations>();
 		HomeOwnerAvatar avatar = avatarT.gameObject.AddComponent<HomeOwnerAvatar>();
 		Set(avatar, "_headIKTarget", Node("Look target", go.transform, new Vector3(0f, 0.7f, 2f)));
 		Set(avatar, "_headTransform", Node("Head", avatarT, new Vector3(0f, 0.7f, 0f)));
@@ -150,6 +151,38 @@ public static partial class HouseScene
 				return;
 			_played = _animator.GetBool(PersonAvatar.IsInteracting) ? _played + Time.deltaTime : 0f;
 			_animator.SetState(0, _played > 0f ? PersonAvatar.StateID_Interact : 0, Mathf.Min(1f, _played / InteractLength));
+		}
+	}
+
+	/// <summary>
+	/// An avatar's walk and run clips, as its animator controller holds them and the engine plays
+	/// them: while Speed is over 0.1 a clip plays, its footstep event calling HandleFootStep each
+	/// StepLength seconds; above RunSpeed, not crouched, it is the run clip, whose event also calls
+	/// Emit on the avatar's sound sensor where it holds one (the thief's).
+	/// </summary>
+	public class LocomotionAnimations : MonoBehaviour
+	{
+		public const float RunSpeed = 0.85f;
+		public const float StepLength = 0.4f;
+
+		private Animator _animator;
+		private float _played;
+
+		private void Awake()
+		{
+			_animator = GetComponent<Animator>();
+		}
+
+		private void Update()
+		{
+			float speed = Mathf.Abs(_animator.GetFloat(PersonAvatar.SpeedID));
+			_played = _animator.enabled && speed > 0.1f ? _played + Time.deltaTime : 0f;
+			if(_played < StepLength)
+				return;
+			_played -= StepLength;
+			SendMessage("HandleFootStep");
+			if(speed > RunSpeed && !_animator.GetBool(PersonAvatar.IsCrouchingID))
+				SendMessage("Emit", null, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 }

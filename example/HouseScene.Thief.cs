@@ -24,8 +24,12 @@ public static partial class HouseScene
 		go.transform.position = new Vector3(-0.5f, 1f, 1.5f);
 		CharacterController body = go.AddComponent<CharacterController>();
 		body.radius = 0.35f;
-		// No projectiles here: the room triggers he walks through are not hits.
-		Set(go.AddComponent<Health>(), "_recieveProjectileDamage", false);
+		// No projectiles here: the room triggers he walks through are not hits. The owner's third
+		// strike (1 point each) subdues him.
+		Health health = go.AddComponent<Health>();
+		Set(health, "_recieveProjectileDamage", false);
+		Set(health, "_health", 3f);
+		Set(health, "_maxHealth", 3f);
 
 		Transform look = Node("Look", go.transform, new Vector3(-0.5f, 1.6f, 1.5f));
 		Transform eye = Node("Eye", look, look.position);
@@ -53,6 +57,14 @@ public static partial class HouseScene
 		Set(avatar, "_leftHandIK", Node("Left hand target", arms, new Vector3(-0.7f, 1.35f, 1.9f)));
 		Set(avatar, "_rightHandIK", Node("Right hand target", arms, new Vector3(-0.3f, 1.35f, 1.9f)));
 		Set(avatar, "_enableHeadIK", false);
+		AudioPlayer footsteps = Node("Feet", avatarT, avatarT.position).gameObject.AddComponent<AudioPlayer>();
+		Set(footsteps, "_clips", new[] { AudioClip.Create("Thief footstep 1", 0.3f), AudioClip.Create("Thief footstep 2", 0.3f) });
+		Set(avatar, "_footStep", footsteps);
+		// His running steps, heard by the owner (his character controller on layer Default) across a room.
+		avatarT.gameObject.AddComponent<LocomotionAnimations>();
+		AISoundSensor steps = avatarT.gameObject.AddComponent<AISoundSensor>();
+		Set(steps, "_layerMask", (LayerMask)1);
+		Set(steps, "_radius", 6f);
 
 		// The torch: a light with its beam ahead, off until toggled.
 		Light lamp = rightHand.gameObject.AddComponent<Light>();

@@ -103,7 +103,7 @@ public class PersonAvatar : MonoBehaviour
     }
 
     /// <summary>
-    /// Footstep hook with no callers here, which fits an animation event.
+    /// Footstep hook, called by the walk and run clips' animation events.
     /// </summary>
     void HandleFootStep()
     {

@@ -148,26 +148,30 @@ public class OwnerTests : HouseGameTest
 	}
 
 	[Fact]
-	public void ASoundWithinItsRadiusOfHimSendsHimToSearchThereUnlessHeIsChasing()
+	public void HeHearsTheThiefsRunningStepsButNotHisCrouchedOnesNorWhileChasing()
 	{
 		Begin();
-		Hide();
+		// The thief in the dark dining room, the owner searching in the hall beyond its wall.
+		Aim(-4f, 1f, 5.6f, "Guitar");
 		Spawn();
-		// A sound in the dining room, heard on the owner's layer (Default).
-		AISoundSensor sound = GameObject.Find("Guitar").AddComponent<AISoundSensor>();
-		SetField(sound, "_layerMask", (LayerMask)1);
-		sound.radius = 5f;
-		sound.Emit();
+		Place(-0.5f, 1f, 5f, 180f);
+		owner.DoSearch(new Vector3(0f, 1f, 1.5f), false);
+		// The footsteps' players pick a clip as a step plays.
+		AudioSource thiefSteps = thief.transform.Find("Avatar/Feet").audio, ownerSteps = owner.transform.Find("Avatar/Feet").audio;
+		Do("down LeftControl", "axis Vertical 1 2", "up LeftControl");
+		Assert.StartsWith("Thief footstep", thiefSteps.clip.name);
+		Assert.StartsWith("Footstep", ownerSteps.clip.name);
 		Assert.DoesNotContain("HEARD SOMETHING!", Engine.log);
-		sound.radius = 12f;
-		sound.Emit();
+		Assert.IsType<HomeOwner.Search>(owner.CurrentState);
+		Aim(-4f, 1f, 5.6f, "Guitar");
+		Do("down LeftShift", "axis Vertical 1 2", "up LeftShift");
 		Assert.Contains("HEARD SOMETHING!", Engine.log);
 		Assert.Equal(new Vector3(-4f, 1f, 7.5f), owner.movement.destination);
 		// Chasing, he doesn't turn to sounds.
 		owner.DoChase(thief.gameObject);
-		sound.Emit();
+		Aim(-4f, 1f, 5.6f, "Guitar");
+		Do("down LeftShift", "axis Vertical 1 1", "up LeftShift");
 		Assert.Single(Engine.log, "HEARD SOMETHING!");
-		Assert.IsType<HomeOwner.Chase>(owner.CurrentState);
 		Assert.Empty(Engine.exceptions);
 	}
 
@@ -238,7 +242,7 @@ public class OwnerTests : HouseGameTest
 		Spawn();
 		Assert.Equal(HomeOwner.CharacterType.Kangaroo, owner.characterType);
 		Assert.True(RunUntil(() => owner.CurrentState is HomeOwner.Kick, 1f));
-		Assert.True(RunUntil(() => thief.isSubdued, 2f));
+		Assert.True(RunUntil(() => thief.isSubdued, 3f));
 		Assert.True(owner.avatar.animator.GetBool(PersonAvatar.IsKickingID));
 		Do("wait 2");
 		Assert.Contains("text: You were punched out by a Kangaroo!", Look());

@@ -114,10 +114,14 @@ public class ResultsTests : HouseGameTest
 		Take(4.6f, 4f, 8f, "Gold bar");
 		Unlocked(true, "SafetyFirst", "FoundEmAll");
 
-		// A strike leaves him one point; the owner comes in and goes searching; he slips out.
-		thief.GetComponent<Health>().DealDamage(99f);
+		// The owner comes in and strikes him twice: he lives on, on his last point, his blood on
+		// the screen; he slips out.
+		Aim(-0.5f, 1f, 2.5f, "Front door");
 		House.Instance.DoInstantSpawn();
-		Do("wait 3");
+		for(int i = 0; i < 50 && thief.health > 1; i++)
+			Do("wait 0.1");
+		Assert.Equal(1, thief.health);
+		Assert.Contains("gui: texture Blood", Look());
 		Assert.Equal("Escape!", Aim(0f, 1f, 1.2f, "Front door"));
 		Do("press Space", "wait 4");
 		List<string> shown = Look();
