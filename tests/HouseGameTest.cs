@@ -34,6 +34,8 @@ public abstract class HouseGameTest : EngineTest
 		for(int i = 0; i < 500 && House.Instance.playLength == 0f; i++)
 			Engine.Step(Host.FrameLength);
 		thief = ThiefController.Instance;
+		// What chance decides from here on does not hang on the date's seasonal props.
+		UnityEngine.Random.InitState(0);
 	}
 
 	protected void Do(params string[] commands)

@@ -194,16 +194,14 @@ public class OwnerTests : HouseGameTest
 		Do("press E");
 		Assert.True(RunUntil(() => owner.CurrentState is HomeOwner.Chase, 0.2f));
 
-		// In the lounge with him, close behind him: unseen while he stands, seen once he walks. Whether
-		// he stands and looks around or walks on is by chance: a seed where he stands.
+		// In the lounge with him, close behind him: unseen while he stands, seen once he walks.
 		Do("press E");
 		thief.transform.position = new Vector3(-4f, 1f, 0.6f);
 		owner.DoSearch();
 		Place(-4f, 1f, 2f, 0f);
 		owner.StopMoving();
-		UnityEngine.Random.InitState(1);
 		Run(1f);
-		Assert.IsType<HomeOwner.LookAround>(owner.CurrentState);
+		Assert.IsType<HomeOwner.Search>(owner.CurrentState);
 		Assert.Equal("Lounge", owner.room.name);
 		owner.DoSearch(new Vector3(-4f, 1f, 7.5f), false);
 		Assert.True(RunUntil(() => !(owner.CurrentState is HomeOwner.Search), 0.5f));

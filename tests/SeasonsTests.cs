@@ -93,7 +93,10 @@ public class SeasonsTests : HouseGameTest
 	public void PropsThatCantBeStolenAreCountedToo()
 	{
 		Begin(SeasonHoliday.ValentinesDay);
-		Assert.Contains("seasonal: ValentinesDay: Hearts, 3 Roses", Look());
+		// Three, or twice that in their season (the override spawns them again).
+		int roses = Array.FindAll(UnityEngine.Object.FindObjectsOfType<Transform>(), t => t.name == "Roses(Clone)").Length;
+		Assert.Equal(Seasonal.isValentinesDay ? 6 : 3, roses);
+		Assert.Contains("seasonal: ValentinesDay: Hearts, " + roses + " Roses", Look());
 	}
 
 	[Fact]
