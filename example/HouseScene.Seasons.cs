@@ -12,7 +12,7 @@ using UnityEngine;
 public static partial class HouseScene
 {
 	/// <summary>Spots along the walls of every room, on the floor, where seasonal props are placed; the
-	/// last four are Christmas's own list items'.</summary>
+	/// last four hold Christmas's own list items.</summary>
 	private static readonly Vector3[] Spots =
 	{
 		new Vector3(-1.7f, 0.1f, 6f), new Vector3(-1.7f, 0.1f, 9.6f), new Vector3(-5.7f, 0.1f, 0.4f), new Vector3(-3f, 0.1f, 4.6f),
