@@ -70,6 +70,27 @@ public abstract class HouseGameTest : EngineTest
 		Do("press Space", "wait 1");
 	}
 
+	/// <summary>Keys in the combination from the note (2569) and OK at the keypad, then opens the safe's door.</summary>
+	protected void OpenSafe()
+	{
+		foreach(string button in new[] { "2", "5", "6", "9", "OK" })
+			Take(4.5f, 4f, 8.7f, "Button " + button);
+		Take(4.3f, 4f, 8f, "Safe door panel");
+	}
+
+	/// <summary>Runs the commands signed in to the service (its login reads the name and token from the environment).</summary>
+	protected void SignedIn(params string[] commands)
+	{
+		System.Environment.SetEnvironmentVariable("GAMEJOLT_USER", "thief");
+		System.Environment.SetEnvironmentVariable("GAMEJOLT_TOKEN", "token");
+		try { Do(commands); }
+		finally
+		{
+			System.Environment.SetEnvironmentVariable("GAMEJOLT_USER", null);
+			System.Environment.SetEnvironmentVariable("GAMEJOLT_TOKEN", null);
+		}
+	}
+
 	/// <summary>Takes a thing where it stands: stands 1.1 m from it toward the middle of its room, faces
 	/// it and presses Space. The prompt it showed.</summary>
 	protected string TakeInRoom(GameObject thing)

@@ -113,9 +113,7 @@ public class PlayTests : HouseGameTest
 		Take(4f, 1f, 5.6f, "Radio");
 		Take(-4.5f, 4f, 1f, "Jewellery box");
 		Take(-4.6f, 4f, 8.5f, "Perfume bottle");
-		foreach(string button in new[] { "2", "5", "6", "9", "OK" })
-			Take(4.5f, 4f, 8.7f, "Button " + button);
-		Take(4.3f, 4f, 8f, "Safe door panel");
+		OpenSafe();
 		Take(4.6f, 4f, 8f, "Gold bar");
 		Assert.Contains("checklist (in the pocket), 0 of 7 left:", Look());
 
@@ -178,14 +176,7 @@ public class PlayTests : HouseGameTest
 		// A failed sign-in leaves the login; a good one shows the trophies.
 		Do("click 640 180");
 		Assert.Contains("text: Login to GameJolt", Look());
-		System.Environment.SetEnvironmentVariable("GAMEJOLT_USER", "thief");
-		System.Environment.SetEnvironmentVariable("GAMEJOLT_TOKEN", "token");
-		try { Do("click 640 180"); }
-		finally
-		{
-			System.Environment.SetEnvironmentVariable("GAMEJOLT_USER", null);
-			System.Environment.SetEnvironmentVariable("GAMEJOLT_TOKEN", null);
-		}
+		SignedIn("click 640 180");
 		Assert.Contains("text: Show Trophies", Look());
 		Do("click 640 180");
 		Assert.Contains("Show Trophies!", Engine.log);

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
@@ -9,19 +8,6 @@ using Xunit;
 /// </summary>
 public class ResultsTests : HouseGameTest
 {
-	/// <summary>Signs in from the pause menu's login (the service reads the name and token from the environment).</summary>
-	private void SignIn()
-	{
-		Environment.SetEnvironmentVariable("GAMEJOLT_USER", "thief");
-		Environment.SetEnvironmentVariable("GAMEJOLT_TOKEN", "token");
-		try { Do("press Escape", "click 640 180", "press Escape"); }
-		finally
-		{
-			Environment.SetEnvironmentVariable("GAMEJOLT_USER", null);
-			Environment.SetEnvironmentVariable("GAMEJOLT_TOKEN", null);
-		}
-	}
-
 	/// <summary>The escape screen as an escape now would show it (the call GameController.DoEscape
 	/// makes), the run going on: its rating and loot lines.</summary>
 	private string Rate()
@@ -36,18 +22,11 @@ public class ResultsTests : HouseGameTest
 			Assert.Equal(unlocked ? achievement : null, Engine.log.Contains("Achievement Unlocked: " + achievement) ? achievement : null);
 	}
 
-	private void OpenSafe()
-	{
-		foreach(string button in new[] { "2", "5", "6", "9", "OK" })
-			Take(4.5f, 4f, 8.7f, "Button " + button);
-		Take(4.3f, 4f, 8f, "Safe door panel");
-	}
-
 	[Fact]
 	public void TheRatingClimbsWithTheItemsTheMoneyTheAlarmAndTheOwner()
 	{
 		Begin();
-		SignIn();
+		SignedIn("press Escape", "click 640 180", "press Escape");
 		Assert.Equal("Newbie Intruder, with $0 of loot", Rate());
 		// The office's money: its key in the kitchen, its door unlocked then opened.
 		Take(3f, 1f, 5.6f, "Office key");
@@ -125,6 +104,12 @@ public class ResultsTests : HouseGameTest
 		Assert.Empty(Engine.exceptions);
 	}
 
+	/// <summary>The checklist's items not struck off, as `look` shows them.</summary>
+	private List<string> Unstruck()
+	{
+		return Look().FindAll(l => l.StartsWith("  [ ] ")).ConvertAll(l => l.Substring(6));
+	}
+
 	/// <summary>Takes each thing in the house that the checklist names, but the gold bar.</summary>
 	private void TakeListed()
 	{
@@ -140,7 +125,7 @@ public class ResultsTests : HouseGameTest
 	{
 		HouseScene.randomChecklist = true;
 		Begin();
-		List<string> items = Look().FindAll(l => l.StartsWith("  [ ] ")).ConvertAll(l => l.Substring(6));
+		List<string> items = Unstruck();
 		List<string> pool = Stealable.GetListOfStealables(true).ConvertAll(Stealable.GetNicename);
 		Assert.Equal(7, items.Count);
 		Assert.All(items.GetRange(0, 6), i => Assert.Contains(i, pool));
@@ -152,7 +137,7 @@ public class ResultsTests : HouseGameTest
 		Assert.Contains("checklist (in the pocket), 0 of 7 left:", Look());
 
 		Begin();
-		Assert.NotEqual(items, Look().FindAll(l => l.StartsWith("  [ ] ")).ConvertAll(l => l.Substring(6)));
+		Assert.NotEqual(items, Unstruck());
 		Assert.Empty(Engine.exceptions);
 	}
 
