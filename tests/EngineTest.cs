@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 
 /// <summary>
@@ -28,6 +29,11 @@ public abstract class EngineTest : IDisposable
 	protected static void SetField(object target, string field, object value)
 	{
 		SceneData.Set(target, field, value);
+	}
+
+	protected static object Get(object target, string field)
+	{
+		return target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
 	}
 
 	public virtual void Dispose()

@@ -25,12 +25,25 @@ public abstract class HouseGameTest : EngineTest
 		HouseScene.randomChecklist = false;
 	}
 
-	/// <summary>Loads the house as level 1 and runs until play begins.</summary>
-	protected void Begin()
+	/// <summary>Loads the house as level 1 and runs until play begins. A holiday given is set as the
+	/// seasonal controller's override (its scene data). The owner's spawner sends the named one of its
+	/// spawns in the places of the reaper and the kangaroo, so that no date sends another; with the
+	/// kangaroo named, the owner's own spawn stays, and the kangaroo's chance picks between them.</summary>
+	protected void Begin(SeasonHoliday? holiday = null, string spawn = "_owner")
 	{
 		Game.MapInput();
 		Engine.RegisterScene(1, HouseScene.Build);
 		Engine.LoadLevel(1);
+		if(holiday.HasValue)
+		{
+			SeasonalController controller = Object.FindObjectOfType<SeasonalController>();
+			SetField(controller, "_override", true);
+			SetField(controller, "_overrideHoliday", holiday.Value);
+		}
+		HomeOwnerSpawner spawner = Object.FindObjectOfType<HomeOwnerSpawner>();
+		object sent = Get(spawner, spawn);
+		SetField(spawner, "_reaper", sent);
+		SetField(spawner, "_kangeroo", sent);
 		for(int i = 0; i < 500 && House.Instance.playLength == 0f; i++)
 			Engine.Step(Host.FrameLength);
 		thief = ThiefController.Instance;
@@ -64,17 +77,24 @@ public abstract class HouseGameTest : EngineTest
 		return prompt == null ? null : prompt.Substring(8);
 	}
 
+	/// <summary>Faces the thing from the place and presses Space; the prompt it showed.</summary>
+	protected string Use(float x, float y, float z, string thing, float wait = 0.1f)
+	{
+		string prompt = Aim(x, y, z, thing);
+		Do("press Space", "wait " + wait);
+		return prompt;
+	}
+
 	protected void Take(float x, float y, float z, string thing)
 	{
-		Aim(x, y, z, thing);
-		Do("press Space", "wait 1");
+		Use(x, y, z, thing, 1f);
 	}
 
 	/// <summary>Keys in the combination from the note (2569) and OK at the keypad, then opens the safe's door.</summary>
 	protected void OpenSafe()
 	{
 		foreach(string button in new[] { "2", "5", "6", "9", "OK" })
-			Take(4.5f, 4f, 8.7f, "Button " + button);
+			Use(4.5f, 4f, 8.7f, "Button " + button);
 		Take(4.3f, 4f, 8f, "Safe door panel");
 	}
 

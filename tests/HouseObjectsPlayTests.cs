@@ -8,21 +8,6 @@ using Xunit;
 /// </summary>
 public class HouseObjectsPlayTests : HouseGameTest
 {
-	/// <summary>Faces the thing from the place and presses Space; the prompt it showed.</summary>
-	private string Use(float x, float y, float z, string thing, float wait = 0.1f)
-	{
-		string prompt = Aim(x, y, z, thing);
-		Do("press Space", "wait " + wait);
-		return prompt;
-	}
-
-	/// <summary>Keys in the combination from the note (2569) and OK, standing at the keypad.</summary>
-	private void OpenSafe()
-	{
-		foreach(string button in new[] { "2", "5", "6", "9", "OK" })
-			Use(4.5f, 4f, 8.7f, "Button " + button);
-	}
-
 	private static bool Achieved(string achievement)
 	{
 		return Engine.log.Contains("Achievement Unlocked: " + achievement);
@@ -56,6 +41,8 @@ public class HouseObjectsPlayTests : HouseGameTest
 		Aim(4.5f, 4f, 8.7f, "Button 2");
 		House.Instance.DoInstantSpawn();
 		Do("wait 0.1");
+		// He searches the hall's far end (where he searches is by chance, and the spawn draws by date).
+		House.Instance.owner.DoSearch(new Vector3(-0.5f, 1f, 9f), false);
 		float countdown = House.Instance.ownerArrivalCount;
 		OpenSafe();
 		Assert.Contains("OWNER WILL CHECK THE SAFE!", Engine.log);

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using WellFired;
 using Xunit;
@@ -34,11 +33,6 @@ public class OwnerTests : HouseGameTest
 	{
 		owner.transform.position = new Vector3(x, y, z);
 		owner.transform.rotation = Quaternion.Euler(0f, heading, 0f);
-	}
-
-	private static object Get(object target, string field)
-	{
-		return target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
 	}
 
 	/// <summary>Steps frames until done, for at most the given seconds; whether it got done.</summary>
@@ -212,7 +206,8 @@ public class OwnerTests : HouseGameTest
 	[Fact]
 	public void SeenInALitRoomTheThiefIsChasedAndOutOfSightChargedAtThenSearchedFor()
 	{
-		Begin();
+		// No holiday's props: Halloween's ghost would stand in the way of his charge.
+		Begin(SeasonHoliday.None);
 		thief.transform.position = new Vector3(-0.5f, 1f, 7f);
 		Spawn();
 		Assert.IsType<HomeOwner.Chase>(owner.CurrentState);
@@ -237,7 +232,7 @@ public class OwnerTests : HouseGameTest
 	[Fact]
 	public void AKangarooByItsChanceKicksTheCrouchingThiefOutOnTheGroundFloor()
 	{
-		Begin();
+		Begin(spawn: "_kangeroo");
 		// With chance 2 the roll (0 or 1) always brings the kangaroo.
 		((HomeOwnerSpawner.Spawn)Get(Get(House.Instance, "_ownerSpawner"), "_kangeroo")).chance = 2;
 		Aim(-0.5f, 1f, 2.2f, "Hall north");

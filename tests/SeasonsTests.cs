@@ -175,20 +175,6 @@ public class SeasonsTests : HouseGameTest
 		Assert.DoesNotContain("Show Seasonal: Halloween", output);
 	}
 
-	/// <summary>Begin, with the seasonal controller's override (its scene data) set to a holiday.</summary>
-	private void Begin(SeasonHoliday holiday)
-	{
-		Game.MapInput();
-		Engine.RegisterScene(1, HouseScene.Build);
-		Engine.LoadLevel(1);
-		SeasonalController controller = UnityEngine.Object.FindObjectOfType<SeasonalController>();
-		SetField(controller, "_override", true);
-		SetField(controller, "_overrideHoliday", holiday);
-		for(int i = 0; i < 500 && House.Instance.playLength == 0f; i++)
-			Engine.Step(Host.FrameLength);
-		thief = ThiefController.Instance;
-	}
-
 	/// <summary>Takes a prop a spawner placed (the first of that name) where it stands. The prompt it showed.</summary>
 	private string TakeProp(string name)
 	{
