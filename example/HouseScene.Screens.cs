@@ -53,9 +53,7 @@ public static partial class HouseScene
 		Set(screen, "_checklistFix", Toggle("Checklist look", t, 0.33f, texts, "Checklist: New", "Checklist: Old"));
 		Set(screen, "_showTrophies", Text("Trophies", t, 0.5f, 0.25f, "Show Trophies"));
 		Set(screen, "_exitGame", Text("Exit", t, 0.5f, 0.15f, "Hold Escape to quit"));
-		GUIText best = Text("Best time", t, 0.5f, 0.72f, "");
-		texts.Add(best);
-		Set(screen, "_bestTime", best);
+		Set(screen, "_bestTime", Text("Best time", t, 0.5f, 0.72f, ""));
 		Set(screen, "_elements", Fader(t.gameObject, texts, textures));
 		return screen;
 	}

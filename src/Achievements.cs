@@ -549,10 +549,12 @@ public class Achievements : Singleton<Achievements> {
 			GetAchievement(Identity.ToastToSuccess);
 			GetAchievement(Identity.ItsMyFirstDay);
 			GetAchievement(Identity.PresentFiend);
+			GetAchievement(Identity.SweetToothThief);
 			GetAchievement(Identity.ShrimpOnBBQ);
 			GetAchievement(Identity.DownUnder);
 			GetAchievement(Identity.FlagFinder);
 			GetAchievement(Identity.EggSeeker);
+			GetAchievement(Identity.ChocolateFace);
 			GetAchievement(Identity.Kickstarter);
 			GetAchievement(Identity.ReaperWhatYouSow);
 			GetAchievement(Identity.SoulCollector);

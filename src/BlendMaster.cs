@@ -40,7 +40,7 @@ public class BlendTransitions : MonoBehaviour
 		{
 			if(Time.time < _StartTime)
 			{ return; }
-			if(_CurrentDirection == TransitionDirection.Out && _CurrentAlpha != _OutTarget)
+			if(_CurrentDirection == TransitionDirection.Out)
 			{
 				// The step is in alpha units per second: a _TransitionLength of 2 moves alpha 0.5
 				// per second, so a swing from 0 to 1 takes 2 seconds.
@@ -52,7 +52,7 @@ public class BlendTransitions : MonoBehaviour
 				else
 				{ _CurrentAlpha = Mathf.MoveTowards(_CurrentAlpha, _OutTarget, Time.deltaTime / _TransitionLength); }
 			}
-			else if(_CurrentDirection == TransitionDirection.In && _CurrentAlpha != _InTarget)
+			else if(_CurrentDirection == TransitionDirection.In)
 			{
 				if(_CurrentAlpha >= _InTarget - 0.01f)
 				{

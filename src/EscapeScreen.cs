@@ -53,7 +53,7 @@ public class EscapeScreen : GameScreen
 		}
 
 		//Only show if we are not the best time.
-		if(Leaderboard.hasLeaderboard && !_isBestTime && Leaderboard.bestTimeInSeconds != float.MaxValue)
+		if(text.id == 1 && Leaderboard.hasLeaderboard && !_isBestTime && Leaderboard.bestTimeInSeconds != float.MaxValue)
 		{
 			string bestTimeString = Leaderboard.GetBestTimeString(Leaderboard.bestTimeInSeconds);
 			_bestTimeText.text = string.Format("Best Time: {0}", bestTimeString);

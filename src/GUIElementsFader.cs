@@ -61,13 +61,13 @@ public class GUIElementsFader : MonoBehaviour {
 		}
 		else {
 			foreach( GUIText eachTextElement in _textElements ) {
-				Color outColor = new Color(eachTextElement.color.r, eachTextElement.color.g, eachTextElement.color.b, 0f);
+				Color outColor = new Color(eachTextElement.color.r, eachTextElement.color.g, eachTextElement.color.b, _fadeOutAlpha);
 				eachTextElement.color = outColor;
 				eachTextElement.enabled = (_fadeOutAlpha == 0f ? false : true);
 			}
 
 			foreach( GUITexture eachTextureElement in _textureElements ) {
-				Color outColor = new Color(eachTextureElement.color.r, eachTextureElement.color.g, eachTextureElement.color.b, 0f);
+				Color outColor = new Color(eachTextureElement.color.r, eachTextureElement.color.g, eachTextureElement.color.b, _fadeOutAlpha);
 				eachTextureElement.color = outColor;
 				eachTextureElement.enabled = (_fadeOutAlpha == 0f ? false : true);
 			}
@@ -156,7 +156,7 @@ public class GUIElementsFader : MonoBehaviour {
 			}
 			else {
 				foreach( GUITexture text in texts ) {
-					text.color = new Color(text.color.r, text.color.g, text.color.b, targetAlpha * 0.5f);
+					text.color = new Color(text.color.r, text.color.g, text.color.b, targetAlpha);
 				}
 			}
 		}

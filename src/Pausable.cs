@@ -7,7 +7,7 @@ using System.Collections.Generic;
 /// </summary>
 public class Pausable : MonoBehaviour
 {
-    private List<MonoBehaviour> _enabling = new List<MonoBehaviour>();
+    [SerializeField] private List<MonoBehaviour> _enabling = new List<MonoBehaviour>();
     private Vector3 _velocity = Vector3.zero;
 
     void OnEnable()

@@ -55,9 +55,10 @@ public class PauseScreen : GameScreen
 		_showTrophies.enabled = false;
 		_bestTime.enabled = false;
 
-        // Only these two texts are faded with the element group.
+        // These texts are faded with the element group.
         _elements.AddText(_exitGame);
 		_elements.AddText(_showTrophies);
+		_elements.AddText(_bestTime);
 
         _volumeSlider.OnValueChanged += Volume_ValueChanged;
     }
@@ -139,6 +140,9 @@ public class PauseScreen : GameScreen
         _elements.DoFadeOut();
         _volumeSlider.enabled = false;
         _sensitivity.enabled = false;
+        _deadzone.enabled = false;
+        _yAxisInvert.enabled = false;
+		_checklistFix.enabled = false;
 
         //Make sure we removed the callback if we didnt press Login.
         if(!Singleton<GameSystem>.Instance.isVerified)

@@ -57,8 +57,10 @@ public class SequenceSequencer : Sequencer
 		_length = 0;
 		foreach(Sequence s in _sequences)
 		{
-			// Every entry adds its length plus delayTilNext, Instant ones included; e.g. lengths 2
-			// and 3 with a 1 second delay on the first give 6.
+			if(s == null || !s.sequence)
+			{ continue; }
+			// Every entry with a sequencer adds its length plus delayTilNext, Instant ones
+			// included; e.g. lengths 2 and 3 with a 1 second delay on the first give 6.
 			_length += (s.sequence.length + s.delayTilNext);
 		}
 	}

@@ -169,6 +169,8 @@ public class PlayTests : HouseGameTest
 		Assert.Contains("text: Invert Y: On", Look());
 		Do("press Escape");
 		Assert.True(thief.GetComponent<ThiefInput>().enabled);
+		PauseScreen pause = Object.FindObjectOfType<PauseScreen>();
+		Assert.All(new[] { "_deadzone", "_yAxisInvert", "_checklistFix" }, option => Assert.False(((Behaviour)Get(pause, option)).enabled));
 		Assert.Equal(0.5f, PlayerPrefs.GetFloat("Options.Volume"), 2);
 		Assert.Equal(1, PlayerPrefs.GetInt("Options.InvertY"));
 
@@ -178,6 +180,9 @@ public class PlayTests : HouseGameTest
 		Assert.Contains("text: Login to GameJolt", Look());
 		SignedIn("click 640 180");
 		Assert.Contains("text: Show Trophies", Look());
+		Leaderboard.SubmitTime(50f);
+		Do("press Escape", "press Escape");
+		Assert.Contains("text: Best Time: 0:50.00", Look());
 		Do("click 640 180");
 		Assert.Contains("Show Trophies!", Engine.log);
 		Do("hold Escape 2");

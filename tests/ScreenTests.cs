@@ -66,6 +66,7 @@ public class ScreenTests : EngineTest
 			SetField(sequence, "_sequences", new[]
 			{
 				new SequenceSequencer.Sequence { sequence = first, delayTilNext = 1f },
+				new SequenceSequencer.Sequence { delayTilNext = 1f },
 				new SequenceSequencer.Sequence { sequence = second }
 			});
 		});
@@ -149,11 +150,23 @@ public class ScreenTests : EngineTest
 		Run(3f);
 		Assert.Equal(1f, text.color.a);
 		Assert.True(texture.enabled);
+		Assert.Equal(1f, texture.color.a);
 
 		fader.DoFadeOut();
 		Run(3f);
 		Assert.False(text.enabled);
 		Assert.False(texture.enabled);
+	}
+
+	[Fact]
+	public void BlendFadesItsMaterialOutAndBackIn()
+	{
+		Material material = new Material(Shader.Find("Diffuse"));
+		Engine.Build(() => SetField(new GameObject("blend").AddComponent<BlendTransitions>(), "_Blends", new[] { new BlendTransitions.Blending { _Material = material } }));
+		Run(0.5f);
+		Assert.InRange(material.color.a, 0.4f, 0.6f);
+		Run(1f);
+		Assert.InRange(material.color.a, 0.4f, 0.6f);
 	}
 
 	[Fact]

@@ -61,6 +61,22 @@ public class ServicesTests : EngineTest
 	}
 
 	[Fact]
+	public void TheGeneralTrackerReadsItsSavedAchievementsBackAtStart()
+	{
+		GameObject table = Engine.Prefab("TVOAchievements");
+		table.AddComponent<TVOAchievements>();
+		Resources.Register("TVOAchievements", table);
+		Achievements.GeneralAchievements before = new Achievements.GeneralAchievements();
+		before.Initialize();
+		before.Achieve(Achievements.Identity.SweetToothThief);
+		before.Achieve(Achievements.Identity.ChocolateFace);
+		Achievements.GeneralAchievements after = new Achievements.GeneralAchievements();
+		after.Initialize();
+		Assert.True(after.HasAchieved(Achievements.Identity.SweetToothThief));
+		Assert.True(after.HasAchieved(Achievements.Identity.ChocolateFace));
+	}
+
+	[Fact]
 	public void SignInOpensOneSessionAndGreets()
 	{
 		StartServices();
