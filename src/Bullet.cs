@@ -113,14 +113,11 @@ public class Bullet : Projectile
 		{
 			Rigidbody otherRigidBody = other.rigidbody;
 			
-			// A kinematic body returns here, so the impact sound is skipped and the bullet is not
-			// destroyed in this call.
-			if (otherRigidBody.isKinematic)
+			// A kinematic body takes no force, but the hit still sounds and ends the bullet.
+			if (!otherRigidBody.isKinematic)
 			{
-				return;
+				otherRigidBody.AddForceAtPosition(-normal * _speed, point);
 			}
-			
-			otherRigidBody.AddForceAtPosition(-normal * _speed, point);
 		}
 		
 		if (clip && _audio)

@@ -46,8 +46,8 @@ public class Volley : Projectile
 		projectedForward.y = 0.0f;
 		Vector3 target = projectedForward * distance + fireTransform.position;
 		
-		// The elevation of fireTransform, which is zero when it aims level.
-		float angle = Vector3.Angle(projectedForward, fireTransform.forward);
+		// The elevation of fireTransform, at least 5 degrees as below, so a level aim still arcs.
+		float angle = Mathf.Max(5.0f, Vector3.Angle(projectedForward, fireTransform.forward));
 		_rigidbody.velocity = GetBallisticVelocity(target, _transform.position, angle);
 	}
 	public void Fire(Transform fireTransform, Transform target)
@@ -55,7 +55,7 @@ public class Volley : Projectile
 		Vector3 projectedForward = fireTransform.forward;
 		projectedForward.y = 0.0f;
 		
-		float angle = Vector3.Angle(projectedForward, fireTransform.forward);
+		float angle = Mathf.Max(5.0f, Vector3.Angle(projectedForward, fireTransform.forward));
 		_rigidbody.velocity = GetBallisticVelocity(target.position, _transform.position, angle);
 	}
 	public void Fire(Vector3 position, Vector3 target)
@@ -88,14 +88,11 @@ public class Volley : Projectile
 		{
 			Rigidbody otherRigidBody = other.rigidbody;
 			
-			if (otherRigidBody.isKinematic)
+			// A kinematic body takes no force, but the hit still sounds and ends the projectile.
+			if (!otherRigidBody.isKinematic)
 			{
-				return;
+				otherRigidBody.AddForceAtPosition(-normal * _speed, point);
 			}
-			
-			// A kinematic body returns above, so neither sound nor destruction happens in that
-			// case.
-			otherRigidBody.AddForceAtPosition(-normal * _speed, point);
 		}
 		
 		if (clip)

@@ -188,8 +188,12 @@ public class WeaponsTests : EngineTest
 			sparks.AddComponent<ParticleSystem>().duration = 0.5f;
 			SetField(surface, "_impactParticles", sparks);
 			SetField(surface, "_impactSound", AudioClip.Create("ping", 0.4f));
-			new GameObject("wall").AddComponent<BoxCollider>().transform.position = new Vector3(3f, 0f, 5f);
+			// The wall's body is fixed: it takes no push, yet the bullet ends on it.
+			GameObject wall = new GameObject("wall");
+			wall.AddComponent<BoxCollider>().transform.position = new Vector3(3f, 0f, 5f);
+			wall.AddComponent<Rigidbody>().isKinematic = true;
 			prefab = BulletPrefab("bullet", 50f, true);
+			SetField(prefab.GetComponent<Bullet>(), "_impartForce", true);
 			SetField(prefab.GetComponent<Bullet>(), "_dealDamage", 7f);
 			SetField(prefab.GetComponent<Bullet>(), "_genericParticles", Engine.Prefab("dust"));
 		});
@@ -250,21 +254,34 @@ public class WeaponsTests : EngineTest
 		return grenade;
 	}
 
+	private static Volley Shell(Vector3 position)
+	{
+		GameObject shell = new GameObject("volley");
+		shell.transform.position = position;
+		shell.transform.rotation = Quaternion.LookRotation(Vector3.right);
+		shell.AddComponent<SphereCollider>().radius = 0.1f;
+		shell.AddComponent<Rigidbody>();
+		Volley volley = shell.AddComponent<Volley>();
+		SetField(volley, "_genericParticlePrefab", Engine.Prefab("dust"));
+		return volley;
+	}
+
+	private static GameObject Wall()
+	{
+		GameObject wall = new GameObject("wall");
+		wall.AddComponent<BoxCollider>().size = new Vector3(1f, 4f, 10f);
+		wall.transform.position = new Vector3(10.5f, 1f, 0f);
+		return wall;
+	}
+
 	[Fact]
 	public void VolleyLandsOnItsTarget()
 	{
 		Volley volley = null;
 		Engine.Build(() =>
 		{
-			GameObject wall = new GameObject("wall");
-			wall.AddComponent<BoxCollider>().size = new Vector3(1f, 4f, 4f);
-			wall.transform.position = new Vector3(10.5f, 1f, 0f);
-			GameObject shell = new GameObject("volley");
-			shell.transform.position = new Vector3(0f, 1f, 0f);
-			shell.AddComponent<SphereCollider>().radius = 0.1f;
-			shell.AddComponent<Rigidbody>();
-			volley = shell.AddComponent<Volley>();
-			SetField(volley, "_genericParticlePrefab", Engine.Prefab("dust"));
+			Wall();
+			volley = Shell(new Vector3(0f, 1f, 0f));
 		});
 		volley.Fire(volley.transform.position, new Vector3(10f, 1f, 0f));
 		Run(0.3f);
@@ -274,5 +291,27 @@ public class WeaponsTests : EngineTest
 		Vector3 impact = GameObject.Find("dust(Clone)").transform.position;
 		Assert.Equal(10f, impact.x, 1);
 		Assert.InRange(impact.y, 0.7f, 1.3f);
+	}
+
+	[Fact]
+	public void VolleysAimedLevelStillArcAndEndOnAFixedWall()
+	{
+		Volley byDistance = null, atMark = null;
+		Transform mark = null;
+		Engine.Build(() =>
+		{
+			Wall().AddComponent<Rigidbody>().isKinematic = true;
+			byDistance = Shell(new Vector3(0f, 1f, -2f));
+			atMark = Shell(new Vector3(0f, 1f, 2f));
+			mark = new GameObject("mark").transform;
+			mark.position = new Vector3(10f, 1f, 2f);
+			SetField(byDistance, "_impartForce", true);
+			SetField(atMark, "_impartForce", true);
+		});
+		byDistance.Fire(10f, byDistance.transform);
+		atMark.Fire(atMark.transform, mark);
+		Run(1f);
+		Assert.False(byDistance);
+		Assert.False(atMark);
 	}
 }
