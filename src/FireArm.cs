@@ -24,7 +24,7 @@ public abstract class FireArm : GunComponent
     [SerializeField]
     private float _reloadLength = 1f;
 
-    private float _lastReloadTime;
+    private float _lastReloadTime = float.NegativeInfinity;
     #endregion
 
     #region Properties
@@ -116,9 +116,8 @@ public abstract class FireArm : GunComponent
     {
         get
         {
-            // Allows firing when ammo remains, or once the reload time has passed since the last
-            // reload.
-            return (!isClipEmpty || (Time.time - _lastReloadTime) > _reloadLength);
+            // Allows firing only while the clip holds a round and no reload is under way.
+            return (!isClipEmpty && !isReloading);
         }
     }
     #endregion

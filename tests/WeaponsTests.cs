@@ -71,6 +71,23 @@ public class WeaponsTests : EngineTest
 	}
 
 	[Fact]
+	public void AReloadSpendsOneSpareClipAndHoldsFireForItsLength()
+	{
+		AutomaticFirearm gun = null;
+		Engine.Build(() => gun = new GameObject("pistol").AddComponent<AutomaticFirearm>());
+		Run(0.3f);
+		Assert.True(gun.canFire);
+		gun.clip.ammo = 0;
+		Assert.True(gun.DoReload());
+		Assert.Equal(new[] { 20, 4 }, new[] { gun.clip.ammo, gun.clip.clips });
+		Assert.False(gun.canFire);
+		Run(1.1f);
+		Assert.True(gun.canFire);
+		gun.clip.ammo = 0;
+		Assert.False(gun.canFire);
+	}
+
+	[Fact]
 	public void AutomaticFireSpendsOneRoundPerShotAtItsRate()
 	{
 		AutomaticFirearm gun = null;
