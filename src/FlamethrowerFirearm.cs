@@ -135,7 +135,7 @@ public class FlamethrowerFirearm : FireArm
             Destroy(_particleInstance);
             if (_particlesToConstraint)
             {
-                Destroy(_constraint);
+                Destroy(_constraint.gameObject);
             }
         }
 

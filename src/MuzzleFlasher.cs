@@ -33,7 +33,7 @@ public class MuzzleFlasher : MonoBehaviour
     private Transform _transform;
 
     /// <summary>
-    /// -1 means no flash is showing, and LateUpdate skips all work.
+    /// -1 means no flash is showing nor holding off the next, and LateUpdate skips all work.
     /// </summary>
     private int _flashFrame = -1;
     #endregion
@@ -150,7 +150,11 @@ public class MuzzleFlasher : MonoBehaviour
             _flashRenderer.enabled = false;
         }
 
-        _flashFrame = -1;
+        // Kept until the interval has passed too, so DoFlash still honours it.
+        if (Time.frameCount >= _flashFrame + _flashFrameLength + _flashInterval)
+        {
+            _flashFrame = -1;
+        }
     }
     #endregion
 }

@@ -85,9 +85,9 @@ public class ScatterFirearm : FireArm
 
         set
         {
-            // No floor on this setter, and the interval is computed only in Start, so changes made
-            // here after Start do not change the fire rate.
-            _rateOfFire = value;
+            // Floored as in Start, and the interval follows, so a change after Start takes effect.
+            _rateOfFire = Mathf.Max(1f, value);
+            _fireInterval = 1f / _rateOfFire;
         }
     }
 
