@@ -26,8 +26,12 @@ public class FPSServerInput : MonoBehaviour
 	}
 	
 	[RPC]
-	public void UpdateClientLook(float x, float y)
+	public void UpdateClientLook(float x, float y, NetworkMessageInfo info)
 	{
+		if (!FromOwner(info))
+		{
+			return;
+		}
 		// Non-finite values from the network are replaced with zero before they reach the
 		// controller.
 		_lookX = FiniteOrZero(x);
@@ -35,11 +39,21 @@ public class FPSServerInput : MonoBehaviour
 	}
 	
 	[RPC]
-	public void UpdateClientMotion(float h, float v, bool jump)
+	public void UpdateClientMotion(float h, float v, bool jump, NetworkMessageInfo info)
 	{
+		if (!FromOwner(info))
+		{
+			return;
+		}
 		_horizontolMotion = ClampAxis(h);
 		_verticalMotion = ClampAxis(v);
 		_jumping = jump;
+	}
+	
+	// Only the player who owns this character may steer it.
+	private bool FromOwner(NetworkMessageInfo info)
+	{
+		return info.sender == GetComponent<FPSClientInput>().owner;
 	}
 	
 	private static float FiniteOrZero(float value)

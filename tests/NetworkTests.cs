@@ -49,7 +49,7 @@ public class NetworkTests : EngineTest
 	}
 
 	[Fact]
-	public void RemoteInputMovesAndTurnsItsCharacterCleaned()
+	public void RemoteInputMovesAndTurnsOnlyItsOwnCharacterCleaned()
 	{
 		new Arena(_host, TextWriter.Null);
 		// The host's player steps aside and stops; the remote's character comes at the spawn point.
@@ -67,7 +67,12 @@ public class NetworkTests : EngineTest
 		Assert.Equal(0f, other.transform.eulerAngles.y, 3);
 		Network.ReceiveRPC(remote, other.networkView, "UpdateClientLook", 2f, 0f);
 		Run(0.5f);
-		Assert.NotEqual(0f, other.transform.eulerAngles.y, 1);
+		float yaw = other.transform.eulerAngles.y;
+		Assert.NotEqual(0f, yaw, 1);
+		// Another client's call on this character is ignored: it keeps turning.
+		Network.ReceiveRPC(Network.ConnectPlayer(), other.networkView, "UpdateClientLook", 0f, 0f);
+		Run(0.5f);
+		Assert.True(other.transform.eulerAngles.y > yaw + 10f);
 		Assert.Empty(Engine.exceptions);
 	}
 

@@ -1,7 +1,8 @@
 // Stand-in of the engine: the legacy networking (Network, NetworkView, NetworkPlayer, NetworkViewID, RPCMode,
 // the RPC attribute), in process. This process is the one peer: the host makes it a server or a client, and
 // connects, disconnects and speaks for simulated remote players. An RPC runs the [RPC] methods of its name on
-// the view's object when its mode reaches this peer; buffered calls are kept until RemoveRPCs.
+// the view's object when its mode reaches this peer (a method whose last parameter is a NetworkMessageInfo gets
+// the sender there); buffered calls are kept until RemoveRPCs.
 using System;
 using System.Collections.Generic;
 
@@ -59,6 +60,12 @@ namespace UnityEngine
 		public override int GetHashCode() { return id; }
 	}
 
+	/// <summary>Given to an RPC method that declares it last: who sent the call.</summary>
+	public struct NetworkMessageInfo
+	{
+		public NetworkPlayer sender;
+	}
+
 	public class NetworkView : Behaviour
 	{
 		[NonSerialized] private NetworkViewID _viewID;
@@ -79,11 +86,11 @@ namespace UnityEngine
 			if(mode == RPCMode.AllBuffered || mode == RPCMode.OthersBuffered)
 				Network.buffered.Add(new KeyValuePair<NetworkViewID, string>(viewID, name));
 			if(mode == RPCMode.All || mode == RPCMode.AllBuffered || (mode == RPCMode.Server && Network.isServer))
-				Run(name, args);
+				Run(name, args, Network.player);
 		}
 
 		/// <summary>Calls the [RPC] methods of the name on the scripts of this view's object, enabled or not.</summary>
-		internal void Run(string name, object[] args)
+		internal void Run(string name, object[] args, NetworkPlayer sender)
 		{
 			bool found = false;
 			foreach(Component c in gameObject.components.ToArray())
@@ -92,7 +99,9 @@ namespace UnityEngine
 				if(method == null || !method.IsDefined(typeof(RPC), true))
 					continue;
 				found = true;
-				Engine.Call(c, name, args);
+				System.Reflection.ParameterInfo[] parameters = method.GetParameters();
+				bool info = parameters.Length == args.Length + 1 && parameters[args.Length].ParameterType == typeof(NetworkMessageInfo);
+				Engine.Call(c, name, info ? new List<object>(args) { new NetworkMessageInfo { sender = sender } }.ToArray() : args);
 			}
 			if(!found)
 				Debug.LogError("RPC call failed because the function '" + name + "' does not exist in any script attached to '" + gameObject.name + "'");
@@ -195,7 +204,7 @@ namespace UnityEngine
 		public static void ReceiveRPC(NetworkPlayer sender, NetworkView view, string name, params object[] args)
 		{
 			if(_connections.Contains(sender))
-				view.Run(name, args);
+				view.Run(name, args, sender);
 			else
 				Debug.LogError("RPC from a player that is not connected: " + name);
 		}
