@@ -374,7 +374,7 @@ public class ThiefController : FPSController
 		// as the targets for standing back up.
 		_locomotion.standingHeight = movement.height;
 		_headPosition = lookTransform.localPosition;
-		_shoulderPosition = _avatar.shoulderPivot.position;
+		_shoulderPosition = _avatar.shoulderPivot.localPosition;
 
 		if (Seasonal.isKickstarter)
 		{

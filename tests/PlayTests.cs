@@ -44,9 +44,12 @@ public class PlayTests : HouseGameTest
 		Do("down LeftControl", "wait 1");
 		Assert.True(thief.isCrouching);
 		Assert.Equal(-0.4f, thief.lookTransform.localPosition.y, 2);
+		Transform arms = GameObject.Find("Arms").transform;
+		Assert.Equal(-0.6f, arms.localPosition.y, 2);
 		Do("up LeftControl", "wait 1");
 		Assert.False(thief.isCrouching);
 		Assert.Equal(0.6f, thief.lookTransform.localPosition.y, 2);
+		Assert.Equal(0.4f, arms.localPosition.y, 2);
 
 		Do("press E");
 		Assert.True(thief.isTorchOn);
