@@ -478,9 +478,8 @@ public class ThiefController : FPSController
 		Vector3 pos = t.forward;
 		if (Physics.Raycast(t.position, pos, out hit, _interaction.pickDistance, _interaction.pickMask.value))
 		{
-			// This compares a layer index bitwise against the hit object's layer index, so it
-			// depends on how the two numbers overlap as bits.
-			if ((hit.collider.gameObject.layer & iLayer) != 0)
+			// Only an object on the Interactive layer counts.
+			if (hit.collider.gameObject.layer == iLayer)
 			{
 				return true;
 			}

@@ -74,6 +74,22 @@ public class HouseObjectTests : HouseTest
 		Assert.Empty(Engine.exceptions);
 	}
 
+	[Fact]
+	public void AMoveableOffTheInteractiveLayerIsNotPickedUp()
+	{
+		Breakable bottle = null;
+		Engine.Build(() =>
+		{
+			Thief();
+			bottle = Bottle(new Vector3(0, 1.6f, 1));
+			// Layer 9 shares a bit with layer 8; the pick mask takes it, as it would a wall's.
+			bottle.gameObject.layer = 9;
+		});
+		((ThiefController.Interaction)Get(thief, "_interaction")).pickMask = (1 << Interactive) | (1 << 9);
+		Interact(bottle);
+		Assert.False(thief.isHolding);
+	}
+
 	private static Breakable Bottle(Vector3 position)
 	{
 		BoxCollider bottle = Box("Moveable", position, Vector3.one * 0.2f);
