@@ -79,7 +79,7 @@ public class ThiefInput : FPSInput
 			}
 		}
 		
-		// Crouching sets the speed limit directly, and running is refused while crouched.
+		// Crouching sets the speed limit directly, and running (or its release) is ignored while crouched.
 		if(Input.GetButtonDown("Crouch") || Input.GetKeyDown(KeyCode.LeftControl))
 		{
 			thief.movement.movement.maxForwardSpeed = thief.crouchSpeed;
@@ -93,7 +93,7 @@ public class ThiefInput : FPSInput
 				ThiefGUI.Instance.HideRunHint();
 			}
 		}
-		else if(Input.GetButtonUp("Run") || Input.GetKeyUp(KeyCode.LeftShift))
+		else if(!thief.isCrouching && (Input.GetButtonUp("Run") || Input.GetKeyUp(KeyCode.LeftShift)))
 		{
 			thief.movement.movement.maxForwardSpeed = thief.walkSpeed;
 		}

@@ -24,9 +24,11 @@ public class MotorTests : HouseTest
 		Assert.Equal(2.5f, Speed(1f), 1);
 		Engine.SetKey(KeyCode.LeftShift, true);
 		Assert.Equal(3.5f, Speed(1f), 1);
-		Engine.SetKey(KeyCode.LeftShift, false);
 
+		// Run released while crouched keeps the crouch speed.
 		Engine.SetKey(KeyCode.LeftControl, true);
+		Run(0.1f);
+		Engine.SetKey(KeyCode.LeftShift, false);
 		Assert.Equal(1.8f, Speed(1f), 1);
 		Assert.True(thief.isCrouching);
 		Assert.Equal(1f, thief.movement.height);
