@@ -35,7 +35,7 @@ public class CameraCullDistances : MonoBehaviour
 			}
 			layerIndex = LayerMask.NameToLayer(layer._LayerName);
 			if(layerIndex < 0 || layerIndex >= 32)
-			{ return; }
+			{ continue; }
 			distances[layerIndex] = layer._FarDistance;
 		}
 		_camera.layerCullDistances = distances;

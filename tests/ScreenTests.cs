@@ -101,6 +101,20 @@ public class ScreenTests : EngineTest
 	}
 
 	[Fact]
+	public void CameraCullDistancesSkipsALayerThatDoesNotExistAndSetsTheNext()
+	{
+		CameraCullDistances cull = null;
+		Engine.Build(() =>
+		{
+			cull = new GameObject("camera").AddComponent<CameraCullDistances>();
+			cull._Layers.Add(new CameraCullDistances.Layer { _LayerName = "No such layer" });
+			cull._Layers.Add(new CameraCullDistances.Layer { _LayerName = "Water", _FarDistance = 30f });
+		});
+		Run(0.02f);
+		Assert.Equal(30f, cull.camera.layerCullDistances[4]);
+	}
+
+	[Fact]
 	public void ScreenFaderCoversAndUncoversOverItsLength()
 	{
 		ScreenFader fader = null;
