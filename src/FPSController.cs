@@ -99,7 +99,7 @@ public class FPSController : MonoBehaviour
 		
 		if (_lookTransform)
 		{
-			_pitch = _lookTransform.localEulerAngles.x;
+			_pitch = Mathf.DeltaAngle(0.0f, _lookTransform.localEulerAngles.x);
 		}
 		else
 		{

@@ -44,6 +44,18 @@ public class MotorTests : HouseTest
 	}
 
 	[Fact]
+	public void ALookTiltedUpStaysSoWhileTheMouseIsStill()
+	{
+		Engine.Build(() =>
+		{
+			Thief();
+			thief.lookTransform.localEulerAngles = new Vector3(-10f, 0f, 0f);
+		});
+		Run(0.1f);
+		Assert.Equal(-10f, Mathf.DeltaAngle(0f, thief.lookTransform.localEulerAngles.x), 2);
+	}
+
+	[Fact]
 	public void JumpLiftsTheThiefOnlyWhenJumpingIsAllowed()
 	{
 		Engine.Build(() => Thief());
