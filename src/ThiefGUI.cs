@@ -119,9 +119,8 @@ public class ThiefGUI : MonoBehaviour
 		if(!_checklistHint.enabled)
 			return;
 		StartCoroutine(HandleGUIFade(_checklistHint, 0.0f));
-		// _checklistTime holds Time.time when the hint was shown, so this compares game time since
-		// startup, not how long the hint was on screen.
-		if(_checklistTime > 1.5f)
+		// Counted only when the hint was on screen for more than 1.5 seconds.
+		if(Time.time - _checklistTime > 1.5f)
 			ChecklistHints += 1;
 	}
 	
