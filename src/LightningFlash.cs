@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// A full-screen white overlay that fades from full alpha to zero over _fadeLength seconds.
+/// A full-screen white overlay that fades from the flash's intensity to zero over _fadeLength seconds.
 /// </summary>
 public class LightningFlash : MonoBehaviour
 {
@@ -11,6 +11,7 @@ public class LightningFlash : MonoBehaviour
     private Texture2D _white;
     private bool _isFlashing;
     private float _alpha;
+    private float _intensity;
     private float _timer;
 
     [ContextMenu("Flash")]
@@ -23,6 +24,7 @@ public class LightningFlash : MonoBehaviour
     {
         _isFlashing = true;
         _alpha = intensity;
+        _intensity = intensity;
         _timer = 0.0f;
     }
 
@@ -32,9 +34,7 @@ public class LightningFlash : MonoBehaviour
         {
             _timer += Time.deltaTime;
             float ease = AnimUtil.RangeConvert(0.0f, _fadeLength, 1.0f, 0.0f, _timer);
-            // The intensity argument only sets the first frame; from then on the fade always runs
-            // from 1 to 0.
-            _alpha = AnimUtil.EaseOut(0.0f, 1.0f, ease);
+            _alpha = AnimUtil.EaseOut(0.0f, _intensity, ease);
 
             if (_alpha <= 0.0f)
             {

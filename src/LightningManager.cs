@@ -163,9 +163,9 @@ public class LightningManager : MonoBehaviour
         Transform cam = Camera.main.transform;
         float distance = Vector3.Distance(position, cam.position);
 
-        // The brightness is mapped from distance: 1 m gives 0.5 and _minStrikeDistance gives 1.0,
-        // so nearer strikes come out dimmer.
-        float intensity = AnimUtil.RangeConvert(1.0f, _minStrikeDistance, 0.5f, 1.0f, distance);
+        // The brightness is mapped from distance: 1 m gives 1.0 and _minStrikeDistance gives 0.5,
+        // so nearer strikes come out brighter.
+        float intensity = AnimUtil.RangeConvert(1.0f, _minStrikeDistance, 1.0f, 0.5f, distance);
         // The screen only flashes for strikes between 1 m and _minFlashDistance from the main
         // camera.
         if ((bool) _flasher && distance >= 1.0f && distance <= _minFlashDistance)
@@ -190,10 +190,9 @@ public class LightningManager : MonoBehaviour
             {
                 float distance = Random.Range(_minStrikeDistance, _maxStrikeDistance);
 
-                // insideUnitCircle has length at most 1, so the actual distance can fall below
-                // _minStrikeDistance.
+                // The direction is made length 1, so the strike lands at the drawn distance.
                 Vector2 random = Random.insideUnitCircle;
-                Vector3 direction = new Vector3(random.x, 0.0f, random.y);
+                Vector3 direction = new Vector3(random.x, 0.0f, random.y).normalized;
                 direction *= distance;
 
                 StrikeAt(direction + transform.position);
@@ -201,26 +200,26 @@ public class LightningManager : MonoBehaviour
                 _nextStrikeTime = _frequency + Random.Range(-_variation * 0.5f, _variation * 0.5f);
                 _strikeTimer = 0.0f;
             }
+        }
 
-            // HANDLE EMISSION
-            if (_isFlashing)
+        // HANDLE EMISSION
+        if (_isFlashing)
+        {
+            _flashTimer += Time.deltaTime;
+            float ease = AnimUtil.RangeConvert(0.0f, _flashLength, 1.0f, 0.0f, _flashTimer);
+
+            float intensity = AnimUtil.EaseOut(0.0f, _flashIntensity, ease);
+            if (_flashTimer >= _flashLength)
             {
-                _flashTimer += Time.deltaTime;
-                float ease = AnimUtil.RangeConvert(0.0f, _flashLength, 1.0f, 0.0f, _flashTimer);
-
-                float intensity = AnimUtil.EaseOut(0.0f, _flashIntensity, ease);
-                if (_flashTimer >= _flashLength)
-                {
-                    _flashIntensity = 0.0f;
-                    _isFlashing = false;
-                    _flashTimer = 0.0f;
-                }
-
-                Color emit = new Color(intensity, intensity, intensity, 1.0f);
-
-                foreach (Material mat in _materials)
-                    mat.SetColor(EmissionID, emit);
+                _flashIntensity = 0.0f;
+                _isFlashing = false;
+                _flashTimer = 0.0f;
             }
+
+            Color emit = new Color(intensity, intensity, intensity, 1.0f);
+
+            foreach (Material mat in _materials)
+                mat.SetColor(EmissionID, emit);
         }
 
         if (_strikes.Count == 0)

@@ -17,7 +17,7 @@ public class SeasonalController : MonoBehaviour
     private void Start()
     {
         // With override on, only the chosen holiday shows, whatever the date, and its spawners run
-        // now.
+        // now, unless it is in season, when they spawn by themselves.
         if(_override)
         {
             foreach(var seasonal in _seasonals)
@@ -32,8 +32,9 @@ public class SeasonalController : MonoBehaviour
                 //Show it.
                 seasonal.Show();
                 var spawners = seasonal.GetComponentsInChildren<SeasonalSpawner>();
-                foreach(var spawner in spawners)
-                    spawner.DoSpawn();
+                if(!Seasonal.IsSeason(seasonal.holiday))
+                    foreach(var spawner in spawners)
+                        spawner.DoSpawn();
             }
         }
         else

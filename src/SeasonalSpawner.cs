@@ -54,6 +54,7 @@ public class SeasonalSpawner : MonoBehaviour {
 
 	[ContextMenu("Spawn")]
 	public void DoSpawn() {
+		if( _prefabs.Length == 0 ) { return; }
 		switch( _selectionMode ) {
 		case PrefabSelectionMode.OneOfEach:
 			if( _locations.Length == 0 ) {

@@ -45,6 +45,8 @@ public class SeasonsTests : HouseGameTest
 			Assert.Equal("Take '" + nicename + "'", TakeProp(prop));
 			Assert.False(thief.isHolding);
 		}
+		// Each spawned once, in the holiday's season too.
+		Assert.Null(GameObject.Find(prop + "(Clone)"));
 		Assert.True(Achievements.HasAchieved(achievement));
 		Assert.Contains("Achievement Unlocked: " + achievement, Engine.log);
 		Assert.Empty(Engine.exceptions);
@@ -93,9 +95,9 @@ public class SeasonsTests : HouseGameTest
 	public void PropsThatCantBeStolenAreCountedToo()
 	{
 		Begin(SeasonHoliday.ValentinesDay);
-		// Three, or twice that in their season (the override spawns them again).
+		// Three, in their season too.
 		int roses = Array.FindAll(UnityEngine.Object.FindObjectsOfType<Transform>(), t => t.name == "Roses(Clone)").Length;
-		Assert.Equal(Seasonal.isValentinesDay ? 6 : 3, roses);
+		Assert.Equal(3, roses);
 		Assert.Contains("seasonal: ValentinesDay: Hearts, " + roses + " Roses", Look());
 	}
 
@@ -147,6 +149,19 @@ public class SeasonsTests : HouseGameTest
 		Do("wait 3");
 		Assert.DoesNotContain("gui: texture ", Look());
 		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void AStrikeBeforeTheStormPulsesTheWindowsAndAFarOneFlashesTheScreenLess()
+	{
+		Begin(SeasonHoliday.Halloween);
+		Material windows = GameObject.Find("Windows").GetComponent<Renderer>().sharedMaterial;
+		UnityEngine.Object.FindObjectOfType<LightningManager>().StrikeAt(thief.lookTransform.position + thief.lookTransform.forward * 4f);
+		Do("wait 0.02");
+		Assert.True(windows.GetColor("_Emission").r > 0f);
+		Assert.InRange(GUI.drawn.Find(d => d.kind == "Texture" && d.text == "").color.a, 0.5f, 0.9f);
+		Do("wait 1");
+		Assert.Equal(0f, windows.GetColor("_Emission").r);
 	}
 
 	[Fact]
