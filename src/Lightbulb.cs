@@ -42,7 +42,7 @@ public class Lightbulb : MonoBehaviour
 
     IEnumerator HandleBreak()
     {
-        Light light = this.light;
+        Light light = _attachedLight;
 
         float timer = 0.0f;
         if ((bool)light)

@@ -53,7 +53,7 @@ public class SlideDrawer : MonoBehaviour {
 		}
 		// Uses the current forward direction in parent-local offsets; if the drawer is rotated
 		// after Awake, the open target shifts.
-		StartCoroutine(HandleSlide(_origin_position + _transform.forward * _slideDistance, _state));
+		StartCoroutine(HandleSlide(_origin_position + _transform.localRotation * Vector3.forward * _slideDistance, _state));
 	}
 
 	public void DoClose() {

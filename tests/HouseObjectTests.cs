@@ -38,6 +38,41 @@ public class HouseObjectTests : HouseTest
 	}
 
 	[Fact]
+	public void ABulbWithItsLightOnAChildBrightensThenGoesDark()
+	{
+		Light light = null;
+		Lightbulb bulb = null;
+		Engine.Build(() =>
+		{
+			Transform lamp = new GameObject("Lamp").transform;
+			light = Child("Bulb light", lamp, Vector3.zero).gameObject.AddComponent<Light>();
+			bulb = lamp.gameObject.AddComponent<Lightbulb>();
+		});
+		float intensity = light.intensity;
+		bulb.DoBreak();
+		Run(1f);
+		Assert.True(light.intensity > intensity);
+		Run(2f);
+		Assert.False(light.enabled);
+	}
+
+	[Fact]
+	public void ADrawerInATurnedCabinetSlidesOutOfItsFront()
+	{
+		SlideDrawer drawer = null;
+		Engine.Build(() =>
+		{
+			Transform cabinet = Child("Cabinet", null, new Vector3(0, 1, 2));
+			cabinet.rotation = Quaternion.Euler(0, 90, 0);
+			drawer = Child("Drawer", cabinet, Vector3.zero).gameObject.AddComponent<SlideDrawer>();
+		});
+		drawer.DoOpen();
+		Run(2f);
+		// Its cabinet faces +x.
+		Assert.True(Vector3.Distance(new Vector3(1, 1, 2), drawer.transform.position) < 0.02f);
+	}
+
+	[Fact]
 	public void AThrownBottleBreaksOnTheWallAndAHeldOneHitByAFallingBrickIsDropped()
 	{
 		Breakable thrown = null, held = null;
