@@ -234,10 +234,10 @@ public static partial class HouseScene
 		Set(toaster, "_breadSlicePrefab", slice);
 		Set(toaster, "_ejectPoint1", Node("Slot 1", toaster.transform, new Vector3(2.5f, 1.14f, 6.57f)));
 		Set(toaster, "_ejectPoint2", Node("Slot 2", toaster.transform, new Vector3(2.5f, 1.14f, 6.63f)));
-		Set(toaster, "_leverTransform", Node("Toaster lever", toaster.transform, new Vector3(2.64f, 0.95f, 6.6f)));
+		Set(toaster, "_leverTransform", Node("Toaster lever", toaster.transform, new Vector3(2.64f, 1.05f, 6.6f)));
 		Set(toaster, "_toasterPopSound", Sound(toaster.gameObject, "Toaster pop", 0.3f));
-		Set(toaster, "_ejectSpeed", 100f);
-		Set(toaster, "_ejectSpeedVariant", 50f);
+		Set(toaster, "_ejectSpeed", 2f);
+		Set(toaster, "_ejectSpeedVariant", 1f);
 	}
 
 	/// <summary>A drawer facing the given way: the SlideDrawer on the drawer, its front tagged Drawer.</summary>
@@ -276,7 +276,7 @@ public static partial class HouseScene
 		Set(bottle, "_cork", cork.gameObject);
 		Set(bottle, "_corkCollider", corkCollider);
 		Set(bottle, "_popSound", Sound(body.gameObject, "Cork pop", 0.4f));
-		Set(bottle, "_popSpeed", 100f);
+		Set(bottle, "_popSpeed", 2f);
 	}
 
 	/// <summary>A teddy bear (tag TeddyBear): its body holds the bear and its look (the main and

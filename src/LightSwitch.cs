@@ -53,6 +53,7 @@ public class LightSwitch : MonoBehaviour
     void Awake()
     {
         _transform = transform;
+        _switchState = _startState;
 
         if (_lights.Length == 0)
             return;
@@ -69,8 +70,6 @@ public class LightSwitch : MonoBehaviour
             SetLights(true);
         else
             SetLights(false);
-
-        _switchState = _startState;
     }
 
     void SetLights(bool state)

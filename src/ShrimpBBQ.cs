@@ -6,12 +6,11 @@ public class ShrimpBBQ : MonoBehaviour {
 
 	void OnTriggerEnter(Collider other) {
 		Rigidbody body = other.attachedRigidbody;
-		// The flag is set for any rigidbody, so the first body to enter uses up the trigger even
-		// when it is not tagged Shrimp.
+		// Only a body tagged Shrimp uses up the trigger.
 		if( !body || _isTriggered ) { return; }
-		_isTriggered = true;
 
 		if( body.CompareTag("Shrimp") ) {
+			_isTriggered = true;
 			if( !Achievements.HasAchieved(Achievements.Identity.ShrimpOnBBQ) ) {
 				Achievements.DoAchieve(Achievements.Identity.ShrimpOnBBQ);
 			}

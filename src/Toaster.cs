@@ -49,15 +49,14 @@ public class Toaster : MonoBehaviour
 			_toasterPopSound.Play();
 		}
 		
-		if(_leverTransform)
+		if(_leverTransform && ejectPoint == _ejectPoint1)
 		{
-			// The lever rises by the same amount on each eject, so one pop with two slices lifts
-			// it twice.
+			// The lever comes back up once for the two slices.
 			_leverTransform.localPosition += new Vector3(0.0f, _leverMoveAmount, 0.0f);
 		}
 		
-		body.AddForce(body.transform.up * speed, ForceMode.Force);
-		body.AddTorque(body.transform.right * speed * Random.Range(-1.0f, 1.0f), ForceMode.Force);
+		body.AddForce(body.transform.up * speed, ForceMode.VelocityChange);
+		body.AddTorque(body.transform.right * speed * Random.Range(-1.0f, 1.0f), ForceMode.VelocityChange);
 		
 		yield return null;
 	}
@@ -65,6 +64,11 @@ public class Toaster : MonoBehaviour
 	[ContextMenu("Eject")]
 	public void DoPop()
 	{
+		// The lever goes down while the slices toast.
+		if(_leverTransform)
+		{
+			_leverTransform.localPosition -= new Vector3(0.0f, _leverMoveAmount, 0.0f);
+		}
 		// Each slot gets its own speed between _ejectSpeed and _ejectSpeed plus
 		// _ejectSpeedVariant.
 		StartCoroutine(Eject(_ejectPoint1, _ejectSpeed + Random.Range(0.0f, _ejectSpeedVariant)));

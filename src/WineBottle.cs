@@ -43,18 +43,18 @@ public class WineBottle : MonoBehaviour {
 
     // launch cork through the air
     Transform ct = _cork.transform;
-    body.AddTorque(ct.right * _popSpeed, ForceMode.Force);
+    body.AddTorque(ct.right * _popSpeed, ForceMode.VelocityChange);
     // Pushes mostly along the cork's up axis, with a slight sideways lean of 0.1.
-    body.AddForce((ct.up + ct.right * 0.1f).normalized * _popSpeed, ForceMode.Force);
+    body.AddForce((ct.up + ct.right * 0.1f).normalized * _popSpeed, ForceMode.VelocityChange);
 
     // start wine particles
     if( _wineParticles ) { _wineParticles.Play(); }
 
-    _popped = true;
-
-    // The wine splashes briefly on popping and then stops, unless the bottle is already tipped
-    // over.
+    // The wine splashes briefly on popping and then stops; FixedUpdate takes the wine over only
+    // after the splash, and pours again at once if the bottle is tipped over.
     yield return new WaitForSeconds(0.3f);
+
+    _popped = true;
 
     if( !_pouring && _wineParticles ) { _wineParticles.Stop(); }
 
@@ -64,7 +64,7 @@ public class WineBottle : MonoBehaviour {
   [ContextMenu("Pop")]
   public void DoPop () {
     // no double popping!
-    if( _popped ) { return; }
+    if( _popped || _cork.GetComponent<Rigidbody>() ) { return; }
     StartCoroutine(HandlePop());
   }
 

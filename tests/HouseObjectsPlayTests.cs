@@ -120,7 +120,7 @@ public class HouseObjectsPlayTests : HouseGameTest
 	{
 		Begin();
 		Transform lever = GameObject.Find("Toaster lever").transform;
-		float down = lever.position.y;
+		float up = lever.position.y;
 		// Nothing in the game pops it: its context menu ("Eject") does.
 		Object.FindObjectOfType<Toaster>().DoPop();
 		Do("wait 0.5");
@@ -129,7 +129,7 @@ public class HouseObjectsPlayTests : HouseGameTest
 		Assert.All(slices, s => Assert.Equal(1.14f, s.position.y, 2));
 		Do("wait 0.6");
 		Assert.Contains(GameObject.Find("Toaster").GetComponents<AudioSource>(), s => s.isPlaying);
-		Assert.Equal(down + 0.2f, lever.position.y, 3);
+		Assert.Equal(up, lever.position.y, 3);
 		Assert.All(slices, s => Assert.True(s.position.y > 1.2f));
 		Do("wait 1");
 		Assert.All(slices, s => Assert.InRange(s.position.y, 1.1f, 1.15f));
