@@ -230,6 +230,9 @@ public abstract class AIRegulator : MonoBehaviour {
 		Vector3 p1 = _transform.position, p2;
 		float dist;
 		for(int i=0;i<_queue.Count;i++) {
+			if(!_queue[i]) {
+				continue;
+			}
 			p2 = _queue[i].transform.position;
 			dist = Vector3.Distance(p1, p2);
 			cons[k++] = new ControllerInfo(_queue[i], dist);

@@ -168,5 +168,9 @@ public class AIControllerTests : EngineTest
 		Assert.True(regulator.IsActive(g[1]) && regulator.IsActive(g[3]));
 		Assert.False(regulator.Unregister(g[4]));
 		Assert.Equal(new Vector3(4, 0, 0), regulator.GetWaitingPosition(new Vector3(10, 0, 0)));
+		// A queued guard destroyed without unregistering is dropped at the next sort.
+		Object.Destroy(g[0].gameObject);
+		Run(0.6f);
+		Assert.Empty(Engine.exceptions);
 	}
 }
