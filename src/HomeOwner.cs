@@ -1105,6 +1105,7 @@ public class HomeOwner : AIController
 	public void DoChangeFloor(Vector3 target)
 	{
 		AIGoalGroup group = graph.GetGoals("Stairs");
+		_floor.floorGoal = GetFloor(target);
 		_floor.searchForTarget = true;
 		_floor.searchTarget = target;
 		SetState<FloorChange>();

@@ -101,6 +101,10 @@ public class OwnerTests : HouseGameTest
 		floor.changeLimit = 15f;
 		Assert.True(RunUntil(() => owner.CurrentState is HomeOwner.Search, 2f));
 		Assert.InRange(owner.movement.destination.y, 3f, 5f);
+		// Sent to search a place on the other floor, he takes the stairs down and searches it.
+		owner.DoChangeFloor(PantryNode);
+		Assert.IsType<HomeOwner.FloorChange>(owner.CurrentState);
+		Assert.True(RunUntil(() => owner.movement.destination == PantryNode, 10f));
 		Assert.Empty(Engine.exceptions);
 	}
 
