@@ -154,6 +154,7 @@ public class HomeOwnerSpawner : MonoBehaviour
     private IEnumerator HandleSpawn (Spawn spawn)
     {
         _isSpawning = true;
+        _cancelSpawn = false;
 
         if (spawn.sequencer)
         {
@@ -165,7 +166,8 @@ public class HomeOwnerSpawner : MonoBehaviour
                 if (_cancelSpawn)
                 {
                     spawn.sequencer.Stop();
-                    // Leaves _isSpawning true and never creates the owner once cancelled.
+                    // Never creates the owner once cancelled.
+                    _isSpawning = false;
                     yield break;
                 }
 

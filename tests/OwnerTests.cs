@@ -49,6 +49,13 @@ public class OwnerTests : HouseGameTest
 	public void TheOwnerIsOutsideWhileHisArrivalPlaysThenComesInAndSearchesHisFloor()
 	{
 		Begin();
+		// An arrival cancelled as it plays brings no one and ends; the next one plays through.
+		HomeOwnerSpawner spawner = (HomeOwnerSpawner)Get(House.Instance, "_ownerSpawner");
+		spawner.DoSpawn();
+		Do("wait 1");
+		spawner.CancelSpawn();
+		Do("wait 0.1");
+		Assert.False(spawner.isSpawning || spawner.isSpawned);
 		SetField(House.Instance, "_ownerArrivalCountdown", 0.1f);
 		Do("wait 0.2");
 		float arrived = Time.time;
