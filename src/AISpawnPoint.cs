@@ -14,6 +14,7 @@ public class AISpawnPoint : MonoBehaviour {
 	[SerializeField]
 	private LayerMask _targetMask;
 	private bool _detected = false;
+	private int _targetsInside = 0;
 	#endregion
 
 	private SphereCollider _collider;
@@ -47,9 +48,9 @@ public class AISpawnPoint : MonoBehaviour {
 	}
 
 	void OnTriggerEnter(Collider other) {
-		// Passes only when the layer bits and the mask share no bit; the layer here is an index,
-		// not a mask bit.
-		if ((other.gameObject.layer & _targetMask.value) == 0) {
+		// The layer is an index, so its bit is tested against the mask.
+		if (_detectTargets && ((1 << other.gameObject.layer) & _targetMask.value) != 0) {
+			_targetsInside++;
 			_detected = true;
 			if (OnDetect != null) {
 				OnDetect(this);
@@ -58,8 +59,8 @@ public class AISpawnPoint : MonoBehaviour {
 	}
 
 	void OnTriggerExit(Collider other) {
-		if ((other.gameObject.layer & _targetMask.value) == 0) {
-			_detected = false;
+		if (_detectTargets && ((1 << other.gameObject.layer) & _targetMask.value) != 0) {
+			_detected = --_targetsInside > 0;
 		}
 	}
 	#endregion

@@ -47,4 +47,41 @@ public class AIDetectorTests : EngineTest
 		Run(0.2f);
 		Assert.False(detector.IsNear(thief));
 	}
+
+	[Fact]
+	public void SpawnPointFlagsTargetsOnItsMaskWhileOneIsInsideAndOnlyWhenDetecting()
+	{
+		AISpawnPoint spawn = null;
+		Rigidbody[] body = new Rigidbody[3];
+		Engine.Build(() =>
+		{
+			spawn = new GameObject("spawn").AddComponent<AISpawnPoint>();
+			SetField(spawn, "_detectTargets", true);
+			SetField(spawn, "_targetMask", (LayerMask)(1 << 8));
+			for(int i = 0; i < body.Length; i++)
+			{
+				body[i] = new GameObject("body" + i).AddComponent<Rigidbody>();
+				body[i].isKinematic = true;
+				body[i].gameObject.AddComponent<SphereCollider>();
+				body[i].gameObject.layer = i < 2 ? 8 : 9;
+				body[i].transform.position = new Vector3(10 + 3 * i, 0, 0);
+			}
+		});
+		int detected = 0;
+		spawn.OnDetect += s => detected++;
+		System.Action<int, float> move = (i, x) => { body[i].transform.position = new Vector3(x, 0, 0); Run(0.1f); };
+		move(2, 1);
+		Assert.False(spawn.hasDetectedTargets);
+		move(0, 1);
+		move(1, -1);
+		move(0, 10);
+		Assert.True(spawn.hasDetectedTargets);
+		move(1, -10);
+		Assert.False(spawn.hasDetectedTargets);
+		Assert.Equal(2, detected);
+		SetField(spawn, "_detectTargets", false);
+		move(0, 1);
+		Assert.False(spawn.hasDetectedTargets);
+		Assert.Equal(2, detected);
+	}
 }
