@@ -169,9 +169,9 @@ public class AIGroup : MonoBehaviour, IEnumerable {
 	
 	private bool RegisterController (AIController controller, InternalType type) {
 		ControllerReference cref = new ControllerReference(controller, type);
-		// The enabled flag follows the serialized _sleeping setting, not isActivated, so a
-		// sleeping group that has since been activated still registers new controllers disabled.
-		controller.enabled = !_sleeping;
+		// The enabled flag follows isActivated, so a controller registered later runs only while
+		// the group is activated.
+		controller.enabled = _isActivated;
 		// A rejected controller keeps the enabled value just assigned but gets no release handler
 		// and no reference.
 		if (!OnRegisterController(controller)) {

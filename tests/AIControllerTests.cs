@@ -130,7 +130,7 @@ public class AIControllerTests : EngineTest
 		group.Activate();
 		Assert.True(a.enabled && b.enabled && group.isActivated);
 		Assert.True(group.RegisterController(spawned));
-		Assert.False(spawned.enabled);
+		Assert.True(spawned.enabled);
 		group.Deactivate();
 		Assert.False(a.enabled || b.enabled || group.isActivated);
 
