@@ -332,10 +332,11 @@ public class AIGraph : AINavMap, IAIGraph {
 	/// <param name="node"></param>
 	public void Disconnect( AINode node ) {
 		AIEdge[] edges = GetEdges(node);
-		// The node's own edge list is cleared, but the nodes at the far ends of those edges still
-		// hold them.
+		// The node's own edge list is cleared, and the nodes at the far ends of those edges drop
+		// them too.
 		node.ClearEdges();
 		foreach ( AIEdge edge in edges ) {
+			edge.NextFrom(node).RemoveEdge(edge);
 			_edges.Remove(edge);
 		}
 	}

@@ -48,6 +48,13 @@ public class AINode : MonoBehaviour, IAINode {
 	}
 
 	/// <summary>
+	/// Drops one edge from this node's adjacency.
+	/// </summary>
+	public void RemoveEdge (AIEdge edge) {
+		_edges.Remove(edge);
+	}
+
+	/// <summary>
 	/// Drops this node's own edges; the nodes at their other ends keep theirs.
 	/// </summary>
 	public void ClearEdges () {

@@ -92,6 +92,7 @@ public class AIGraphTests : EngineTest
 
 		graph.Disconnect(n[2]);
 		Assert.Equal(4, graph.EdgeCount);
+		Assert.Equal(1, n[1].EdgeCount);
 		Assert.True(graph.GetPath(ref path, n[0], n[3]));
 		Assert.Equal(new[] { n[0], n[3] }, path);
 
