@@ -306,8 +306,8 @@ public class AIGraph : AINavMap, IAIGraph {
 				return true;
 			}
 			AIEdge edge = new AIEdge (node1, node2, cost);
-			// This editor branch adds the edge but still falls through to return false.
 			_edges.Add(edge);
+			return true;
 		}
 		return false;
 	}
@@ -507,9 +507,9 @@ public class AIGraph : AINavMap, IAIGraph {
 
 		AINode previous = null;
 		AINode current = start;
-		// This runs length steps after the start, so a successful path holds length + 1 nodes; for
-		// example, length 3 gives 4 nodes.
-		for (int i=1; i < length+1; i++) {
+		// This runs length - 1 steps after the start, so a successful path holds length nodes; for
+		// example, length 3 gives 3 nodes.
+		for (int i=1; i < length; i++) {
 			// Edges are picked uniformly by index among those on the current node.
 			AIEdge edge = current.GetEdge(Random.Range(0, current.EdgeCount));
 			AINode next = edge.NextFrom(current);
@@ -675,7 +675,6 @@ public class AIGraph : AINavMap, IAIGraph {
 				Gizmos.color = _minColor;
 			} else {
 				// Mid point between the two colors.
-				float absDif = Mathf.Abs(graph.maxCost) + Mathf.Abs(graph.minCost);
 				float midPoint = (graph.maxCost + graph.minCost)*0.5f;
 				// An exact float equality test, so only a cost that lands exactly on the midpoint
 				// draws in the pure mid colour.
@@ -684,7 +683,7 @@ public class AIGraph : AINavMap, IAIGraph {
 				} else if (edge.Cost > midPoint) {
 					// We are higher then the midpoint, so our ratio is a mix between
 					// the mid and high color.
-					float ratio = (1.0f / (absDif - midPoint)) * (edge.Cost - midPoint);
+					float ratio = (1.0f / (graph.maxCost - midPoint)) * (edge.Cost - midPoint);
 					Gizmos.color = Color.Lerp(_midColor, _maxColor, ratio);
 				} else {
 					// We are lower then the midpoint, so our ratio is a mix between

@@ -229,8 +229,8 @@ public static class AIHelper {
 	/// <param name="radius">Radius.</param>
 	/// <param name="direction">Direction 0 = X, 1 = Y, 2 = Z.</param>
 	static public void DrawGizmoCapsule(Vector3 center, float height, float radius, int direction) {
-		// When height is below radius the capsule is drawn as one sphere.
-		if (height < radius) {
+		// When height is below the diameter the capsule is drawn as one sphere.
+		if (height < radius * 2f) {
 			Gizmos.DrawWireSphere(center, radius);
 		} else {
 			float h = height * 0.5f;

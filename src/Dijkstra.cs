@@ -116,7 +116,8 @@ public class Dijkstra : IAIAlgorithm {
 	
 	/// <summary>
 	/// Returns the route from start to target. Endpoints not in the graph are replaced by the
-	/// nearest graph node. A start that equals the target yields a one-node path.
+	/// nearest graph node. A start that equals the target yields a one-node path; a target that
+	/// can't be reached returns false.
 	/// </summary>
 	public bool GetPath( AINode start, AINode target, ref AIPath path ) {
 		path.Clear();
@@ -155,7 +156,7 @@ public class Dijkstra : IAIAlgorithm {
 		// The walk collected nodes from target to start, so reversing gives start-first order.
 		path.Reverse();
 		
-		return true;
+		return tI == sI;
 	}
 	
 	/// <summary>
@@ -200,7 +201,7 @@ public class Dijkstra : IAIAlgorithm {
 			
 			count--;
 		}
-		return true;
+		return _SPT[_NodeIndices[_start]] != null;
 	}
 }
 

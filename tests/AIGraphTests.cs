@@ -63,7 +63,7 @@ public class AIGraphTests : EngineTest
 	}
 
 	[Theory]
-	[InlineData(AIGraph.Algorithms.Dijkstra, true, 1)]
+	[InlineData(AIGraph.Algorithms.Dijkstra, false, 1)]
 	[InlineData(AIGraph.Algorithms.AStar, false, 0)]
 	public void UnreachableTarget(AIGraph.Algorithms algorithm, bool found, int count)
 	{
@@ -72,7 +72,7 @@ public class AIGraphTests : EngineTest
 		AIPath path = new AIPath();
 		Assert.Equal(found, graph.GetPath(ref path, n[0], n[5]));
 		Assert.Equal(count, path.Count);
-		if(found)
+		if(count > 0)
 			Assert.Same(n[5], path[0]);
 	}
 
@@ -115,7 +115,7 @@ public class AIGraphTests : EngineTest
 		for(int run = 0; run < 5; run++)
 		{
 			AIPath path = new AIPath();
-			Assert.True(graph.MakeRandomPath(n[0], 3, false, ref path));
+			Assert.True(graph.MakeRandomPath(n[0], 4, false, ref path));
 			Assert.Equal(4, new HashSet<AINode>(path).Count);
 			Assert.Same(n[0], path[0]);
 			for(int i = 1; i < path.Count; i++)
