@@ -130,7 +130,7 @@ public class AIControllerTests : EngineTest
 		group.Activate();
 		Assert.True(a.enabled && b.enabled && group.isActivated);
 		Assert.True(group.RegisterController(spawned));
-		Assert.False(spawned.enabled);
+		Assert.True(spawned.enabled);
 		group.Deactivate();
 		Assert.False(a.enabled || b.enabled || group.isActivated);
 
@@ -168,5 +168,9 @@ public class AIControllerTests : EngineTest
 		Assert.True(regulator.IsActive(g[1]) && regulator.IsActive(g[3]));
 		Assert.False(regulator.Unregister(g[4]));
 		Assert.Equal(new Vector3(4, 0, 0), regulator.GetWaitingPosition(new Vector3(10, 0, 0)));
+		// A queued guard destroyed without unregistering is dropped at the next sort.
+		Object.Destroy(g[0].gameObject);
+		Run(0.6f);
+		Assert.Empty(Engine.exceptions);
 	}
 }

@@ -49,6 +49,13 @@ public class OwnerTests : HouseGameTest
 	public void TheOwnerIsOutsideWhileHisArrivalPlaysThenComesInAndSearchesHisFloor()
 	{
 		Begin();
+		// An arrival cancelled as it plays brings no one and ends; the next one plays through.
+		HomeOwnerSpawner spawner = (HomeOwnerSpawner)Get(House.Instance, "_ownerSpawner");
+		spawner.DoSpawn();
+		Do("wait 1");
+		spawner.CancelSpawn();
+		Do("wait 0.1");
+		Assert.False(spawner.isSpawning || spawner.isSpawned);
 		SetField(House.Instance, "_ownerArrivalCountdown", 0.1f);
 		Do("wait 0.2");
 		float arrived = Time.time;
@@ -101,6 +108,10 @@ public class OwnerTests : HouseGameTest
 		floor.changeLimit = 15f;
 		Assert.True(RunUntil(() => owner.CurrentState is HomeOwner.Search, 2f));
 		Assert.InRange(owner.movement.destination.y, 3f, 5f);
+		// Sent to search a place on the other floor, he takes the stairs down and searches it.
+		owner.DoChangeFloor(PantryNode);
+		Assert.IsType<HomeOwner.FloorChange>(owner.CurrentState);
+		Assert.True(RunUntil(() => owner.movement.destination == PantryNode, 10f));
 		Assert.Empty(Engine.exceptions);
 	}
 
