@@ -11,8 +11,14 @@ public class FPSClientInput : MonoBehaviour
 		}
 	}
 	[RPC]
-	public void SetOwner(NetworkPlayer player)
+	public void SetOwner(NetworkPlayer player, NetworkMessageInfo info)
 	{
+		// On the server only its own call (FPSServerManager.RequestSpawn) sets an owner; one
+		// that a client sends is ignored, so no client can take another player's character.
+		if (Network.isServer && info.sender != Network.player)
+		{
+			return;
+		}
 		Debug.Log("Setting Owner!");
 		
 		_owner = player;

@@ -69,8 +69,10 @@ public class NetworkTests : EngineTest
 		Run(0.5f);
 		float yaw = other.transform.eulerAngles.y;
 		Assert.NotEqual(0f, yaw, 1);
-		// Another client's call on this character is ignored: it keeps turning.
-		Network.ReceiveRPC(Network.ConnectPlayer(), other.networkView, "UpdateClientLook", 0f, 0f);
+		// Another client's calls on this character are ignored, its SetOwner too: it keeps turning.
+		NetworkPlayer intruder = Network.ConnectPlayer();
+		Network.ReceiveRPC(intruder, other.networkView, "SetOwner", intruder);
+		Network.ReceiveRPC(intruder, other.networkView, "UpdateClientLook", 0f, 0f);
 		Run(0.5f);
 		Assert.True(other.transform.eulerAngles.y > yaw + 10f);
 		Assert.Empty(Engine.exceptions);
