@@ -226,12 +226,12 @@ public class Health : MonoBehaviour
 	public void Kill(GameObject origin)
 	{
 		// Reports the health left before the kill as the amount.
-		float admount = _health;
+		float amount = _health;
 		
 		_health = 0f;
 		
 		if (OnDeath != null)
-			OnDeath(this, new DamageInfo(origin, admount));
+			OnDeath(this, new DamageInfo(origin, amount));
 	}
 	
 	void Update ()
