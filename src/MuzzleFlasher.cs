@@ -88,11 +88,11 @@ public class MuzzleFlasher : MonoBehaviour
             // Spin accumulates on the stored base, so the roll keeps advancing from shot to shot
             // while x and y jitter only around the base.
             _rotation.z += Random.Range(_minSpinRate, _maxSpinRate);
-            Vector3 ef = _rotation;
-            ef.x = _rotation.x + Random.Range(_minRotateX, _maxRotateX);
-            ef.y = _rotation.y + Random.Range(_minRotateY, _maxRotateY);
+            Vector3 angles = _rotation;
+            angles.x = _rotation.x + Random.Range(_minRotateX, _maxRotateX);
+            angles.y = _rotation.y + Random.Range(_minRotateY, _maxRotateY);
 
-            _transform.localEulerAngles = ef;
+            _transform.localEulerAngles = angles;
         }
 
         if (_enableScaling)
