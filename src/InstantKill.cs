@@ -7,7 +7,7 @@ public class InstantKill : MonoBehaviour
 {
     private void OnTriggerEnter (Collider other)
     {
-        if (other.CompareTag(Tags.Player))
+        if (other.CompareTag("Player"))
         {
             ThiefController tc = other.GetComponent<ThiefController>();
             tc.DoSubdued();
