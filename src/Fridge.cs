@@ -49,11 +49,11 @@ public class Fridge : MonoBehaviour
 		// several colliders is matched through its body.
 		if (body.CompareTag("TeddyBear"))
 		{
-			TeddyBear thief = body.GetComponent<TeddyBear>();
+			TeddyBear teddy = body.GetComponent<TeddyBear>();
 			Debug.Log("Enter Teddy!");
 			// A bear with several colliders can be added more than once, since entry does no
 			// duplicate check.
-			_teddyBears.Add(thief);
+			_teddyBears.Add(teddy);
 
 		}
 	}
@@ -68,12 +68,12 @@ public class Fridge : MonoBehaviour
 
 		if (body.CompareTag("TeddyBear"))
 		{
-			TeddyBear thief = body.GetComponent<TeddyBear>();
+			TeddyBear teddy = body.GetComponent<TeddyBear>();
 			// Remove takes out only one entry, so a bear added twice stays listed until it leaves
 			// through every collider.
-			if (_teddyBears.Contains(thief))
+			if (_teddyBears.Contains(teddy))
 			{
-				_teddyBears.Remove(thief);
+				_teddyBears.Remove(teddy);
 			}
 		}
 	}
