@@ -17,7 +17,7 @@ public class TeddyBear : MonoBehaviour {
 	[SerializeField] private Color _polarBellyColor = new Color (0.372f, 0.9f, 0.9f);
 	[SerializeField] public Color _thiefColor = Color.green;
 	[SerializeField] private Color _thiefBellyColor = Color.green;
-	[SerializeField] private Color _securityBear = Color.white;
+	[SerializeField] private Color _securityColor = Color.white;
 	[SerializeField] private Color _securityBellyColor = Color.grey;
 
 	[SerializeField] private int _mainMaterialIndex = 2;
@@ -60,7 +60,7 @@ public class TeddyBear : MonoBehaviour {
 	}
 
 	public void DoSecurityBear() {
-		SetBearColor(_securityBear, _securityBellyColor);
+		SetBearColor(_securityColor, _securityBellyColor);
 		AttachKit(_securityKitPrefab);
 		Kit old = _state;
 		_state = Kit.SecurityBear;
