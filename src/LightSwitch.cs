@@ -62,7 +62,7 @@ public class LightSwitch : MonoBehaviour
         // null check.
         System.Collections.Generic.List<UnityEngine.Light> innerLights = new System.Collections.Generic.List<UnityEngine.Light>();
         foreach (UnityEngine.Light light in _lights)
-            if ((bool)light)
+            if (light)
                 innerLights.Add(light);
         _lights = innerLights.ToArray();
 
@@ -103,10 +103,10 @@ public class LightSwitch : MonoBehaviour
         if(_state == InternalState.Usable)
             SetLights(true);
 
-        if ((bool)_toggleTransform)
+        if (_toggleTransform)
             _toggleTransform.localEulerAngles = new Vector3(_toggleAngle, 0.0f, 0.0f);
 
-        if ((bool)_toggleSound)
+        if (_toggleSound)
             _toggleSound.Play();
 
         // Breaity!
@@ -128,10 +128,10 @@ public class LightSwitch : MonoBehaviour
         if (_state == InternalState.Usable)
             SetLights(false);
 
-        if ((bool)_toggleTransform)
+        if (_toggleTransform)
             _toggleTransform.localEulerAngles = new Vector3(0.0f, 0.0f, 0.0f);
 
-        if ((bool)_toggleSound)
+        if (_toggleSound)
             _toggleSound.Play();
     }
 

@@ -45,7 +45,7 @@ public class Lightbulb : MonoBehaviour
         Light light = _attachedLight;
 
         float timer = 0.0f;
-        if ((bool)light)
+        if (light)
         {
             float startIntensity = light.intensity;
             float targetIntensity = light.intensity + _brightenAmount;
@@ -71,7 +71,7 @@ public class Lightbulb : MonoBehaviour
         }
 
         Debug.Log("Breaking!");
-        if ((bool)_breakSound)
+        if (_breakSound)
             _breakSound.PlayOneShot();
     }
 }

@@ -151,7 +151,7 @@ public class LightningManager : MonoBehaviour
 
         // Instantiate a strike, since we normally separate them by frames.
         GameObject instance = null;
-        if ((bool)_straightLightning)
+        if (_straightLightning)
             instance = Instantiate(_straightLightning, position, Quaternion.AngleAxis(angle, Vector3.up)) as GameObject;
 
         Strike strike = new Strike(instance, Time.frameCount);
@@ -168,7 +168,7 @@ public class LightningManager : MonoBehaviour
         float intensity = AnimUtil.RangeConvert(1.0f, _minStrikeDistance, 1.0f, 0.5f, distance);
         // The screen only flashes for strikes between 1 m and _minFlashDistance from the main
         // camera.
-        if ((bool) _flasher && distance >= 1.0f && distance <= _minFlashDistance)
+        if (_flasher && distance >= 1.0f && distance <= _minFlashDistance)
             _flasher.Flash(intensity);
 
         _flashIntensity = intensity;
@@ -229,7 +229,7 @@ public class LightningManager : MonoBehaviour
         if (Time.frameCount - _strikes.Peek().frame > _displayFrames)
         {
             Strike strike = _strikes.Dequeue();
-            if ((bool)strike.instance)
+            if (strike.instance)
             {
                 strike.instance.SetActive(false);
                 GameObject.Destroy(strike.instance);
