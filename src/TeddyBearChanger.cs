@@ -102,9 +102,9 @@ public class TeddyBearChanger : MonoBehaviour {
 		Rigidbody body = other.attachedRigidbody;
 		if( !body ) { return; }
 		if( body.CompareTag("TeddyBear") ) {
-			TeddyBear entered = body.GetComponent<TeddyBear>();
-			if( !entered ) { return; }
-			_teddyBears.Remove(entered);
+			TeddyBear bear = body.GetComponent<TeddyBear>();
+			if( !bear ) { return; }
+			_teddyBears.Remove(bear);
 		}
 	}
 }
