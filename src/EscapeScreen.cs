@@ -82,7 +82,7 @@ public class EscapeScreen : GameScreen
 
 		// Items found is the checklist total minus those remaining.
 		int totalItems = thief.checklist.totalItems - thief.checklist.itemsRemaining;
-		bool markedMissing = false;
+		bool veryOrganized = false;
 
 		bool foundAll = totalItems == thief.checklist.totalItems;
 
@@ -130,7 +130,7 @@ public class EscapeScreen : GameScreen
 				{
 					_ratingText.text = "Very Organized Thief";
 					// Only this rating grants the VeryOrganized achievement below.
-					markedMissing = true;
+					veryOrganized = true;
 				}
 				else
 				{
@@ -183,7 +183,7 @@ public class EscapeScreen : GameScreen
 		{
 			Achievements.DoAchieve(Achievements.Identity.SevenMinuteThrill);
 		}
-		if(markedMissing && !Achievements.HasAchieved(Achievements.Identity.VeryOrganized))
+		if(veryOrganized && !Achievements.HasAchieved(Achievements.Identity.VeryOrganized))
 			Achievements.DoAchieve(Achievements.Identity.VeryOrganized);
 	}
 
