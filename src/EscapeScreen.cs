@@ -81,10 +81,10 @@ public class EscapeScreen : GameScreen
 		bool hasGoldBar = thief.checklist.HasFound(Stealable.Identity.Goldbar);
 
 		// Items found is the checklist total minus those remaining.
-		int totalItems = thief.checklist.totalItems - thief.checklist.itemsRemaining;
+		int itemsFound = thief.checklist.totalItems - thief.checklist.itemsRemaining;
 		bool veryOrganized = false;
 
-		bool foundAll = totalItems == thief.checklist.totalItems;
+		bool foundAll = itemsFound == thief.checklist.totalItems;
 
 		// Ratings are checked in order, so no loot wins over all item counts; full-checklist
 		// ratings only apply when 6..total-1 did not match.
@@ -92,7 +92,7 @@ public class EscapeScreen : GameScreen
 		{
 			_ratingText.text = "Newbie Intruder";
 		}
-		else if(totalItems == 0)
+		else if(itemsFound == 0)
 		{
 			if(moneyMax)
 			{
@@ -103,7 +103,7 @@ public class EscapeScreen : GameScreen
 				_ratingText.text = "Newbie Thief";
 			}
 		}
-		else if(totalItems >= 1 && totalItems <= 3)
+		else if(itemsFound >= 1 && itemsFound <= 3)
 		{
 			if(moneyMax)
 			{
@@ -114,11 +114,11 @@ public class EscapeScreen : GameScreen
 				_ratingText.text = "Unorganized Thief";
 			}
 		}
-		else if(totalItems >= 4 && totalItems <= 5)
+		else if(itemsFound >= 4 && itemsFound <= 5)
 		{
 			_ratingText.text = "Everyday Thief";
 		}
-		else if(totalItems >= 6 && totalItems < thief.checklist.totalItems)
+		else if(itemsFound >= 6 && itemsFound < thief.checklist.totalItems)
 		{
 			_ratingText.text = "Organized Thief";
 		}
@@ -170,7 +170,7 @@ public class EscapeScreen : GameScreen
 		}		
 
 		//Mark the achievements.
-		if(totalItems > 0)
+		if(itemsFound > 0)
 			Achievements.EscapeSuccessfully();
 		if(stolen >= 40000 && !Achievements.HasAchieved(Achievements.Identity.LOOT))
 			Achievements.DoAchieve(Achievements.Identity.LOOT);
