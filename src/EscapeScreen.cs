@@ -76,9 +76,7 @@ public class EscapeScreen : GameScreen
 			stolen += thief.totalMoneyStolen;			
 
 		//Determine if we got over 90% of the money.
-		bool moneyMax = thief.moneyCount >= Mathf.FloorToInt((float)(House.Instance.moneyCount * 0.9f));
-
-		bool hasGoldBar = thief.checklist.HasFound(Stealable.Identity.Goldbar);
+		bool moneyMax = thief.moneyCount >= Mathf.FloorToInt(House.Instance.moneyCount * 0.9f);
 
 		// Items found is the checklist total minus those remaining.
 		int itemsFound = thief.checklist.totalItems - thief.checklist.itemsRemaining;
@@ -154,7 +152,6 @@ public class EscapeScreen : GameScreen
 		_lootResultText.text = moneyStr + string.Format("{0} of loot", (int)stolen);
 		int minutes = Mathf.FloorToInt(time / 60.0f);
 		int seconds = Mathf.FloorToInt(time % 60.0f);
-		float mseconds = time % 1.0f;
 
 		_escapeTimeText.text = string.Format("{0} minutes {1} seconds", minutes, seconds);
 
