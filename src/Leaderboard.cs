@@ -163,8 +163,8 @@ public class Leaderboard : Singleton<Leaderboard>
         // "1:23.45"; the fraction is hundredths, not milliseconds.
         int minutes = Mathf.FloorToInt(timeInSeconds / 60.0f);
         int seconds = Mathf.FloorToInt(timeInSeconds % 60.0f);
-        int milliseconds = Mathf.FloorToInt((timeInSeconds % 1.0f) * 100.0f);
-        return string.Format("{0}:{1:00}.{2:00}", minutes, seconds, milliseconds);
+        int hundredths = Mathf.FloorToInt((timeInSeconds % 1.0f) * 100.0f);
+        return string.Format("{0}:{1:00}.{2:00}", minutes, seconds, hundredths);
     }
 
     /// <summary>
