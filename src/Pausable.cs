@@ -30,7 +30,7 @@ public class Pausable : MonoBehaviour
             system.Pause();
 
         Rigidbody body = rigidbody;
-        if ((bool)body)
+        if (body)
         {
             // The velocity is stored so that it can be restored on unpause, since sleeping the
             // body loses its motion.
@@ -50,7 +50,7 @@ public class Pausable : MonoBehaviour
             system.Play();
 
         Rigidbody body = rigidbody;
-        if ((bool)body)
+        if (body)
         {
             body.velocity = _velocity;
             body.detectCollisions = true;
