@@ -79,8 +79,6 @@ public class GUIElementsFader : MonoBehaviour {
 	/// whole group.
 	/// </summary>
 	IEnumerator HandleGUIFade(GUIText[] texts, float targetAlpha, int state) {
-		float dir = targetAlpha < texts[0].color.a ? -1f : 1f;
-
 		foreach( GUIText text in texts ) {
 			// Disabled elements are enabled at alpha 0 so a fade-in starts from invisible.
 			if( !text.enabled ) {
@@ -90,7 +88,6 @@ public class GUIElementsFader : MonoBehaviour {
 		}
 
 		float currentAlpha = texts[0].color.a;
-		float amount = _speed * Time.deltaTime * dir;
 		float vel = 0f;
 
 		// The state token stops this loop once a newer fade has changed _textState. The
@@ -125,8 +122,6 @@ public class GUIElementsFader : MonoBehaviour {
 	}
 	
 	IEnumerator HandleGUIFade(GUITexture[] texts, float targetAlpha, int state) {
-		float dir = targetAlpha < texts[0].color.a ? -1f : 1f;
-
 		foreach( GUITexture text in texts ) {
 			if( !text.enabled ) {
 				text.color = new Color(text.color.r, text.color.g, text.color.b, 0f);
@@ -135,7 +130,6 @@ public class GUIElementsFader : MonoBehaviour {
 		}
 
 		float currentAlpha = texts[0].color.a;
-		float amount = _speed * Time.deltaTime * dir;
 		float vel = 0f;
 
 		// Like the text fade, this stops when a newer fade has changed _textureState.
