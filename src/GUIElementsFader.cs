@@ -121,36 +121,36 @@ public class GUIElementsFader : MonoBehaviour {
 		yield return null;
 	}
 	
-	IEnumerator HandleGUIFade(GUITexture[] texts, float targetAlpha, int state) {
-		foreach( GUITexture text in texts ) {
-			if( !text.enabled ) {
-				text.color = new Color(text.color.r, text.color.g, text.color.b, 0f);
-				text.enabled = true;
+	IEnumerator HandleGUIFade(GUITexture[] textures, float targetAlpha, int state) {
+		foreach( GUITexture texture in textures ) {
+			if( !texture.enabled ) {
+				texture.color = new Color(texture.color.r, texture.color.g, texture.color.b, 0f);
+				texture.enabled = true;
 			}
 		}
 
-		float currentAlpha = texts[0].color.a;
+		float currentAlpha = textures[0].color.a;
 		float vel = 0f;
 
 		// Like the text fade, this stops when a newer fade has changed _textureState.
 		while( _textureState == state && Mathf.Abs(currentAlpha - targetAlpha) > 0.01f ) {
 			currentAlpha = Mathf.SmoothDamp(currentAlpha, targetAlpha, ref vel, 1f / _speed);
 
-			foreach( GUITexture text in texts ) {
-				text.color = new Color(text.color.r, text.color.g, text.color.b, currentAlpha);
+			foreach( GUITexture texture in textures ) {
+				texture.color = new Color(texture.color.r, texture.color.g, texture.color.b, currentAlpha);
 			}
 			yield return new WaitForEndOfFrame();
 		}
 
 		if( _textureState == state ) {
 			if( targetAlpha == 0f ) {
-				foreach( GUITexture text in texts ) {
-					text.enabled = false;
+				foreach( GUITexture texture in textures ) {
+					texture.enabled = false;
 				}
 			}
 			else {
-				foreach( GUITexture text in texts ) {
-					text.color = new Color(text.color.r, text.color.g, text.color.b, targetAlpha);
+				foreach( GUITexture texture in textures ) {
+					texture.color = new Color(texture.color.r, texture.color.g, texture.color.b, targetAlpha);
 				}
 			}
 		}
