@@ -97,16 +97,16 @@ public class SavedData
     {
         // Strips the header by length without checking that data starts with it, and throws if
         // data is shorter than the header.
-        string[] data2 = data.Substring(header.Length, data.Length - header.Length).Split(';');
+        string[] fields = data.Substring(header.Length, data.Length - header.Length).Split(';');
         SavedData savedData = new SavedData(header);
 
         char[] sep = new char[1] { '=' };
         Debug.Log("Load From: " + data);
-        for(int i = 0; i < data2.Length; ++i)
+        for(int i = 0; i < fields.Length; ++i)
         {
             // Splits on every '=', so anything after a second '=' in a field is dropped; fields
             // with no '=' are skipped.
-            string[] value = data2[i].Split(sep);
+            string[] value = fields[i].Split(sep);
             if(value.Length < 2)
                 continue;
             savedData.Set(value[0], value[1]);
