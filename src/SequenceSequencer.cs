@@ -11,14 +11,14 @@ public class SequenceSequencer : Sequencer
 
 	bool _isPlaying;
 	float _length;
-	float _time;
+	float _startTime;
 
 	public override bool isPlaying { get { return _isPlaying; } }
 	public override float length { get { return _length; } }
 	/// <summary>
 	/// Seconds since Play, capped at the total computed in Awake.
 	/// </summary>
-	public override float time { get { return Mathf.Min(Time.time - _time, _length); } }
+	public override float time { get { return Mathf.Min(Time.time - _startTime, _length); } }
 
 	/// <summary>
 	/// Runs the entries in order. A Delay entry waits until its sequencer stops playing, then waits
@@ -71,7 +71,7 @@ public class SequenceSequencer : Sequencer
 		if(_isPlaying)
 		{ return; }
 		_isPlaying = true;
-		_time = Time.time;
+		_startTime = Time.time;
 		StartCoroutine(HandleSequence());
 	}
 
