@@ -142,8 +142,8 @@ public class Achievements : Singleton<Achievements> {
 			// and tracked.
 			steals.Add(Stealable.Identity.Goldbar);
 			foreach( Stealable.Identity iden in steals ) {
-				int length = PlayerPrefs.GetInt(GetLootedString(iden), 0);
-				_stealCounts.Add(iden, length);
+				int count = PlayerPrefs.GetInt(GetLootedString(iden), 0);
+				_stealCounts.Add(iden, count);
 			}
 		}
 		
@@ -203,8 +203,8 @@ public class Achievements : Singleton<Achievements> {
 			}
 			else {
 				if(!_seasonalCounts.ContainsKey(identity)) {
-					int length = PlayerPrefs.GetInt(GetLootedString(identity), 0);
-					_seasonalCounts.Add(identity, length);
+					int count = PlayerPrefs.GetInt(GetLootedString(identity), 0);
+					_seasonalCounts.Add(identity, count);
 				}
 				
 				_seasonalCounts[identity]++;
