@@ -76,15 +76,13 @@ public class EscapeScreen : GameScreen
 			stolen += thief.totalMoneyStolen;			
 
 		//Determine if we got over 90% of the money.
-		bool moneyMax = thief.moneyCount >= Mathf.FloorToInt((float)(House.Instance.moneyCount * 0.9f));
-
-		bool hasGoldBar = thief.checklist.HasFound(Stealable.Identity.Goldbar);
+		bool moneyMax = thief.moneyCount >= Mathf.FloorToInt(House.Instance.moneyCount * 0.9f);
 
 		// Items found is the checklist total minus those remaining.
-		int totalItems = thief.checklist.totalItems - thief.checklist.itemsRemaining;
-		bool markedMissing = false;
+		int itemsFound = thief.checklist.totalItems - thief.checklist.itemsRemaining;
+		bool veryOrganized = false;
 
-		bool foundAll = totalItems == thief.checklist.totalItems;
+		bool foundAll = itemsFound == thief.checklist.totalItems;
 
 		// Ratings are checked in order, so no loot wins over all item counts; full-checklist
 		// ratings only apply when 6..total-1 did not match.
@@ -92,7 +90,7 @@ public class EscapeScreen : GameScreen
 		{
 			_ratingText.text = "Newbie Intruder";
 		}
-		else if(totalItems == 0)
+		else if(itemsFound == 0)
 		{
 			if(moneyMax)
 			{
@@ -103,7 +101,7 @@ public class EscapeScreen : GameScreen
 				_ratingText.text = "Newbie Thief";
 			}
 		}
-		else if(totalItems >= 1 && totalItems <= 3)
+		else if(itemsFound >= 1 && itemsFound <= 3)
 		{
 			if(moneyMax)
 			{
@@ -114,11 +112,11 @@ public class EscapeScreen : GameScreen
 				_ratingText.text = "Unorganized Thief";
 			}
 		}
-		else if(totalItems >= 4 && totalItems <= 5)
+		else if(itemsFound >= 4 && itemsFound <= 5)
 		{
 			_ratingText.text = "Everyday Thief";
 		}
-		else if(totalItems >= 6 && totalItems < thief.checklist.totalItems)
+		else if(itemsFound >= 6 && itemsFound < thief.checklist.totalItems)
 		{
 			_ratingText.text = "Organized Thief";
 		}
@@ -130,7 +128,7 @@ public class EscapeScreen : GameScreen
 				{
 					_ratingText.text = "Very Organized Thief";
 					// Only this rating grants the VeryOrganized achievement below.
-					markedMissing = true;
+					veryOrganized = true;
 				}
 				else
 				{
@@ -154,7 +152,6 @@ public class EscapeScreen : GameScreen
 		_lootResultText.text = moneyStr + string.Format("{0} of loot", (int)stolen);
 		int minutes = Mathf.FloorToInt(time / 60.0f);
 		int seconds = Mathf.FloorToInt(time % 60.0f);
-		float mseconds = time % 1.0f;
 
 		_escapeTimeText.text = string.Format("{0} minutes {1} seconds", minutes, seconds);
 
@@ -170,7 +167,7 @@ public class EscapeScreen : GameScreen
 		}		
 
 		//Mark the achievements.
-		if(totalItems > 0)
+		if(itemsFound > 0)
 			Achievements.EscapeSuccessfully();
 		if(stolen >= 40000 && !Achievements.HasAchieved(Achievements.Identity.LOOT))
 			Achievements.DoAchieve(Achievements.Identity.LOOT);
@@ -183,7 +180,7 @@ public class EscapeScreen : GameScreen
 		{
 			Achievements.DoAchieve(Achievements.Identity.SevenMinuteThrill);
 		}
-		if(markedMissing && !Achievements.HasAchieved(Achievements.Identity.VeryOrganized))
+		if(veryOrganized && !Achievements.HasAchieved(Achievements.Identity.VeryOrganized))
 			Achievements.DoAchieve(Achievements.Identity.VeryOrganized);
 	}
 

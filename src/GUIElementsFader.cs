@@ -79,8 +79,6 @@ public class GUIElementsFader : MonoBehaviour {
 	/// whole group.
 	/// </summary>
 	IEnumerator HandleGUIFade(GUIText[] texts, float targetAlpha, int state) {
-		float dir = targetAlpha < texts[0].color.a ? -1f : 1f;
-
 		foreach( GUIText text in texts ) {
 			// Disabled elements are enabled at alpha 0 so a fade-in starts from invisible.
 			if( !text.enabled ) {
@@ -90,7 +88,6 @@ public class GUIElementsFader : MonoBehaviour {
 		}
 
 		float currentAlpha = texts[0].color.a;
-		float amount = _speed * Time.deltaTime * dir;
 		float vel = 0f;
 
 		// The state token stops this loop once a newer fade has changed _textState. The
@@ -124,39 +121,36 @@ public class GUIElementsFader : MonoBehaviour {
 		yield return null;
 	}
 	
-	IEnumerator HandleGUIFade(GUITexture[] texts, float targetAlpha, int state) {
-		float dir = targetAlpha < texts[0].color.a ? -1f : 1f;
-
-		foreach( GUITexture text in texts ) {
-			if( !text.enabled ) {
-				text.color = new Color(text.color.r, text.color.g, text.color.b, 0f);
-				text.enabled = true;
+	IEnumerator HandleGUIFade(GUITexture[] textures, float targetAlpha, int state) {
+		foreach( GUITexture texture in textures ) {
+			if( !texture.enabled ) {
+				texture.color = new Color(texture.color.r, texture.color.g, texture.color.b, 0f);
+				texture.enabled = true;
 			}
 		}
 
-		float currentAlpha = texts[0].color.a;
-		float amount = _speed * Time.deltaTime * dir;
+		float currentAlpha = textures[0].color.a;
 		float vel = 0f;
 
 		// Like the text fade, this stops when a newer fade has changed _textureState.
 		while( _textureState == state && Mathf.Abs(currentAlpha - targetAlpha) > 0.01f ) {
 			currentAlpha = Mathf.SmoothDamp(currentAlpha, targetAlpha, ref vel, 1f / _speed);
 
-			foreach( GUITexture text in texts ) {
-				text.color = new Color(text.color.r, text.color.g, text.color.b, currentAlpha);
+			foreach( GUITexture texture in textures ) {
+				texture.color = new Color(texture.color.r, texture.color.g, texture.color.b, currentAlpha);
 			}
 			yield return new WaitForEndOfFrame();
 		}
 
 		if( _textureState == state ) {
 			if( targetAlpha == 0f ) {
-				foreach( GUITexture text in texts ) {
-					text.enabled = false;
+				foreach( GUITexture texture in textures ) {
+					texture.enabled = false;
 				}
 			}
 			else {
-				foreach( GUITexture text in texts ) {
-					text.color = new Color(text.color.r, text.color.g, text.color.b, targetAlpha);
+				foreach( GUITexture texture in textures ) {
+					texture.color = new Color(texture.color.r, texture.color.g, texture.color.b, targetAlpha);
 				}
 			}
 		}
