@@ -114,22 +114,22 @@ public class FPSClientInput : MonoBehaviour
 		
 		float moveH = Input.GetAxis("Horizontal");
 		float moveV = Input.GetAxis("Vertical");
-		bool move = Input.GetButton("Jump");
+		bool jump = Input.GetButton("Jump");
 		
 		if (_controller)
 		{
 			_controller.Move(moveV, moveH);
-			_controller.inputJump = move;
+			_controller.inputJump = jump;
 		}
 		// if were a client, report our input to the server
-		else if (_lastMoveV != moveV || _lastMoveH != moveH || _lastJump != move)
+		else if (_lastMoveV != moveV || _lastMoveH != moveH || _lastJump != jump)
 		{
-			_networkView.RPC("UpdateClientMotion", RPCMode.Server, new object[] { moveH, moveV, move  });
+			_networkView.RPC("UpdateClientMotion", RPCMode.Server, new object[] { moveH, moveV, jump  });
 		}
 		
 		_lastMoveH = moveH;
 		_lastMoveV = moveV;
-		_lastJump = move;
+		_lastJump = jump;
 	}
 	private void Update()
 	{
