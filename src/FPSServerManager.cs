@@ -40,20 +40,20 @@ public class FPSServerManager : MonoBehaviour {
 	}
 	
 	private void OnPlayerDisconnected (NetworkPlayer player) {
-		FPSClientInput _removePlayer = null;
-		foreach (FPSClientInput _client in _playerTracker) {
-			if (_client.owner != player)
+		FPSClientInput removePlayer = null;
+		foreach (FPSClientInput client in _playerTracker) {
+			if (client.owner != player)
 				continue;
 			// Clearing buffered RPCs first stops later joiners from receiving the buffered
 			// SetOwner for a removed character.
-			Network.RemoveRPCs(_client.gameObject.networkView.viewID);
-			Network.Destroy(_client.gameObject);
-			_removePlayer = _client;
+			Network.RemoveRPCs(client.gameObject.networkView.viewID);
+			Network.Destroy(client.gameObject);
+			removePlayer = client;
 			break;
 		}
 		
-		if (_removePlayer)
-			_playerTracker.Remove(_removePlayer);
+		if (removePlayer)
+			_playerTracker.Remove(removePlayer);
 	}
 	
 	[RPC]
@@ -67,23 +67,23 @@ public class FPSServerManager : MonoBehaviour {
 			return;
 		
 		// Requesters not queued by Spawn are ignored.
-		int _index = _scheduledSpawns.IndexOf(requester);
-		if (_index == -1)
+		int index = _scheduledSpawns.IndexOf(requester);
+		if (index == -1)
 			return;
-		NetworkPlayer _spawnee = _scheduledSpawns[_index];
-		Debug.Log("Found Player: " + _spawnee.guid);
-		GameObject _playerClone = Network.Instantiate(_playerPrefab, _spawnPoint.position, _spawnPoint.rotation, 0) as GameObject;
-		FPSClientInput _client = _playerClone.GetComponent<FPSClientInput>();
+		NetworkPlayer spawnee = _scheduledSpawns[index];
+		Debug.Log("Found Player: " + spawnee.guid);
+		GameObject playerClone = Network.Instantiate(_playerPrefab, _spawnPoint.position, _spawnPoint.rotation, 0) as GameObject;
+		FPSClientInput client = playerClone.GetComponent<FPSClientInput>();
 		// The host's own character has its FPSServerInput turned off.
 		if (Network.isServer && Network.player == requester) {
-			FPSServerInput _server = _playerClone.GetComponent<FPSServerInput>();
-			_server.enabled = false;
+			FPSServerInput serverInput = playerClone.GetComponent<FPSServerInput>();
+			serverInput.enabled = false;
 		}
-		_playerTracker.Add(_client);
+		_playerTracker.Add(client);
 		
 		// AllBuffered, so clients that join later also receive the owner.
-		_playerClone.networkView.RPC("SetOwner", RPCMode.AllBuffered, _spawnee);
-		_scheduledSpawns.RemoveAt(_index);
+		playerClone.networkView.RPC("SetOwner", RPCMode.AllBuffered, spawnee);
+		_scheduledSpawns.RemoveAt(index);
 		// Stays true only while spawns are still queued.
 		_processSpawnRequests = _scheduledSpawns.Count > 0;
 	}
