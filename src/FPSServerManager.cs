@@ -76,8 +76,7 @@ public class FPSServerManager : MonoBehaviour {
 		FPSClientInput client = playerClone.GetComponent<FPSClientInput>();
 		// The host's own character has its FPSServerInput turned off.
 		if (Network.isServer && Network.player == requester) {
-			FPSServerInput serverInput = playerClone.GetComponent<FPSServerInput>();
-			serverInput.enabled = false;
+			playerClone.GetComponent<FPSServerInput>().enabled = false;
 		}
 		_playerTracker.Add(client);
 		
