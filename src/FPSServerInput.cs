@@ -21,7 +21,7 @@ public class FPSServerInput : MonoBehaviour
 		// The last values received from the client are applied every frame until new ones arrive.
 		_controller.Turn(_lookX);
 		_controller.Pitch(_lookY);
-		_controller.Move(_verticalMotion, _horizontolMotion);
+		_controller.Move(_verticalMotion, _horizontalMotion);
 		_controller.inputJump = _jumping;
 	}
 	
@@ -45,7 +45,7 @@ public class FPSServerInput : MonoBehaviour
 		{
 			return;
 		}
-		_horizontolMotion = ClampAxis(h);
+		_horizontalMotion = ClampAxis(h);
 		_verticalMotion = ClampAxis(v);
 		_jumping = jump;
 	}
@@ -76,7 +76,7 @@ public class FPSServerInput : MonoBehaviour
 	private float _lookX;
 	private float _lookY;
 	
-	private float _horizontolMotion;
+	private float _horizontalMotion;
 	private float _verticalMotion;
 	private bool _jumping;
 }
