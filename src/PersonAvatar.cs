@@ -73,7 +73,7 @@ public class PersonAvatar : MonoBehaviour
 
         // Look-at values set outside the IK pass may not apply; OnAnimatorIK sets them again every
         // frame.
-        if ((bool)_headIKTarget)
+        if (_headIKTarget)
         {
             _animator.SetLookAtPosition(_headIKTarget.position);
             _animator.SetLookAtWeight(1.0f);
@@ -107,7 +107,7 @@ public class PersonAvatar : MonoBehaviour
     /// </summary>
     void HandleFootStep()
     {
-        if((bool)_footStep)
+        if(_footStep)
             _footStep.Play();
     }
 
@@ -144,7 +144,7 @@ public class PersonAvatar : MonoBehaviour
 
     void OnAnimatorIK(int layerIndex)
     {
-        if (_enableHeadIK && (bool)_headIKTarget)
+        if (_enableHeadIK && _headIKTarget)
         {
             _animator.SetLookAtPosition(_headIKTarget.position);
             _animator.SetLookAtWeight(1.0f);
@@ -153,7 +153,7 @@ public class PersonAvatar : MonoBehaviour
         // Hand IK runs only on layer 1, and that layer needs IK Pass enabled.
         if (layerIndex == 1)
         {
-            if ((bool)_leftHandIK)
+            if (_leftHandIK)
             {
                 // Keeps updating while the weight is above zero so that disabling a hand blends
                 // out instead of snapping.
@@ -161,7 +161,7 @@ public class PersonAvatar : MonoBehaviour
                     UpdateIK(AvatarIKGoal.LeftHand, _leftHandIK, _enableLeftHandIK, ref _leftHandWeight);
             }
 
-            if ((bool)_rightHandIK)
+            if (_rightHandIK)
             {
                 if (_enableRightHandIK || _rightHandWeight > 0.0f)
                     UpdateIK(AvatarIKGoal.RightHand, _rightHandIK, _enableRightHandIK, ref _rightHandWeight);
