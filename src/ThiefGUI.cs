@@ -65,12 +65,12 @@ public class ThiefGUI : MonoBehaviour
 		get { return _checklistHint && _checklistHint.enabled; }
 	}
 	
-	public bool displayInteractHint
+	public bool showingInteractHint
 	{
 		get { return _interactHint && _interactHint.enabled; }
 	}
 	
-	public bool showMoveHint
+	public bool showingMoveHint
 	{
 		get { return _moveHint && _moveHint.enabled; }
 	}

@@ -104,7 +104,7 @@ public class ThiefInput : FPSInput
 			|| Input.GetKeyDown(KeyCode.W) || Input.GetKeyDown(KeyCode.A) 
 			|| Input.GetKeyDown(KeyCode.S) || Input.GetKeyDown(KeyCode.D))
 		{
-			if(ThiefGUI.Instance && ThiefGUI.Instance.showMoveHint)
+			if(ThiefGUI.Instance && ThiefGUI.Instance.showingMoveHint)
 			{
 				ThiefGUI.Instance.HideMoveHint();
 			}
@@ -150,7 +150,7 @@ public class ThiefInput : FPSInput
 		}
 		else if(Input.GetButtonUp("Interact") || Input.GetKeyUp(KeyCode.Space))
 		{
-			if(ThiefGUI.Instance && ThiefGUI.Instance.displayInteractHint)
+			if(ThiefGUI.Instance && ThiefGUI.Instance.showingInteractHint)
 			{
 				ThiefGUI.Instance.HideInteractHint();
 			}
