@@ -475,8 +475,7 @@ public class ThiefController : FPSController
 	{
 		int iLayer = LayerMask.NameToLayer("Interactive");
 		Transform t = attachedCamera.transform;
-		Vector3 pos = t.forward;
-		if (Physics.Raycast(t.position, pos, out hit, _interaction.pickDistance, _interaction.pickMask.value))
+		if (Physics.Raycast(t.position, t.forward, out hit, _interaction.pickDistance, _interaction.pickMask.value))
 		{
 			// Only an object on the Interactive layer counts.
 			if (hit.collider.gameObject.layer == iLayer)
