@@ -324,11 +324,11 @@ public class ThiefController : FPSController
 		if (_checklist.checklistPrefab && _checklist.lookAtPoint && _checklist.pocketPoint)
 		{
 			// create checklist position
-			GameObject position = new GameObject("Checklist_Offset"); // instantiate the checklist on the left hand
-			Transform positionT = position.transform;
-			positionT.parent = _checklist.leftHandJoint;
-			positionT.localPosition = _checklist.checklistPosition;
-			positionT.localRotation = Quaternion.Euler(_checklist.checklistRotation);
+			GameObject offset = new GameObject("Checklist_Offset"); // instantiate the checklist on the left hand
+			Transform offsetT = offset.transform;
+			offsetT.parent = _checklist.leftHandJoint;
+			offsetT.localPosition = _checklist.checklistPosition;
+			offsetT.localRotation = Quaternion.Euler(_checklist.checklistRotation);
 
 			// create checklist instance
 			GameObject checklist = Instantiate(_checklist.checklistPrefab) as GameObject;
@@ -343,7 +343,7 @@ public class ThiefController : FPSController
 			// The checklist is parented to an offset object under the left hand joint, so it
 			// follows the hand animation while holding its configured pose.
 			Transform checklistT = checklist.transform;
-			checklistT.parent = positionT;
+			checklistT.parent = offsetT;
 			checklistT.localPosition = Vector3.zero;
 			checklistT.localRotation = Quaternion.identity;
 		}
