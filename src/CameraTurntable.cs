@@ -30,9 +30,9 @@ public class CameraTurntable : MonoBehaviour
 		else if(_currentTurn < 0.0f)
 		{ _currentTurn += 360.0f; }
 
-		Matrix4x4 ruler = Matrix4x4.TRS(Vector3.zero, Quaternion.AngleAxis(_currentTurn, Vector3.up), Vector3.one);
+		Matrix4x4 rotation = Matrix4x4.TRS(Vector3.zero, Quaternion.AngleAxis(_currentTurn, Vector3.up), Vector3.one);
 		// Rotates the offset about world Y; e.g. (0,10,20) at 90 degrees becomes (20,10,0).
-		_turnPosition = ruler.MultiplyVector(_offsetPosition);
+		_turnPosition = rotation.MultiplyVector(_offsetPosition);
 		_transform.position = _center + _turnPosition;
 		_transform.LookAt(_center, Vector3.up);
 	}
