@@ -173,7 +173,7 @@ public class PersonAvatar : MonoBehaviour
     /// Holds a bool true until a state with the given tag on layer 0 passes the given normalized
     /// time, or until no such state is current or next.
     /// </summary>
-    public IEnumerator HandleBool(int id, float normalize, int tagHash)
+    public IEnumerator HandleBool(int id, float normalizedTime, int tagHash)
     {
         _animator.SetBool(id, true);
         yield return new WaitForEndOfFrame();
@@ -189,10 +189,10 @@ public class PersonAvatar : MonoBehaviour
             current = _animator.GetCurrentAnimatorStateInfo(0);
             next = _animator.GetNextAnimatorStateInfo(0);
 
-            if (current.tagHash == tagHash && current.normalizedTime > normalize)
+            if (current.tagHash == tagHash && current.normalizedTime > normalizedTime)
                 break;
 
-            if (next.tagHash == tagHash && next.normalizedTime > normalize)
+            if (next.tagHash == tagHash && next.normalizedTime > normalizedTime)
                 break;
         }
         while (current.tagHash == tagHash || next.tagHash == tagHash);
