@@ -324,11 +324,11 @@ public class ThiefController : FPSController
 		if (_checklist.checklistPrefab && _checklist.lookAtPoint && _checklist.pocketPoint)
 		{
 			// create checklist position
-			GameObject position = new GameObject("Checklist_Offset"); // instantiate the checklist on the left hand
-			Transform positionT = position.transform;
-			positionT.parent = _checklist.leftHandJoint;
-			positionT.localPosition = _checklist.checklistPosition;
-			positionT.localRotation = Quaternion.Euler(_checklist.checklistRotation);
+			GameObject offset = new GameObject("Checklist_Offset"); // instantiate the checklist on the left hand
+			Transform offsetT = offset.transform;
+			offsetT.parent = _checklist.leftHandJoint;
+			offsetT.localPosition = _checklist.checklistPosition;
+			offsetT.localRotation = Quaternion.Euler(_checklist.checklistRotation);
 
 			// create checklist instance
 			GameObject checklist = Instantiate(_checklist.checklistPrefab) as GameObject;
@@ -343,7 +343,7 @@ public class ThiefController : FPSController
 			// The checklist is parented to an offset object under the left hand joint, so it
 			// follows the hand animation while holding its configured pose.
 			Transform checklistT = checklist.transform;
-			checklistT.parent = positionT;
+			checklistT.parent = offsetT;
 			checklistT.localPosition = Vector3.zero;
 			checklistT.localRotation = Quaternion.identity;
 		}
@@ -475,8 +475,7 @@ public class ThiefController : FPSController
 	{
 		int iLayer = LayerMask.NameToLayer("Interactive");
 		Transform t = attachedCamera.transform;
-		Vector3 pos = t.forward;
-		if (Physics.Raycast(t.position, pos, out hit, _interaction.pickDistance, _interaction.pickMask.value))
+		if (Physics.Raycast(t.position, t.forward, out hit, _interaction.pickDistance, _interaction.pickMask.value))
 		{
 			// Only an object on the Interactive layer counts.
 			if (hit.collider.gameObject.layer == iLayer)
