@@ -37,7 +37,7 @@ public class AIGroup : MonoBehaviour, IEnumerable {
 			get {
 				// Yields ControllerReference objects, not AIControllers, so a foreach over the
 				// group must cast to ControllerReference.
-				return (object)_group._references[_currentIndex];
+				return _group._references[_currentIndex];
 			}
 		}
 	}
