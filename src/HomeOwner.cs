@@ -224,19 +224,19 @@ public class HomeOwner : AIController
 					{
 						return false;
 					}
-					bool flag = false;
+					bool seen = false;
 					if(player.isTorchOn)
 					{
-						flag = true;
+						seen = true;
 					}
 					else if(player.room == null)
 					{
-						flag = true;
+						seen = true;
 					}
 					else if(!player.room.isDark)
 					{
 						Debug.Log("Spoting in a lite room!" + player.room.name);
-						flag = true;
+						seen = true;
 					}
 					else if(controller.room)
 					{
@@ -250,15 +250,15 @@ public class HomeOwner : AIController
 							{
 								if(controller.movement.normalizedSpeed > 0.01f)
 								{
-									flag = true;
+									seen = true;
 								}
 							}
 							else if(player.room.isDark)
 							{
 								// Further away in the same dark room, a roll of 0 or 1 out of 0..9
 								// gives about a 20% chance per call, and this runs every frame.
-								flag = UnityEngine.Random.Range(0, 10) <= 1;
-								if(flag)
+								seen = UnityEngine.Random.Range(0, 10) <= 1;
+								if(seen)
 								{
 									Debug.Log("Saw you in the dark!");
 								}
@@ -267,7 +267,7 @@ public class HomeOwner : AIController
 					}
 					// Colliders without a ThiefController skip these rules and count as seen once
 					// detected.
-					if(flag == false)
+					if(seen == false)
 						return false;
 				}
 
