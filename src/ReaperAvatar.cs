@@ -14,8 +14,8 @@ public class ReaperAvatar : MonoBehaviour
 		{
 			// The scythe is spawned at the attach point's pose and parented to it, so it follows
 			// the hand from then on.
-			GameObject scything = Instantiate(_scythePrefab, _scytheAttachPoint.position, _scytheAttachPoint.rotation) as GameObject;
-			scything.transform.parent = _scytheAttachPoint;
+			GameObject scythe = Instantiate(_scythePrefab, _scytheAttachPoint.position, _scytheAttachPoint.rotation) as GameObject;
+			scythe.transform.parent = _scytheAttachPoint;
 		}
 	}
 }
