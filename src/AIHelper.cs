@@ -65,21 +65,21 @@ public static class AIHelper {
 		minLeft.x = -minLeft.x;
 		Gizmos.DrawLine(minRight, maxRight);
 		Gizmos.DrawLine(minLeft, maxLeft);
-		float numSegments = 5.0f;
+		float arcStep = 5.0f;
 		// One arc step every 5 degrees on each side of centre; a 60 degree wedge gives 6 steps,
 		// anything under 20 degrees falls back to straight edges.
-		int arcLineCount = Mathf.FloorToInt(angle / numSegments * 0.5f);
+		int arcLineCount = Mathf.FloorToInt(angle / arcStep * 0.5f);
 		// The step is reused as radians for the Sin and Cos calls below.
-		numSegments *= Mathf.Deg2Rad;
+		arcStep *= Mathf.Deg2Rad;
 		if (arcLineCount > 1) {
 			Vector3 p0 = forwardMin;
 			Vector3 p1;
 			// Each pass draws the right-hand step and mirrors it by negating x for the left-hand
 			// side.
 			for (int i = 1; i < arcLineCount; i++) {
-				p1.x = Mathf.Sin(numSegments * i) * minDistance;
+				p1.x = Mathf.Sin(arcStep * i) * minDistance;
 				p1.y = 0.0f;
-				p1.z = Mathf.Cos(numSegments * i) * minDistance;
+				p1.z = Mathf.Cos(arcStep * i) * minDistance;
 				Gizmos.DrawLine(p0, p1);
 				Vector3 rp0 = p0;
 				rp0.x = -rp0.x;
@@ -94,9 +94,9 @@ public static class AIHelper {
 			Gizmos.DrawLine(p0, minLeft);
 			p0 = forwardMax;
 			for (int i = 1; i < arcLineCount; i++) {
-				p1.x = Mathf.Sin(numSegments * i) * maxDistance;
+				p1.x = Mathf.Sin(arcStep * i) * maxDistance;
 				p1.y = 0.0f;
-				p1.z = Mathf.Cos(numSegments * i) * maxDistance;
+				p1.z = Mathf.Cos(arcStep * i) * maxDistance;
 				Gizmos.DrawLine(p0, p1);
 				Vector3 rp0 = p0;
 				rp0.x = -rp0.x;
@@ -137,9 +137,9 @@ public static class AIHelper {
 		Gizmos.DrawLine(center, right);
 		Gizmos.DrawLine(center, left);
 
-		float numSegments = 5.0f;
-		int arcLineCount = Mathf.FloorToInt(angle / numSegments * 0.5f);
-		numSegments *= Mathf.Deg2Rad;
+		float arcStep = 5.0f;
+		int arcLineCount = Mathf.FloorToInt(angle / arcStep * 0.5f);
+		arcStep *= Mathf.Deg2Rad;
 
 		if (arcLineCount > 1) {
 			// Undoing the rotation puts forward back onto local +Z, so the arc starts at the wedge
@@ -147,9 +147,9 @@ public static class AIHelper {
 			Vector3 p0 = Quaternion.Inverse(rotaion) * forward * distance;
 			Vector3 p1;
 			for (int i = 1; i < arcLineCount; i++) {
-				p1.x = Mathf.Sin(numSegments * i) * distance;
+				p1.x = Mathf.Sin(arcStep * i) * distance;
 				p1.y = 0.0f;
-				p1.z = Mathf.Cos(numSegments * i) * distance;
+				p1.z = Mathf.Cos(arcStep * i) * distance;
 				Gizmos.DrawLine(rotaion * p0 + center, rotaion * p1 + center);
 				Vector3 rp0 = p0;
 				rp0.x = -rp0.x;
