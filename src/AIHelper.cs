@@ -245,7 +245,7 @@ public static class AIHelper {
 			switch (direction) {
 				case 0: {
 						// Mode 1 draws lines, each pair of vertices making one segment.
-						GL.Begin(1);
+						GL.Begin(GL.LINES);
 						Vector3 pp = new Vector3(-offset, Mathf.Sin(an) * radius, Mathf.Cos(an) * radius);
 						Vector3 ppp = pp;
 						for (float i = 1; i <= 36; ++i) {
@@ -308,7 +308,7 @@ public static class AIHelper {
 						break;
 					}
 				case 1: {
-						GL.Begin(1);
+						GL.Begin(GL.LINES);
 						Vector3 pp = new Vector3(Mathf.Sin(0) * radius, offset, Mathf.Cos(0) * radius);
 						Vector3 ppp = pp;
 						for (float i = 1; i <= 36; i++) {

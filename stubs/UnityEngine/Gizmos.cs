@@ -31,6 +31,8 @@ namespace UnityEngine
 
 	public static class GL
 	{
+		public const int LINES = 1;
+
 		public static void PushMatrix()
 		{
 		}
