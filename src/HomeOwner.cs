@@ -1104,7 +1104,6 @@ public class HomeOwner : AIController
 
 	public void DoChangeFloor(Vector3 target)
 	{
-		AIGoalGroup group = graph.GetGoals("Stairs");
 		_floor.floorGoal = GetFloor(target);
 		_floor.searchForTarget = true;
 		_floor.searchTarget = target;
@@ -1291,8 +1290,6 @@ public class HomeOwner : AIController
 				Mathf.MoveTowards(dampTurn, _movement.turnDirection, Time.deltaTime * 3.0f));
 		}
 
-
-		Vector3 dir = detector.eyeForwards * _interactDistance;
 
 		// While moving with purpose the owner opens doors ahead of it, unlocking locked ones, and
 		// closes open cabinet doors.
